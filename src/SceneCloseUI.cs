@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays the attached TweenAlpha with the given duration in seconds.
+/// </summary>
+public class SceneCloseUI : Singleton_PrefabUI<SceneCloseUI>
+{
+    private TweenAlpha tweenAlpha;
+
+    public void OpenWindow (float delay)
+    {
+        if (tweenAlpha == null)
+            tweenAlpha = gameObject.GetComponent<TweenAlpha> ();
+
+        tweenAlpha.duration = delay;
+        tweenAlpha.enabled = true;
+    }
+}
