@@ -1,0 +1,97 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The subtitle window: shows a text at the bottom or the centre of the screen, fades it in over
+/// fadeTime, keeps it for showTime, fades it out again and then calls onClosed.
+/// </summary>
+public class UISubController : Singleton_PrefabUI<UISubController>
+{
+    [SerializeField]
+    private UILabel bottomLabel;
+    [SerializeField]
+    private UILabel centerLabel;
+
+    private Coroutine[] subRoutines = new Coroutine[2];
+
+    /// <summary>
+    /// Called only so that the window is looked up, and kept, before the first subtitle.
+    /// </summary>
+    public void Dummy()
+    {
+    }
+
+    public void OpenWindow(SubType type, string text, float fadeTime, float showTime, int fontSize = 30, DefaultDelegate onClosed = null)
+    {
+        base.OpenWindow();
+
+        UILabel label = GetLabel(type);
+        label.text = text;
+        label.fontSize = fontSize;
+        label.alpha = 0f;
+        label.gameObject.SetActive(true);
+        Play(type, ShowSub(label, fadeTime, showTime, onClosed));
+    }
+
+    /// <summary>
+    /// Fades the subtitle of this type out over delay seconds, ending the one being shown.
+    /// </summary>
+    public void CloseSubWindow(float delay, SubType type)
+    {
+        UILabel label = GetLabel(type);
+        if (!label.gameObject.activeSelf)
+        {
+            return;
+        }
+        Play(type, HideSub(label, delay));
+    }
+
+    private UILabel GetLabel(SubType type)
+    {
+        return type == SubType.sub_Center ? centerLabel : bottomLabel;
+    }
+
+    private void Play(SubType type, IEnumerator routine)
+    {
+        if (subRoutines[(int)type] != null)
+        {
+            StopCoroutine(subRoutines[(int)type]);
+        }
+        subRoutines[(int)type] = StartCoroutine(routine);
+    }
+
+    private IEnumerator ShowSub(UILabel label, float fadeTime, float showTime, DefaultDelegate onClosed)
+    {
+        float startTime = Time.time;
+        float endTime = startTime + fadeTime + showTime + fadeTime;
+        while (Time.time < endTime)
+        {
+            // Rises over the first fadeTime and falls over the last.
+            label.alpha = Mathf.Min(FadeRatio(Time.time - startTime, fadeTime), FadeRatio(endTime - Time.time, fadeTime));
+            yield return null;
+        }
+        label.gameObject.SetActive(false);
+
+        if (onClosed != null)
+        {
+            onClosed();
+        }
+    }
+
+    private IEnumerator HideSub(UILabel label, float fadeTime)
+    {
+        float from = label.alpha;
+        float startTime = Time.time;
+        while (Time.time - startTime < fadeTime)
+        {
+            label.alpha = from * (1f - FadeRatio(Time.time - startTime, fadeTime));
+            yield return null;
+        }
+        label.gameObject.SetActive(false);
+    }
+
+    private static float FadeRatio(float time, float fadeTime)
+    {
+        return fadeTime > 0f ? Mathf.Clamp01(time / fadeTime) : 1f;
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// The graphics quality options.
+/// </summary>
+public enum eGraphic
+{
+    HIGH,
+    MIDDLE,
+    LOW
+}

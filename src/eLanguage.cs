@@ -1,0 +1,10 @@
+/// <summary>
+/// The audio and subtitle languages.
+/// </summary>
+public enum eLanguage
+{
+    KOR,
+    ENG,
+    CHN,
+    JAP
+}
