@@ -15,7 +15,7 @@ public class UISubController : Singleton_PrefabUI<UISubController>
     private Coroutine[] subRoutines = new Coroutine[2];
 
     /// <summary>
-    /// Called only so that the window is looked up, and kept, before the first subtitle.
+    /// Called only so that the window is looked up before the first subtitle.
     /// </summary>
     public void Dummy()
     {

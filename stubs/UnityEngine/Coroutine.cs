@@ -121,7 +121,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal string methodName;
         internal bool done;
-        internal int steppedFrame;      // a "yield return null" resumes on a later frame
+        internal int steppedFrame;      // the frame of the last step: resumes on a later one
         internal float resumeAt = -1f;  // WaitForSeconds, on scaled time
         internal bool endOfFrame;
         internal Coroutine waitingOn;
