@@ -356,13 +356,11 @@ namespace UnityEngine
             return m == null ? null : Run(m, target, null);
         }
 
-        internal static bool Call(Behaviour target, string name, object arg)
+        internal static void Call(Behaviour target, string name, object arg)
         {
             MethodInfo m = Find(target.GetType(), name, 1);
-            if (m == null)
-                return false;
-            Run(m, target, new[] { arg });
-            return true;
+            if (m != null)
+                Run(m, target, new[] { arg });
         }
 
         /// <summary>A method called by name with an optional value, as SendMessage and Invoke do.</summary>
