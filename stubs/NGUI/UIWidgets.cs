@@ -1,5 +1,5 @@
-// Stand-in for NGUI's widgets (UIRect, UIWidget, UILabel, UIPanel) and RealTime: the widgets
-// hold their text, colour and alpha and draw nothing.
+// Stand-in for NGUI's widgets (UIRect, UIWidget, UILabel, UISprite, UITexture, UIPanel) and
+// RealTime: the widgets hold their text, colour, alpha and fill and draw nothing.
 using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
@@ -20,8 +20,29 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
+    public enum Overflow
+    {
+        ShrinkContent,
+        ClampContent,
+        ResizeFreely,
+        ResizeHeight
+    }
+
     public string text = "";
     public int fontSize = 16;
+    public Font ambigiousFont;
+    public Overflow overflowMethod = Overflow.ShrinkContent;
+}
+
+public class UISprite : UIWidget
+{
+    public string spriteName;
+    public float fillAmount = 1f;
+}
+
+public class UITexture : UIWidget
+{
+    public Texture mainTexture;
 }
 
 public class UIPanel : UIRect

@@ -36,6 +36,7 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceived;
+        public static event Action quitting;
 
         public static bool runInBackground { get; set; }
         public static bool isPlaying { get { return true; } }
@@ -55,6 +56,8 @@ namespace UnityEngine
         public static void Quit()
         {
             Debug.Log("Application.Quit");
+            if (quitting != null)
+                quitting();
         }
 
         internal static void RaiseLog(string text, LogType type)
