@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The player: a CharacterController with the camera as a child. While bIsRot the camera follows
 /// the gyro, or in joystick mode a drag on the screen turns the hero and tilts the camera; while
-/// bIsMove, in joystick mode, the move axes walk the hero.
+/// bIsMove, in joystick mode, the move axes walk the hero; while bIsTouched a tap on an object
+/// goes to EventMgr.
 /// </summary>
 public class HeroController : MonoBehaviour
 {
@@ -87,6 +88,15 @@ public class HeroController : MonoBehaviour
         {
             Vector3 move = transform.right * Input.GetAxis("Horizontal") + transform.forward * Input.GetAxis("Vertical");
             heroController.Move(move * moveSpeed * Time.deltaTime);
+        }
+
+        if (bIsTouched && Input.GetMouseButtonDown(0))
+        {
+            RaycastHit hit;
+            if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition), out hit) && Singleton<EventMgr>.Instance != null)
+            {
+                Singleton<EventMgr>.Instance.StartTouchEvent(hit.collider.gameObject);
+            }
         }
     }
 

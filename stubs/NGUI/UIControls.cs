@@ -40,6 +40,12 @@ public class EventDelegate
         return true;
     }
 
+    public static void Execute(EventDelegate del)
+    {
+        if (del != null)
+            del.Execute();
+    }
+
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null)

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UITweener and TweenAlpha: an enabled tweener moves its factor from 0 to 1
+// Stand-in for NGUI's UITweener, TweenAlpha and TweenRotation: an enabled tweener moves its factor from 0 to 1
 // over duration (after delay, on real time unless ignoreTimeScale is off), applies it, and a
 // Once tween disables itself at the end.
 using UnityEngine;
@@ -116,5 +116,16 @@ public class TweenAlpha : UITweener
     protected override void OnUpdate(float tweenFactor, bool isFinished)
     {
         value = Mathf.Lerp(from, to, tweenFactor);
+    }
+}
+
+public class TweenRotation : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void OnUpdate(float tweenFactor, bool isFinished)
+    {
+        transform.localRotation = Quaternion.Euler(Vector3.Lerp(from, to, tweenFactor));
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for Unity's AudioClip, AudioSource and the AudioMixer. Nothing is heard: a source
-// plays its clip's length on the frame clock (unscaled, as audio ignores timeScale), a mixer
-// keeps the values set.
+// Stand-in for Unity's AudioClip, AudioSource, Animator and the AudioMixer. Nothing is heard or
+// animated: a source plays its clip's length on the frame clock (unscaled, as audio ignores
+// timeScale); an animator and a mixer keep the values set.
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
@@ -136,6 +136,10 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
+        /// <summary>The parameters of the animator's controller, as the scene gives them.</summary>
+        public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
+        public int parameterCount { get { return parameters.Length; } }
+
         public void SetTrigger(string name) { values[name] = true; }
         public void ResetTrigger(string name) { values[name] = false; }
         public void SetBool(string name, bool value) { values[name] = value; }
@@ -146,6 +150,11 @@ namespace UnityEngine
             object v;
             return values.TryGetValue(name, out v) && v is bool && (bool)v;
         }
+    }
+
+    public class AnimatorControllerParameter
+    {
+        public string name;
     }
 }
 

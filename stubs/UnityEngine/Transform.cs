@@ -1,5 +1,5 @@
 // Stand-in for Unity's Transform: a position/rotation/scale hierarchy with Unity's conventions
-// (left-handed, Euler order Z-X-Y), Find by path, LookAt, Rotate and Translate.
+// (left-handed, Euler order Z-X-Y), Find by path, LookAt, Rotate and Translate; and a UI RectTransform.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -229,5 +229,15 @@ namespace UnityEngine
         {
             Translate(new Vector3(x, y, z), relativeTo);
         }
+    }
+
+    /// <summary>A UI object's rect: its placement is the object's transform, plus a size.</summary>
+    public class RectTransform : Component
+    {
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Vector3 localPosition { get { return transform.localPosition; } set { transform.localPosition = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        public Quaternion localRotation { get { return transform.localRotation; } set { transform.localRotation = value; } }
+        public Vector2 sizeDelta { get; set; }
     }
 }
