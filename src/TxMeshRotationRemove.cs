@@ -203,7 +203,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 				if (i == 0) {
 					tmList [i].pathItem.bIsRoot = true;
 				} else {
-					if (i < maxCount - 1) {
+					if (i < maxCount) {
 						tmList [i - 1].pathItem.childTr = tmList [i].pathItem;
 					}
 					tmList [i].pathItem.parentTr = tmList [i - 1].pathItem;
@@ -344,10 +344,10 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		for (int i = 0; i < chars.Length; i++) {
 			maxFontCount += 1f;
 
-			// This compares a char with a string, so Equals is always false here. enterCount
-			// therefore stays at 1 and maxFontCountParent stays at 1 no matter how many line
-			// breaks the text holds.
-			if (chars [i].Equals ("\n")) {
+			// Each line break adds a line to enterCount. The letters counted up to a break (plus one)
+			// become maxFontCountParent when they beat it; only then does the count restart, and the
+			// last line, with no break after it, is never counted.
+			if (chars [i].Equals ('\n')) {
 				enterCount += 1;
 				if (maxFontCount > maxFontCountParent) {
 					maxFontCountParent = maxFontCount;
@@ -471,7 +471,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		for (int i = 0; i < chars.Length; i++) {
 			maxFontCount += 1f;
 
-			if (chars [i].Equals ("\n")) {
+			if (chars [i].Equals ('\n')) {
 				enterCount += 1;
 				if (maxFontCount > maxFontCountParent) {
 					maxFontCountParent = maxFontCount;
@@ -916,10 +916,10 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 	void TextMeshSetAlpha(int idx, float endTime, float inDelay)
 	{
-		// Letter idx reaches full alpha when Time.time reaches endTime -
-		// inDelay*(strLength-idx)/strLength, so the letters fade in one after another from the
-		// left. Example: inDelay 2, strLength 4: letter 0 is only fully shown at endTime, while
-		// letter 3 is full 1.5 s earlier.
+		// Letter idx starts to show when Time.time reaches endTime -
+		// inDelay*(strLength-idx)/strLength and is full at endTime, so the letters fade in one
+		// after another from the left. Example: inDelay 2, strLength 4: letter 0 starts at once,
+		// letter 3 only 0.5 s before endTime.
 		tmList[idx].tm.alpha = 1f - Mathf.Clamp ((endTime - Time.time) / (inDelay / (float)strLength * (strLength - idx)), 0, 1);
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Mathf, Random (seeded with InitState) and Color.
+// Stand-in for Unity's Mathf, Random (seeded with InitState), Color and Color32.
 namespace UnityEngine
 {
     public static class Mathf
@@ -98,6 +98,17 @@ namespace UnityEngine
         {
             return max <= min ? min : rng.Next(min, max);
         }
+
+        /// <summary>A rotation drawn uniformly (Shoemake's method).</summary>
+        public static Quaternion rotation
+        {
+            get
+            {
+                float u = value, a = 2f * Mathf.PI * value, b = 2f * Mathf.PI * value;
+                float s = Mathf.Sqrt(1f - u), t = Mathf.Sqrt(u);
+                return new Quaternion(s * Mathf.Sin(a), s * Mathf.Cos(a), t * Mathf.Sin(b), t * Mathf.Cos(b));
+            }
+        }
     }
 
     public struct Color
@@ -140,6 +151,24 @@ namespace UnityEngine
         public override string ToString()
         {
             return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
+        }
+    }
+
+    public struct Color32
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public static implicit operator Color32(Color c)
+        {
+            return new Color32 { r = ToByte(c.r), g = ToByte(c.g), b = ToByte(c.b), a = ToByte(c.a) };
+        }
+
+        private static byte ToByte(float f)
+        {
+            return (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
         }
     }
 }

@@ -1,8 +1,12 @@
-// Stand-in for the remaining engine types the scripts name: Sprite, uGUI's Image and the
+// Stand-in for the remaining engine types the scripts name: Sprite, Font, uGUI's Image and the
 // NavMeshAgent. They hold their values and do no drawing or path finding.
 namespace UnityEngine
 {
     public class Sprite : Object
+    {
+    }
+
+    public class Font : Object
     {
     }
 }
