@@ -1,9 +1,9 @@
-// Stand-in for the Fingers touch gestures plugin (namespace DigitalRubyShared).
+// Stand-in for the Fingers touch-gesture plugin (namespace DigitalRubyShared). So far only the
+// gesture states, so that the files importing the namespace compile.
 namespace DigitalRubyShared
 {
     public enum GestureRecognizerState
     {
-        Possible,
         Began,
         Executing,
         Ended,
