@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UITweener, TweenAlpha and TweenRotation: an enabled tweener moves its factor from 0 to 1
 // over duration (after delay, on real time unless ignoreTimeScale is off), applies it, and a
-// Once tween disables itself at the end.
+// Once tween disables itself at the end and runs its onFinished list.
+using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -16,6 +17,7 @@ public abstract class UITweener : MonoBehaviour
     public float delay;
     public float duration = 1f;
     public bool ignoreTimeScale = true;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     private float factor;
     private float direction = 1f;
@@ -58,6 +60,7 @@ public abstract class UITweener : MonoBehaviour
             factor = Mathf.Clamp01(factor);
             OnUpdate(factor, true);
             enabled = false;
+            EventDelegate.Execute(onFinished);
             return;
         }
         OnUpdate(factor, false);
@@ -78,6 +81,12 @@ public abstract class UITweener : MonoBehaviour
         direction = forward ? 1f : -1f;
         enabled = true;
         Update();
+    }
+
+    public void SetOnFinished(EventDelegate.Callback del)
+    {
+        onFinished.Clear();
+        onFinished.Add(new EventDelegate(del));
     }
 
     public void ResetToBeginning()

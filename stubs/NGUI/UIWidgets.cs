@@ -32,6 +32,7 @@ public class UILabel : UIWidget
     public int fontSize = 16;
     public Font ambigiousFont;
     public Overflow overflowMethod = Overflow.ShrinkContent;
+    public bool supportEncoding = true;
 }
 
 public class UISprite : UIWidget

@@ -1,5 +1,5 @@
 // Stand-in for the Unity attributes the scripts carry; the inspector is not rebuilt, so they
-// only hold their arguments.
+// only hold their arguments, but for RequireComponent, which AddComponent honours.
 using System;
 
 namespace UnityEngine
@@ -62,6 +62,18 @@ namespace UnityEngine
         public SpaceAttribute(float height)
         {
             this.height = height;
+        }
+    }
+
+    /// <summary>Adding the script to an object adds the required component first, if missing.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public readonly Type m_Type0;
+
+        public RequireComponent(Type requiredComponent)
+        {
+            m_Type0 = requiredComponent;
         }
     }
 }

@@ -83,6 +83,9 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent need in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(need.m_Type0) == null)
+                    AddComponent(need.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.owner = this;
             components.Add(c);
