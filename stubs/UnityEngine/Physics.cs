@@ -1,7 +1,9 @@
 // Stand-in for Unity's physics, done plainly: every collider is a box around its transform.
 // Raycasts hit the nearest enabled collider of an active object; once a frame a trigger that
 // starts or stops overlapping a collider whose object has a Rigidbody or a CharacterController
-// sends OnTriggerEnter/OnTriggerExit to both objects. Rigidbodies hold their values.
+// sends OnTriggerEnter/OnTriggerExit to both objects, and a solid collider of an object with a
+// non-kinematic Rigidbody that starts touching another solid collider sends OnCollisionEnter to
+// both. Rigidbodies hold their values.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -183,10 +185,12 @@ namespace UnityEngine
         public const int AllLayers = ~0;
 
         private static readonly List<KeyValuePair<Collider, Collider>> touching = new List<KeyValuePair<Collider, Collider>>();
+        private static readonly List<KeyValuePair<Collider, Collider>> colliding = new List<KeyValuePair<Collider, Collider>>();
 
         internal static void Reset()
         {
             touching.Clear();
+            colliding.Clear();
         }
 
         private static List<Collider> Live()
@@ -319,6 +323,37 @@ namespace UnityEngine
             foreach (KeyValuePair<Collider, Collider> p in now)
                 if (IndexOf(before, p.Key, p.Value) < 0)
                     Notify(p, "OnTriggerEnter");
+            UpdateCollisions(live);
+        }
+
+        private static bool Falls(Collider c)
+        {
+            Rigidbody body = c.GetComponent<Rigidbody>();
+            return body != null && !body.isKinematic;
+        }
+
+        private static void UpdateCollisions(List<Collider> live)
+        {
+            List<KeyValuePair<Collider, Collider>> now = new List<KeyValuePair<Collider, Collider>>();
+            foreach (Collider body in live)
+            {
+                if (body.isTrigger || !Falls(body))
+                    continue;
+                foreach (Collider other in live)
+                    if (!other.isTrigger && other.gameObject != body.gameObject && IndexOf(now, body, other) < 0 && Overlap(body, other))
+                        now.Add(new KeyValuePair<Collider, Collider>(body, other));
+            }
+            List<KeyValuePair<Collider, Collider>> before = new List<KeyValuePair<Collider, Collider>>(colliding);
+            colliding.Clear();
+            colliding.AddRange(now);
+            foreach (KeyValuePair<Collider, Collider> p in now)
+                if (IndexOf(before, p.Key, p.Value) < 0)
+                {
+                    foreach (MonoBehaviour mb in p.Key.gameObject.GetComponents<MonoBehaviour>())
+                        Engine.Call(mb, "OnCollisionEnter", new Collision { collider = p.Value });
+                    foreach (MonoBehaviour mb in p.Value.gameObject.GetComponents<MonoBehaviour>())
+                        Engine.Call(mb, "OnCollisionEnter", new Collision { collider = p.Key });
+                }
         }
 
         private static void Notify(KeyValuePair<Collider, Collider> pair, string message)
