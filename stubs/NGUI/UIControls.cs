@@ -1,4 +1,4 @@
-// Stand-in for NGUI's controls (UIToggle, UIProgressBar, UISlider, UIButton) and EventDelegate:
+// Stand-in for NGUI's controls (UIToggle, UIProgressBar, UISlider, UIButton), UICamera and EventDelegate:
 // setting a toggle or bar value fires its onChange list; toggles of one group turn each other off.
 using System.Collections.Generic;
 using System.Reflection;
@@ -127,4 +127,17 @@ public class UISlider : UIProgressBar
 
 public class UIButton : MonoBehaviour
 {
+}
+
+/// <summary>The event camera of the UI: currentCamera is the camera of the UICamera in the scene, else the main camera.</summary>
+public class UICamera : MonoBehaviour
+{
+    public static Camera currentCamera
+    {
+        get
+        {
+            UICamera ui = FindObjectOfType<UICamera>();
+            return ui != null ? ui.GetComponent<Camera>() : Camera.main;
+        }
+    }
 }
