@@ -200,9 +200,9 @@ public class HeroChecker : Singleton<HeroChecker>
 
             if (EndTime < RealTime.time)
             {
-                // The clip is stopped but the volume stays at 0; Update restarts it at that volume
-                // on the next drag.
+                // The clip is stopped and its volume set back, so the next drag is heard.
                 audioSource.Stop();
+                audioSource.volume = 1;
                 break;
             }
 
