@@ -1,5 +1,5 @@
-// Stand-in for Unity's Camera (Camera.main, a perspective ScreenPointToRay), Renderer and
-// Material. Nothing is drawn: they hold their values.
+// Stand-in for Unity's Camera (Camera.main, a perspective ScreenPointToRay), Renderer, Material
+// and textures (Texture2D keeps real pixels). Nothing is drawn: they hold their values.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -72,6 +72,35 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
+    }
+
+    /// <summary>A texture with real pixels, clear until set.</summary>
+    public class Texture2D : Texture
+    {
+        private readonly Color[] pixels;
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+            pixels = new Color[width * height];
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            x = Mathf.Clamp(x, 0, width - 1);
+            y = Mathf.Clamp(y, 0, height - 1);
+            return pixels[y * width + x];
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            pixels[y * width + x] = color;
+        }
+
+        public void Apply()
+        {
+        }
     }
 
     public class Renderer : Component
