@@ -90,11 +90,12 @@ public class EventMgr : Singleton<EventMgr>
         if (listEvents == null || listEvents.Count <= 0)
             return;
 
-        // Events out of range lose their icon; the others check the hero's line of sight.
+        // Events out of range, or all while an action runs, lose their icon; the others check the
+        // hero's line of sight.
         for (int i = 0; i < listEvents.Count; i++)
         {
             dis = GetDistance(listEvents[i].gameObject, target);
-            if (dis <= distancRange)
+            if (dis <= distancRange && !bIsAction)
                 listEvents[i].RayObject();
             else
                 OffSetIcon(listEvents[i]);

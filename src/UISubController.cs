@@ -13,6 +13,7 @@ public class UISubController : Singleton_PrefabUI<UISubController>
     private UILabel centerLabel;
 
     private Coroutine[] subRoutines = new Coroutine[2];
+    private DefaultDelegate[] closedDels = new DefaultDelegate[2];
 
     /// <summary>
     /// Called only so that the window is looked up before the first subtitle.
@@ -30,7 +31,7 @@ public class UISubController : Singleton_PrefabUI<UISubController>
         label.fontSize = fontSize;
         label.alpha = 0f;
         label.gameObject.SetActive(true);
-        Play(type, ShowSub(label, fadeTime, showTime, onClosed));
+        Play(type, ShowSub(type, label, fadeTime, showTime), onClosed);
     }
 
     /// <summary>
@@ -43,7 +44,7 @@ public class UISubController : Singleton_PrefabUI<UISubController>
         {
             return;
         }
-        Play(type, HideSub(label, delay));
+        Play(type, HideSub(label, delay), null);
     }
 
     private UILabel GetLabel(SubType type)
@@ -51,16 +52,31 @@ public class UISubController : Singleton_PrefabUI<UISubController>
         return type == SubType.sub_Center ? centerLabel : bottomLabel;
     }
 
-    private void Play(SubType type, IEnumerator routine)
+    /// <summary>
+    /// A subtitle that another replaces or closes early is closed too: its onClosed runs first.
+    /// </summary>
+    private void Play(SubType type, IEnumerator routine, DefaultDelegate onClosed)
     {
         if (subRoutines[(int)type] != null)
         {
             StopCoroutine(subRoutines[(int)type]);
         }
+        Closed(type);
+        closedDels[(int)type] = onClosed;
         subRoutines[(int)type] = StartCoroutine(routine);
     }
 
-    private IEnumerator ShowSub(UILabel label, float fadeTime, float showTime, DefaultDelegate onClosed)
+    private void Closed(SubType type)
+    {
+        DefaultDelegate onClosed = closedDels[(int)type];
+        closedDels[(int)type] = null;
+        if (onClosed != null)
+        {
+            onClosed();
+        }
+    }
+
+    private IEnumerator ShowSub(SubType type, UILabel label, float fadeTime, float showTime)
     {
         float startTime = Time.time;
         float endTime = startTime + fadeTime + showTime + fadeTime;
@@ -71,11 +87,7 @@ public class UISubController : Singleton_PrefabUI<UISubController>
             yield return null;
         }
         label.gameObject.SetActive(false);
-
-        if (onClosed != null)
-        {
-            onClosed();
-        }
+        Closed(type);
     }
 
     private IEnumerator HideSub(UILabel label, float fadeTime)
