@@ -1,5 +1,5 @@
-// Stand-in for Unity's Camera (Camera.main, a perspective ScreenPointToRay), Renderer, Material
-// and textures (Texture2D keeps real pixels). Nothing is drawn: they hold their values.
+// Stand-in for Unity's Camera (Camera.main, a perspective ScreenPointToRay), Renderer, Material,
+// Light and textures (Texture2D keeps real pixels). Nothing is drawn: they hold their values.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -72,6 +72,12 @@ namespace UnityEngine
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
+    }
+
+    public class Light : Behaviour
+    {
+        public float intensity = 1f;
+        public float range = 10f;
     }
 
     /// <summary>A texture with real pixels, clear until set.</summary>
