@@ -156,9 +156,7 @@ public class CellphoneUI : Singleton_PrefabUI<CellphoneUI>
         {
             timer += Time.deltaTime;
             string min = Mathf.Floor((float)timer / 60f).ToString("00");
-            // Seconds are formatted from the float remainder, so values are rounded, not floored;
-            // 59.6 seconds shows as "60".
-            string sec = ((float)timer % 60f).ToString("00");
+            string sec = Mathf.Floor((float)timer % 60f).ToString("00");
 
             // Hours are always shown as "00"; for example, 75 seconds shows "00:01:15".
             receiveTimeLb.text = string.Format("00:{0}:{1}", min, sec);

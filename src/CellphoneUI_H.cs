@@ -141,8 +141,7 @@ public class CellphoneUI_H : Singleton_PrefabUI<CellphoneUI_H>
         {
             timer += Time.deltaTime;
             string min = Mathf.Floor((float)timer / 60f).ToString("00");
-            // Seconds are formatted from the float remainder, so values are rounded, not floored.
-            string sec = ((float)timer % 60f).ToString("00");
+            string sec = Mathf.Floor((float)timer % 60f).ToString("00");
 
             receiveTimeLb.text = string.Format("00:{0}:{1}", min, sec);
             yield return null;

@@ -78,7 +78,6 @@ public class ResonanceAudioPlaySource : MonoBehaviour
 		IEnumerator AudioPlay ()
 		{
 				//시작하는 첫 딜래이
-				yield return new WaitForSeconds(firstPlayDelay);
             	yield return YieldInstructionCache.WaitForSeconds(firstPlayDelay);
 				
 				

@@ -10,7 +10,7 @@ using Xunit;
 public class StoryAndTriggerTests : GameTest
 {
     /// <summary>The opening room in joystick mode, on the chapter whose scene-change volume is off.</summary>
-    private static HeroController OpenStartRoom()
+    internal static HeroController OpenStartRoom()
     {
         Host.RegisterScene("Start_room", Program.BuildStartRoom);
         SaveProgress("Intro_02", true);
@@ -19,7 +19,7 @@ public class StoryAndTriggerTests : GameTest
         return Singleton<HeroChecker>.Instance.heroCtrl;
     }
 
-    private static GameObject Volume(string name, float x, float y, float z, float depth = 0.5f, bool trigger = true)
+    internal static GameObject Volume(string name, float x, float y, float z, float depth = 0.5f, bool trigger = true)
     {
         GameObject go = new GameObject(name);
         go.transform.position = new Vector3(x, y, z);
@@ -46,7 +46,7 @@ public class StoryAndTriggerTests : GameTest
         return new StoryActiveObjs { activeObjs = new[] { on }, disableObjs = new[] { off } };
     }
 
-    private static void Walk(float seconds)
+    internal static void Walk(float seconds)
     {
         Host.SetKey(KeyCode.W, true);
         Host.Run(seconds);
@@ -54,7 +54,7 @@ public class StoryAndTriggerTests : GameTest
     }
 
     /// <summary>EventMgr with one icon item, as the scene holds it (serialized lists start empty).</summary>
-    private static EventMgr EventMgr()
+    internal static EventMgr EventMgr()
     {
         new GameObject("BGMManager").AddComponent<BGMManager>();
         GameObject root = new GameObject("EventMgr");
