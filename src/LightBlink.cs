@@ -16,8 +16,8 @@ public class LightBlink : MonoBehaviour
 
     private IEnumerator Start()
     {
-        // With &&, a null list throws here instead of exiting, and an empty list passes this test.
-        if (lights == null && lights.Count <= 0)
+        // No lights listed: nothing blinks and no objects are switched.
+        if (lights == null || lights.Count <= 0)
         {
             yield break;
         }
