@@ -18,6 +18,7 @@ public class HeroBlurCtrl : Singleton<HeroBlurCtrl>
 
     public void SetBlur(bool enable)
     {
+        StopAllCoroutines();
         superBlur.enabled = enable;
     }
 
