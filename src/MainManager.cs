@@ -56,4 +56,13 @@ public class MainManager : Singleton<MainManager>
         dicSceneObjVisible[sceneName] = true;
         SceneManager.LoadSceneAsync(sceneName, mode);
     }
+
+    /// <summary>
+    /// Called by the find or trap scene when it ends: sends SendMessageEventStr back to
+    /// SendMessageObj, the story step that loaded it.
+    /// </summary>
+    public void SendEndedMessage()
+    {
+        SendMessageObj.SendMessage(SendMessageEventStr);
+    }
 }

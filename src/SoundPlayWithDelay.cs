@@ -549,8 +549,8 @@ public class SoundPlayWithDelay : MonoBehaviour
                 Singleton<TxMeshRotationRemove>.Instance.bIsTriggerRemove = triggerRemove;
 
                 // The floating text is timed to 0.5 s before the clip ends, e.g. a 4.2 s clip
-                // gives 3.7. The clips are not null-checked here, unlike in Init. An unlisted
-                // language uses InFadetime instead.
+                // gives 3.7. A language without its own clip uses audioClip, as in Init. An
+                // unlisted language uses InFadetime instead.
                 float TriggerDelay = 0;
                 switch (Singleton<UserInfo>.Instance.GetAudioLanguage())
                 {
@@ -558,13 +558,13 @@ public class SoundPlayWithDelay : MonoBehaviour
                         TriggerDelay = audioClip.length - 0.5f;
                         break;
                     case eLanguage.ENG:
-                        TriggerDelay = engAudioClip.length - 0.5f;
+                        TriggerDelay = (engAudioClip != null ? engAudioClip : audioClip).length - 0.5f;
                         break;
                     case eLanguage.CHN:
-                        TriggerDelay = chnAudioClip.length - 0.5f;
+                        TriggerDelay = (chnAudioClip != null ? chnAudioClip : audioClip).length - 0.5f;
                         break;
                     case eLanguage.JAP:
-                        TriggerDelay = japAudioClip.length - 0.5f;
+                        TriggerDelay = (japAudioClip != null ? japAudioClip : audioClip).length - 0.5f;
                         break;
                     default:
                         TriggerDelay = InFadetime;

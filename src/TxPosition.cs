@@ -4,5 +4,6 @@
 /// </summary>
 public enum TxPosition
 {
-    None
+    None,
+    Front
 }

@@ -34,6 +34,14 @@ public class UISubController : Singleton_PrefabUI<UISubController>
     }
 
     /// <summary>
+    /// A narration line's subtitle: fades in and stays until CloseSubWindow ends it.
+    /// </summary>
+    public void OpenWindow(SubType type, string text, float fadeTime, int fontSize)
+    {
+        OpenWindow(type, text, fadeTime, Mathf.Infinity, fontSize);
+    }
+
+    /// <summary>
     /// Fades the subtitle of this type out over delay seconds, ending the one being shown.
     /// </summary>
     public void CloseSubWindow(float delay, SubType type)
