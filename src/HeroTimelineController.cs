@@ -95,11 +95,9 @@ public class HeroTimelineController : Singleton<HeroTimelineController>
 
     public void SetPlayableDataWithPlay(List<PlayableAsset> inData)
     {
-        // Clearing the old list also empties whatever list the caller passed before, since this
-        // field holds that same reference.
+        // The old list is only let go, not cleared: it is the caller's own, and may be played again.
         if (playList != null)
         {
-            playList.Clear();
             playList = null;
         }
         

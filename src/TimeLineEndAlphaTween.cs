@@ -21,8 +21,8 @@ public class TimeLineEndAlphaTween : MonoBehaviour {
         while (playableDirector.time < playableDirector.duration - fadeInTime) { yield return null; }
         Debug.LogError("PopupuiAlpha");
         Singleton_PrefabUI<PopUpUITweenAlpha>.instance.OpenWindow(Color.black, fadeInTime, fadeOutTime);
-        // The objects are swapped after fadeOutTime, counted from the moment the window opens.
-        yield return YieldInstructionCache.WaitForSeconds(fadeOutTime);
+        // The objects are swapped once the fade-in has covered the screen.
+        yield return YieldInstructionCache.WaitForSeconds(fadeInTime);
         if (activeObjs != null && activeObjs.Length > 0) {
             for (int i = 0; i < activeObjs.Length; i++) {
                 if (activeObjs[i] != null) {

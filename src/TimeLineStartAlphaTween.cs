@@ -94,12 +94,10 @@ public class TimeLineStartAlphaTween : MonoBehaviour {
             director.Play();
         }
 
-        // The opening fade runs only when both times are positive; its time is then counted as
-        // part of the timeline.
+        // The opening fade runs only when both times are positive.
         if (fadeInTime > 0 && fadeOutTime > 0)
         {
             Singleton_PrefabUI<PopUpUITweenAlphaNoneDelay>.instance.OpenWindow(fadeColor, fadeInTime, fadeOutTime);
-            yield return YieldInstructionCache.WaitForSeconds(fadeInTime);
         }
 
         // Ends fadeInTime early so the closing fade finishes with the timeline, e.g. 10 s with 1 s

@@ -76,12 +76,12 @@ public class TimeLineVideoCtrl : MonoBehaviour
             verticalTimeLine.videoPlayer.playOnAwake = false;
         }
 
-        // With an audio source only the audio is started here; the video must begin on its own or
-        // the wait below never ends.
+        // With an audio source the audio and the video start together.
         if (verticalTimeLine.audioSource != null)
         {
             Debug.Log("Au");
             verticalTimeLine.audioSource.Play();
+            verticalTimeLine.videoPlayer.Play();
         }
         else
         {
