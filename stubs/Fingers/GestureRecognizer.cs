@@ -154,6 +154,13 @@ namespace DigitalRubyShared
         {
             float dx = FocusX - StartFocusX;
             float dy = FocusY - StartFocusY;
+            // The direction of this stroke; one that did not move has none.
+            EndDirection = SwipeGestureRecognizerDirection.Any;
+            if (Distance == 0f)
+            {
+                SetState(GestureRecognizerState.Failed);
+                return;
+            }
             bool along = false;
             if (Mathf.Abs(dx) >= Mathf.Abs(dy) * DirectionThreshold)
             {

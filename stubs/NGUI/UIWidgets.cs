@@ -38,7 +38,15 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
     public string spriteName;
-    public float fillAmount = 1f;
+
+    private float fill = 1f;
+
+    /// <summary>Kept between 0 and 1, as NGUI keeps it.</summary>
+    public float fillAmount
+    {
+        get { return fill; }
+        set { fill = Mathf.Clamp01(value); }
+    }
 }
 
 public class UITexture : UIWidget
