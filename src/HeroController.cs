@@ -1,10 +1,12 @@
+using DigitalRubyShared;
 using UnityEngine;
 
 /// <summary>
 /// The player: a CharacterController with the camera as a child. While bIsRot the camera follows
 /// the gyro, or in joystick mode a drag on the screen turns the hero and tilts the camera; while
 /// bIsMove, in joystick mode, the move axes walk the hero; while bIsTouched a tap on an object
-/// goes to EventMgr.
+/// goes to EventMgr, a pinch on a grabbable object ("ZoomHandObj") holds it in front of the camera
+/// until the fingers lift, and a swipe throws what is held or swipes a "SwipeObj".
 /// </summary>
 public class HeroController : MonoBehaviour
 {
@@ -15,9 +17,15 @@ public class HeroController : MonoBehaviour
     private float moveSpeed = 2f;
     [SerializeField]
     private float rotSpeed = 0.2f;
+    [SerializeField]
+    private float throwSpeed = 8f;
 
     private float pitch;
     private Vector3 lastMousePos;
+
+    private SwipeGestureRecognizer swipe;
+    private ScaleGestureRecognizer pinch;
+    private GameObject holdObj;
 
     public bool bIsRot { get; set; }
     public bool bIsMove { get; set; }
@@ -51,6 +59,77 @@ public class HeroController : MonoBehaviour
     {
         Input.gyro.enabled = true;
         SetJoyStick(Singleton<UserInfo>.Instance.bIsJoyStick);
+
+        // The swipe is added first, so a flick that ends the pinch throws before the lift drops.
+        swipe = new SwipeGestureRecognizer();
+        swipe.MaximumNumberOfTouchesToTrack = 2;
+        swipe.StateUpdated += Swipe_StateUpdated;
+        FingersScript.Instance.AddGesture(swipe);
+        pinch = new ScaleGestureRecognizer();
+        pinch.StateUpdated += Pinch_StateUpdated;
+        FingersScript.Instance.AddGesture(pinch);
+    }
+
+    private void OnDestroy()
+    {
+        if (swipe != null)
+        {
+            FingersScript.Instance.RemoveGesture(swipe);
+            FingersScript.Instance.RemoveGesture(pinch);
+        }
+    }
+
+    /// <summary>
+    /// The object under a screen point while the hero may touch, or null.
+    /// </summary>
+    private GameObject TouchedObj(float x, float y)
+    {
+        RaycastHit hit;
+        if (!bIsTouched || !Physics.Raycast(mainCamera.ScreenPointToRay(new Vector3(x, y, 0f)), out hit))
+            return null;
+        return hit.collider.gameObject;
+    }
+
+    private void Pinch_StateUpdated(GestureRecognizer gesture)
+    {
+        if (gesture.State == GestureRecognizerState.Began)
+        {
+            GameObject obj = TouchedObj(gesture.FocusX, gesture.FocusY);
+            if (obj != null && obj.tag.Equals("ZoomHandObj"))
+            {
+                holdObj = obj;
+                holdObj.SendMessage("ZoomAction");
+                holdObj.transform.parent = mainCamera.transform;
+            }
+            else if (obj != null && obj.GetComponent<ZoomAnimEvents>() != null)
+            {
+                obj.GetComponent<ZoomAnimEvents>().ZoomAction();
+            }
+        }
+        else if (gesture.State == GestureRecognizerState.Ended && holdObj != null)
+        {
+            holdObj.transform.parent = null;
+            holdObj.SendMessage("ZoomActionEnded");
+            holdObj = null;
+        }
+    }
+
+    /// <summary>
+    /// What is held flies along the camera ray through the end of the stroke.
+    /// </summary>
+    private void Swipe_StateUpdated(GestureRecognizer gesture)
+    {
+        if (gesture.State != GestureRecognizerState.Ended)
+            return;
+        if (holdObj != null)
+        {
+            holdObj.SendMessage("SwipeAction", mainCamera.ScreenPointToRay(new Vector3(gesture.FocusX, gesture.FocusY, 0f)).direction * throwSpeed);
+            holdObj = null;
+            return;
+        }
+        GameObject obj = TouchedObj(gesture.StartFocusX, gesture.StartFocusY);
+        if (obj != null && obj.tag.Equals("SwipeObj"))
+            obj.SendMessage("SwipeAction");
     }
 
     public void SetJoyStick(bool b)

@@ -81,6 +81,7 @@ public class ZoomHandEvent : MonoBehaviour
 
     public void ZoomActionEnded()
     {
+        gameObject.tag = "ZoomHandObj";
         if(ZoomActiveObj != null)
         {
             ZoomActiveObj.SetActive(false);
@@ -102,8 +103,6 @@ public class ZoomHandEvent : MonoBehaviour
         {
             thisRig.freezeRotation = false;
         }
-
-        gameObject.tag = "ZoomHandObj";
     }
 
     public void SwipeAction()
@@ -135,6 +134,7 @@ public class ZoomHandEvent : MonoBehaviour
 
     public void SwipeAction(Vector3 vel)
     {
+        gameObject.tag = "ZoomHandObj";
         if (ZoomActiveObj != null)
         {
             ZoomActiveObj.SetActive(false);
@@ -155,8 +155,6 @@ public class ZoomHandEvent : MonoBehaviour
         {
             thisRig.freezeRotation = false;
         }
-
-        gameObject.tag = "ZoomHandObj";
     }
 
     private void TargetCheck()

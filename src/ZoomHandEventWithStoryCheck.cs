@@ -107,6 +107,7 @@ public class ZoomHandEventWithStoryCheck : MonoBehaviour
 
     public void ZoomActionEnded()
     {
+        gameObject.tag = "ZoomHandObj";
         if (ZoomActiveObj != null)
         {
             ZoomActiveObj.SetActive(false);
@@ -126,8 +127,6 @@ public class ZoomHandEventWithStoryCheck : MonoBehaviour
         {
             thisRig.freezeRotation = false;
         }
-
-        gameObject.tag = "ZoomHandObj";
     }
 
     public void SwipeAction()
@@ -166,6 +165,7 @@ public class ZoomHandEventWithStoryCheck : MonoBehaviour
 
     public void SwipeAction(Vector3 vel)
     {
+        gameObject.tag = "ZoomHandObj";
         if (ZoomActiveObj != null)
         {
             ZoomActiveObj.SetActive(false);
@@ -184,7 +184,6 @@ public class ZoomHandEventWithStoryCheck : MonoBehaviour
         thisRig.AddForce(vel, ForceMode.VelocityChange);
 
         
-        gameObject.tag = "ZoomHandObj";
     }
 
     private void TargetCheck()
