@@ -1,10 +1,13 @@
+using UnityEngine;
+
 /// <summary>
-/// A camera zoom that an event ends: EndedZoom brings the camera back with nothing to call after.
+/// A camera zoom that an event ends: EndedZoom brings the camera back, turns the zoom off and sends
+/// PathEnded to its object, so a touch event there (EventTouchDrag) hands control back.
 /// </summary>
 public class CameraZoomCtrlEvent : CameraZoomCtrlWithEnable
 {
     public void EndedZoom()
     {
-        EndedZoom(null);
+        EndedZoom(() => SendMessage("PathEnded", SendMessageOptions.DontRequireReceiver));
     }
 }
