@@ -406,13 +406,10 @@ public class ReelCtrl : MonoBehaviour
                                 {
                                     for (int j = 0; j < activeObjs.Length; ++j)
                                     {
-                                        if (activeObjs[i] != null)
-                                            activeObjs[i].SetActive(true);
+                                        if (activeObjs[j] != null)
+                                            activeObjs[j].SetActive(true);
                                     }
                                 }
-                                // This break runs after the first name is checked, whether or not
-                                // it matched, so only the first entry is ever compared.
-                                break;
                             }
                         }
                     }

@@ -199,7 +199,7 @@ public class SafeBoxCtrl : MonoBehaviour {
 
         if (gesture.State == DigitalRubyShared.GestureRecognizerState.Ended)
         {
-            if (tempObj == null)
+            if (tempObj == null || idx >= numbers.Length)
                 return;
 
             if (tempObj.Equals(btnObj))
@@ -336,7 +336,7 @@ public class SafeBoxCtrl : MonoBehaviour {
             vAngle = Mathf.RoundToInt(t);
             Debug.LogError(vAngle);
             // Only hints at the current digit; progress advances only on a lever pull.
-            if (numbers[idx] == vAngle)
+            if (idx < numbers.Length && numbers[idx] == vAngle)
             {
                 audioSource.PlayOneShot(RotSuccessSound);
             }

@@ -226,7 +226,7 @@ namespace DigitalRubyShared
         }
     }
 
-    /// <summary>Two touches: the turn of the line between them since the last frame.</summary>
+    /// <summary>Two touches: the turn of the line between them since the last frame, the short way round.</summary>
     public class RotateGestureRecognizer : TwoTouchGestureRecognizer
     {
         public float RotationRadiansDelta { get; private set; }
@@ -235,7 +235,7 @@ namespace DigitalRubyShared
         {
             float now = Mathf.Atan2(b.y - a.y, b.x - a.x);
             float last = Mathf.Atan2(lastB.y - lastA.y, lastB.x - lastA.x);
-            RotationRadiansDelta = now - last;
+            RotationRadiansDelta = Mathf.Repeat(now - last + Mathf.PI, 2f * Mathf.PI) - Mathf.PI;
             return RotationRadiansDelta != 0f;
         }
     }
