@@ -22,16 +22,16 @@ public class CameraZoomCtrlWithEnable : MonoBehaviour
         backPos = cam.position;
         backRot = cam.rotation;
         StopAllCoroutines();
-        StartCoroutine(Zoom(zoomTarget.position, zoomTarget.rotation, null));
+        StartCoroutine(Zoom(zoomTarget.position, zoomTarget.rotation, false, null));
     }
 
     public void EndedZoom(DefaultDelegate onEnded)
     {
         StopAllCoroutines();
-        StartCoroutine(Zoom(backPos, backRot, onEnded));
+        StartCoroutine(Zoom(backPos, backRot, true, onEnded));
     }
 
-    private IEnumerator Zoom(Vector3 toPos, Quaternion toRot, DefaultDelegate onEnded)
+    private IEnumerator Zoom(Vector3 toPos, Quaternion toRot, bool back, DefaultDelegate onEnded)
     {
         Vector3 fromPos = cam.position;
         Quaternion fromRot = cam.rotation;
@@ -47,10 +47,11 @@ public class CameraZoomCtrlWithEnable : MonoBehaviour
 
         cam.position = toPos;
         cam.rotation = toRot;
-        if (onEnded != null)
+        if (back)
         {
             enabled = false;
-            onEnded();
+            if (onEnded != null)
+                onEnded();
         }
     }
 }
