@@ -1,0 +1,6 @@
+/// <summary>
+/// A friend taken along into battle.
+/// </summary>
+public class FriendBattleInfo
+{
+}
