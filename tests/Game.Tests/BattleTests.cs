@@ -42,10 +42,7 @@ public class BattleTests : GameTest, IDisposable
         hero.battleCamera = GameObject.Find("Main Camera").GetComponent<Camera>();
         Host.Set(hero, "checker", checker);
 
-        new GameObject("TxMesh").AddComponent<TxMeshRotationRemove>().engNorFont = new Font();
-        GameObject failed = WindowTests.Window<PopUpUIStartTitleScene>("MsgText", "Charlie", "James", "Fail", "Charlie_H", "James_H", "Fail_H");
-        failed.AddComponent<UIPanel>();
-        failed.transform.Find("MsgText").gameObject.AddComponent<UILabel>();
+        FailureAndMessageTests.BuildFailurePopup();
 
         GameObject e = new GameObject("Enemy");
         e.AddComponent<AudioSource>();

@@ -16,11 +16,8 @@ public class CutsceneTests : GameTest
 
     private void OpenStartRoom()
     {
-        Host.RegisterScene("Start_room", Program.BuildStartRoom);
+        LoadStartRoom("Intro_01", true);
         Host.RegisterScene("loading", () => new GameObject("Loading").AddComponent<Loading>());
-        SaveProgress("Intro_01", true);
-        SceneManager.LoadScene("Start_room");
-        Host.Frame();
         checker = Singleton<HeroChecker>.Instance;
         Host.Build(() =>
         {
@@ -260,10 +257,7 @@ public class CutsceneTests : GameTest
         TimeLineEndedEvents signals = null;
         Host.Build(() =>
         {
-            new GameObject("TxMesh").AddComponent<TxMeshRotationRemove>().engNorFont = new Font();
-            GameObject failed = WindowTests.Window<PopUpUIStartTitleScene>("MsgText", "Charlie", "James", "Fail", "Charlie_H", "James_H", "Fail_H");
-            failed.AddComponent<UIPanel>();
-            failed.transform.Find("MsgText").gameObject.AddComponent<UILabel>();
+            FailureAndMessageTests.BuildFailurePopup();
             cut = Obj("Caught", false);
             TimeLineEndedFailedMsg caught = cut.AddComponent<TimeLineEndedFailedMsg>();
             Host.Set(caught, "verticalTimeLine", Video("Caught", 2f));

@@ -15,21 +15,27 @@ public class FailureAndMessageTests : GameTest, IDisposable
 
     private void OpenStartRoom(bool joyStick)
     {
-        Host.RegisterScene("Start_room", Program.BuildStartRoom);
+        LoadStartRoom("Intro_01", joyStick);
         Host.RegisterScene("loading", () => new GameObject("Loading").AddComponent<Loading>());
-        SaveProgress("Intro_01", joyStick);
-        SceneManager.LoadScene("Start_room");
-        Host.Frame();
         SceneManager.sceneLoaded += Loaded;
         Host.Build(() =>
         {
-            new GameObject("TxMesh").AddComponent<TxMeshRotationRemove>().engNorFont = new Font();
-            GameObject failed = WindowTests.Window<PopUpUIStartTitleScene>("MsgText", "Charlie", "James", "Fail", "Charlie_H", "James_H", "Fail_H");
-            failed.AddComponent<UIPanel>();
-            failed.transform.Find("MsgText").gameObject.AddComponent<UILabel>();
+            BuildFailurePopup();
             Message<PopUpUIMessage>();
             Message<PopUpUIMessageSecond>();
         });
+    }
+
+    /// <summary>
+    /// The failure popup with the children its Find calls name, and the floating-text pool whose
+    /// fonts it uses, as a scene holds them; call inside a scene builder.
+    /// </summary>
+    internal static void BuildFailurePopup()
+    {
+        new GameObject("TxMesh").AddComponent<TxMeshRotationRemove>().engNorFont = new Font();
+        GameObject failed = WindowTests.Window<PopUpUIStartTitleScene>("MsgText", "Charlie", "James", "Fail", "Charlie_H", "James_H", "Fail_H");
+        failed.AddComponent<UIPanel>();
+        failed.transform.Find("MsgText").gameObject.AddComponent<UILabel>();
     }
 
     private static void Message<T>() where T : MonoBehaviour

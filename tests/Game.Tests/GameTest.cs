@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine stand-in is one global world.
@@ -31,6 +32,15 @@ public abstract class GameTest
         Host.Build(() => new GameObject("SavedData").AddComponent<UserInfo>());
         Singleton<UserInfo>.Instance.NextChapterObjName = chapter;
         Singleton<UserInfo>.Instance.bIsJoyStick = joyStick;
+    }
+
+    /// <summary>The opening room, loaded at a saved chapter and joystick mode.</summary>
+    protected static void LoadStartRoom(string chapter, bool joyStick)
+    {
+        Host.RegisterScene("Start_room", Program.BuildStartRoom);
+        SaveProgress(chapter, joyStick);
+        SceneManager.LoadScene("Start_room");
+        Host.Frame();
     }
 
     protected static GameObject Chapter(string name)

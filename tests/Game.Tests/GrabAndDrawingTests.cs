@@ -12,10 +12,7 @@ public class GrabAndDrawingTests : GameTest
 
     private static void OpenStartRoom(bool joyStick)
     {
-        Host.RegisterScene("Start_room", Program.BuildStartRoom);
-        SaveProgress("Intro_02", joyStick);
-        SceneManager.LoadScene("Start_room");
-        Host.Frame();
+        LoadStartRoom("Intro_02", joyStick);
     }
 
     private static GameObject Obj(string name, Vector3 position, bool active = true)

@@ -28,10 +28,7 @@ public class NarrationTests : GameTest
     /// <summary>The opening room in these languages, with EventMgr and BGMManager (cues of a second).</summary>
     private void OpenStartRoom(eLanguage audio, eLanguage sub)
     {
-        Host.RegisterScene("Start_room", Program.BuildStartRoom);
-        SaveProgress("Intro_01", false);
-        SceneManager.LoadScene("Start_room");
-        Host.Frame();
+        LoadStartRoom("Intro_01", false);
         Singleton<UserInfo>.Instance.SaveAudioLanguage(audio);
         Singleton<UserInfo>.Instance.SaveSubLanguage(sub);
         Host.Build(() =>

@@ -15,10 +15,7 @@ public class PhotoAndDrawerTests : GameTest
 
     private void OpenStartRoom(bool joyStick)
     {
-        Host.RegisterScene("Start_room", Program.BuildStartRoom);
-        SaveProgress("Intro_02", joyStick);
-        SceneManager.LoadScene("Start_room");
-        Host.Frame();
+        LoadStartRoom("Intro_02", joyStick);
         hero = Singleton<HeroChecker>.Instance.heroCtrl;
     }
 

@@ -19,16 +19,10 @@ public class QuickTimeEventTests : GameTest
 
     private void OpenStartRoom()
     {
-        Host.RegisterScene("Start_room", Program.BuildStartRoom);
-        SaveProgress("Intro_01", false);
-        SceneManager.LoadScene("Start_room");
-        Host.Frame();
+        LoadStartRoom("Intro_01", false);
         Host.Build(() =>
         {
-            new GameObject("TxMesh").AddComponent<TxMeshRotationRemove>().engNorFont = new Font();
-            GameObject failed = WindowTests.Window<PopUpUIStartTitleScene>("MsgText", "Charlie", "James", "Fail", "Charlie_H", "James_H", "Fail_H");
-            failed.AddComponent<UIPanel>();
-            failed.transform.Find("MsgText").gameObject.AddComponent<UILabel>();
+            FailureAndMessageTests.BuildFailurePopup();
         });
         popup = Singleton_PrefabUI<PopUpUIStartTitleScene>.instance;
     }

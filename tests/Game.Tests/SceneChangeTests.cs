@@ -18,11 +18,8 @@ public class SceneChangeTests : GameTest, IDisposable
 
     private void OpenStartRoom(string chapter, bool joyStick)
     {
-        Host.RegisterScene("Start_room", Program.BuildStartRoom);
+        LoadStartRoom(chapter, joyStick);
         Host.RegisterScene("loading", () => new GameObject("Loading").AddComponent<Loading>());
-        SaveProgress(chapter, joyStick);
-        SceneManager.LoadScene("Start_room");
-        Host.Frame();
         SceneManager.sceneLoaded += Loaded;
     }
 

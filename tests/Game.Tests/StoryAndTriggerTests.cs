@@ -12,10 +12,7 @@ public class StoryAndTriggerTests : GameTest
     /// <summary>The opening room in joystick mode, on the chapter whose scene-change volume is off.</summary>
     internal static HeroController OpenStartRoom()
     {
-        Host.RegisterScene("Start_room", Program.BuildStartRoom);
-        SaveProgress("Intro_02", true);
-        SceneManager.LoadScene("Start_room");
-        Host.Frame();
+        LoadStartRoom("Intro_02", true);
         return Singleton<HeroChecker>.Instance.heroCtrl;
     }
 

@@ -18,10 +18,7 @@ public class TouchAndItemTests : GameTest
 
     public TouchAndItemTests()
     {
-        Host.RegisterScene("Start_room", Program.BuildStartRoom);
-        SaveProgress("Intro_02", false);
-        SceneManager.LoadScene("Start_room");
-        Host.Frame();
+        LoadStartRoom("Intro_02", false);
         Host.Build(() =>
         {
             mgr = new GameObject("EventMgr").AddComponent<EventMgr>();

@@ -11,11 +11,8 @@ public class WindowTests : GameTest
 {
     private static void OpenStartRoom()
     {
-        Host.RegisterScene("Start_room", Program.BuildStartRoom);
+        LoadStartRoom("Intro_01", false);
         Host.RegisterScene("loading", () => new GameObject("Loading").AddComponent<Loading>());
-        SaveProgress("Intro_01", false);
-        SceneManager.LoadScene("Start_room");
-        Host.Frame();
     }
 
     /// <summary>A closed window holding the children its transform.Find calls name.</summary>
