@@ -169,12 +169,12 @@ public class HeroController : MonoBehaviour
             heroController.Move(move * moveSpeed * Time.deltaTime);
         }
 
-        if (bIsTouched && Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButtonDown(0) && Singleton<EventMgr>.Instance != null)
         {
-            RaycastHit hit;
-            if (Physics.Raycast(mainCamera.ScreenPointToRay(Input.mousePosition), out hit) && Singleton<EventMgr>.Instance != null)
+            GameObject obj = TouchedObj(Input.mousePosition.x, Input.mousePosition.y);
+            if (obj != null)
             {
-                Singleton<EventMgr>.Instance.StartTouchEvent(hit.collider.gameObject);
+                Singleton<EventMgr>.Instance.StartTouchEvent(obj);
             }
         }
     }
