@@ -305,25 +305,20 @@ namespace UnityEngine
         internal static void UpdateTriggers()
         {
             List<Collider> live = Live();
-            List<KeyValuePair<Collider, Collider>> now = new List<KeyValuePair<Collider, Collider>>();
-            foreach (Collider trigger in live)
-            {
-                if (!trigger.isTrigger)
-                    continue;
-                foreach (Collider other in live)
-                    if (other.gameObject != trigger.gameObject && Moves(other) && IndexOf(now, trigger, other) < 0 && Overlap(trigger, other))
-                        now.Add(new KeyValuePair<Collider, Collider>(trigger, other));
-            }
-            List<KeyValuePair<Collider, Collider>> before = new List<KeyValuePair<Collider, Collider>>(touching);
-            touching.Clear();
-            touching.AddRange(now);
+            List<KeyValuePair<Collider, Collider>> now = Overlapping(live, c => c.isTrigger, Moves);
+            List<KeyValuePair<Collider, Collider>> before = Keep(touching, now);
             foreach (KeyValuePair<Collider, Collider> p in before)
                 if (IndexOf(now, p.Key, p.Value) < 0 && p.Key != null && p.Value != null)
-                    Notify(p, "OnTriggerExit");
+                    Notify(p, "OnTriggerExit", c => c);
             foreach (KeyValuePair<Collider, Collider> p in now)
                 if (IndexOf(before, p.Key, p.Value) < 0)
-                    Notify(p, "OnTriggerEnter");
-            UpdateCollisions(live);
+                    Notify(p, "OnTriggerEnter", c => c);
+
+            now = Overlapping(live, c => !c.isTrigger && Falls(c), c => !c.isTrigger);
+            before = Keep(colliding, now);
+            foreach (KeyValuePair<Collider, Collider> p in now)
+                if (IndexOf(before, p.Key, p.Value) < 0)
+                    Notify(p, "OnCollisionEnter", c => new Collision { collider = c });
         }
 
         private static bool Falls(Collider c)
@@ -332,36 +327,37 @@ namespace UnityEngine
             return body != null && !body.isKinematic;
         }
 
-        private static void UpdateCollisions(List<Collider> live)
+        /// <summary>Each overlapping pair of a collider that is first and one of another object that is other.</summary>
+        private static List<KeyValuePair<Collider, Collider>> Overlapping(List<Collider> live, System.Func<Collider, bool> first, System.Func<Collider, bool> other)
         {
-            List<KeyValuePair<Collider, Collider>> now = new List<KeyValuePair<Collider, Collider>>();
-            foreach (Collider body in live)
+            List<KeyValuePair<Collider, Collider>> pairs = new List<KeyValuePair<Collider, Collider>>();
+            foreach (Collider a in live)
             {
-                if (body.isTrigger || !Falls(body))
+                if (!first(a))
                     continue;
-                foreach (Collider other in live)
-                    if (!other.isTrigger && other.gameObject != body.gameObject && IndexOf(now, body, other) < 0 && Overlap(body, other))
-                        now.Add(new KeyValuePair<Collider, Collider>(body, other));
+                foreach (Collider b in live)
+                    if (b.gameObject != a.gameObject && other(b) && IndexOf(pairs, a, b) < 0 && Overlap(a, b))
+                        pairs.Add(new KeyValuePair<Collider, Collider>(a, b));
             }
-            List<KeyValuePair<Collider, Collider>> before = new List<KeyValuePair<Collider, Collider>>(colliding);
-            colliding.Clear();
-            colliding.AddRange(now);
-            foreach (KeyValuePair<Collider, Collider> p in now)
-                if (IndexOf(before, p.Key, p.Value) < 0)
-                {
-                    foreach (MonoBehaviour mb in p.Key.gameObject.GetComponents<MonoBehaviour>())
-                        Engine.Call(mb, "OnCollisionEnter", new Collision { collider = p.Value });
-                    foreach (MonoBehaviour mb in p.Value.gameObject.GetComponents<MonoBehaviour>())
-                        Engine.Call(mb, "OnCollisionEnter", new Collision { collider = p.Key });
-                }
+            return pairs;
         }
 
-        private static void Notify(KeyValuePair<Collider, Collider> pair, string message)
+        /// <summary>Keeps this frame's pairs and returns last frame's.</summary>
+        private static List<KeyValuePair<Collider, Collider>> Keep(List<KeyValuePair<Collider, Collider>> kept, List<KeyValuePair<Collider, Collider>> now)
+        {
+            List<KeyValuePair<Collider, Collider>> before = new List<KeyValuePair<Collider, Collider>>(kept);
+            kept.Clear();
+            kept.AddRange(now);
+            return before;
+        }
+
+        /// <summary>Sends the message to both objects, each with what it met as argument gives it.</summary>
+        private static void Notify(KeyValuePair<Collider, Collider> pair, string message, System.Func<Collider, object> argument)
         {
             foreach (MonoBehaviour mb in pair.Key.gameObject.GetComponents<MonoBehaviour>())
-                Engine.Call(mb, message, pair.Value);
+                Engine.Call(mb, message, argument(pair.Value));
             foreach (MonoBehaviour mb in pair.Value.gameObject.GetComponents<MonoBehaviour>())
-                Engine.Call(mb, message, pair.Key);
+                Engine.Call(mb, message, argument(pair.Key));
         }
     }
 }
