@@ -107,14 +107,7 @@ public class HeroControlTests : GameTest
         GameObject opened = null;
         Host.Build(() =>
         {
-            new GameObject("BGMManager").AddComponent<BGMManager>();
-            EventMgr mgr = new GameObject("EventMgr").AddComponent<EventMgr>();
-            Host.Set(mgr, "distancRange", 5f);
-            GameObject icon = new GameObject("Icon");
-            icon.transform.SetParent(mgr.transform);
-            foreach (string name in new[] { "Pick", "Click", "Hide", "Lock", "Open", "Eye", "Pinch", "Throw", "Pull" })
-                WindowTests.Child(icon.transform, name).SetActive(false);
-            icon.AddComponent<EventMgrItem>();
+            StoryAndTriggerTests.EventMgr();
             opened = Obj("Opened", active: false);
             GameObject drawer = Obj("Drawer", new Vector3(0f, 0.6f, 2f));
             drawer.AddComponent<BoxCollider>();

@@ -201,14 +201,7 @@ public class PhotoAndDrawerTests : GameTest
         GameObject end = null;
         Host.Build(() =>
         {
-            mgr = new GameObject("EventMgr").AddComponent<EventMgr>();
-            Host.Set(mgr, "distancRange", 5f);
-            Host.Set(mgr, "listNormalEvents", new List<GameObject>());
-            GameObject marker = WindowTests.Child(mgr.transform, "Icon");
-            foreach (eTouchIcon icon in System.Enum.GetValues(typeof(eTouchIcon)))
-                WindowTests.Child(marker.transform, icon.ToString().Substring(2)).SetActive(false);
-            marker.AddComponent<EventMgrItem>();
-            new GameObject("BGMManager").AddComponent<BGMManager>();
+            mgr = StoryAndTriggerTests.EventMgr();
             Singleton<HeroChecker>.Instance.joyStickbtn = Off("MovePad");
             GameObject desk = new GameObject("Desk");
             desk.transform.position = new Vector3(0f, 0.6f, 3f);

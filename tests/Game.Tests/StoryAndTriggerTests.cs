@@ -50,15 +50,22 @@ public class StoryAndTriggerTests : GameTest
         Host.SetKey(KeyCode.W, false);
     }
 
-    /// <summary>EventMgr with one icon item, as the scene holds it (serialized lists start empty).</summary>
-    internal static EventMgr EventMgr()
+    /// <summary>
+    /// EventMgr with its icon items ("Item", each with its nine icon children), and the BGMManager
+    /// the items play through, as the scene holds them (serialized lists start empty).
+    /// </summary>
+    internal static EventMgr EventMgr(int items = 1)
     {
         new GameObject("BGMManager").AddComponent<BGMManager>();
         GameObject root = new GameObject("EventMgr");
-        GameObject item = WindowTests.Child(root.transform, "Item");
-        foreach (string icon in new[] { "Pick", "Click", "Hide", "Lock", "Open", "Eye", "Pinch", "Throw", "Pull" })
-            WindowTests.Child(item.transform, icon).SetActive(false);
-        item.AddComponent<EventMgrItem>();
+        for (int i = 0; i < items; i++)
+        {
+            GameObject item = new GameObject("Item");
+            item.transform.SetParent(root.transform);
+            foreach (string icon in new[] { "Pick", "Click", "Hide", "Lock", "Open", "Eye", "Pinch", "Throw", "Pull" })
+                WindowTests.Child(item.transform, icon).SetActive(false);
+            item.AddComponent<EventMgrItem>();
+        }
         EventMgr mgr = root.AddComponent<EventMgr>();
         Host.Set(mgr, "distancRange", 5f);
         Host.Set(mgr, "listNormalEvents", new List<GameObject>());

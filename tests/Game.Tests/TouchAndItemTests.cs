@@ -21,17 +21,7 @@ public class TouchAndItemTests : GameTest
         LoadStartRoom("Intro_02", false);
         Host.Build(() =>
         {
-            mgr = new GameObject("EventMgr").AddComponent<EventMgr>();
-            Host.Set(mgr, "distancRange", 5f);
-            Host.Set(mgr, "listNormalEvents", new List<GameObject>());
-            for (int i = 0; i < 4; i++)
-            {
-                GameObject item = WindowTests.Child(mgr.transform, "Item" + i);
-                foreach (string icon in Icons)
-                    WindowTests.Child(item.transform, icon).SetActive(false);
-                item.AddComponent<EventMgrItem>();
-            }
-            new GameObject("BGMManager").AddComponent<BGMManager>();
+            mgr = StoryAndTriggerTests.EventMgr(4);
             new GameObject("Blur").AddComponent<SuperBlur.SuperBlur>().gameObject.AddComponent<HeroBlurCtrl>();
             List<UISprite> slots = new List<UISprite>();
             for (int i = 0; i < 3; i++)
