@@ -20,6 +20,8 @@ public class HeroController : MonoBehaviour
     [SerializeField]
     private float throwSpeed = 8f;
 
+    // Touch picking hits only event objects, on layer 11, as SafeBoxCtrl and ReelCtrl do.
+    private int eventObjLayerMask = 1 << 11;
     private float pitch;
     private Vector3 lastMousePos;
 
@@ -85,7 +87,7 @@ public class HeroController : MonoBehaviour
     private GameObject TouchedObj(float x, float y)
     {
         RaycastHit hit;
-        if (!bIsTouched || !Physics.Raycast(mainCamera.ScreenPointToRay(new Vector3(x, y, 0f)), out hit))
+        if (!bIsTouched || !Physics.Raycast(mainCamera.ScreenPointToRay(new Vector3(x, y, 0f)), out hit, Mathf.Infinity, eventObjLayerMask))
             return null;
         return hit.collider.gameObject;
     }

@@ -265,7 +265,7 @@ public class SoundPhoneMemoTests : GameTest
         {
             click = Room.EventMgr().transform.Find("Item/Click").gameObject;
             memo = Memo(eng);
-            Room.Volume("Drawer", 0f, 0.6f, 2f, 0.5f, false).AddComponent<TouchEvents>().touchIcon = eTouchIcon.e_Click;
+            Room.Touchable("Drawer").AddComponent<TouchEvents>().touchIcon = eTouchIcon.e_Click;
         });
         UILabel text = Part<UILabel>(memo, "Text");
         Assert.Same(eng, text.ambigiousFont);
@@ -306,7 +306,7 @@ public class SoundPhoneMemoTests : GameTest
             Room.EventMgr();
             memo = Memo(null);
             followUp = new GameObject("Narration");
-            With(Room.Volume("Note", 0f, 0.6f, 2f, 0.5f, false).AddComponent<TouchEvents>(), "activeObjs", new[] { memo.gameObject })
+            With(Room.Touchable("Note").AddComponent<TouchEvents>(), "activeObjs", new[] { memo.gameObject })
                 .touchIcon = eTouchIcon.e_Click;
         });
         Host.Run(0.2f);

@@ -26,6 +26,14 @@ public class StoryAndTriggerTests : GameTest
         return go;
     }
 
+    /// <summary>A solid box on the touch layer, two metres ahead at eye height.</summary>
+    internal static GameObject Touchable(string name)
+    {
+        GameObject go = Volume(name, 0f, 0.6f, 2f, 0.5f, false);
+        go.layer = 11;
+        return go;
+    }
+
     private static T On<T>(string name, float z, float depth = 0.5f) where T : Component
     {
         return Volume(name, 0f, 0f, z, depth).AddComponent<T>();
@@ -129,7 +137,7 @@ public class StoryAndTriggerTests : GameTest
             EventMgr();
             first = Obj("FirstClue", false);
             second = Obj("SecondClue", false);
-            TouchEventsWithStoryCheck drawer = Volume("Drawer", 0f, 0.6f, 2f, 0.5f, false).AddComponent<TouchEventsWithStoryCheck>();
+            TouchEventsWithStoryCheck drawer = Touchable("Drawer").AddComponent<TouchEventsWithStoryCheck>();
             drawer.touchIcon = eTouchIcon.e_Click;
             Host.Set(drawer, "firstStoryObjs", Turns(first));
             Host.Set(drawer, "secondStoryObjs", Turns(second));
