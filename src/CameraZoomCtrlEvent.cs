@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A camera zoom that an event ends: EndedZoom brings the camera back, turns the zoom off and sends
+/// A camera zoom that an event ends: EndedZoom brings the camera back and sends
 /// PathEnded to its object, so a touch event there (EventTouchDrag) hands control back.
 /// </summary>
 public class CameraZoomCtrlEvent : CameraZoomCtrlWithEnable

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Enabled, moves the hero's camera to zoomTarget over zoomTime, to look at a puzzle; EndedZoom
-/// brings it back to where it was over the same time, then calls onEnded and turns itself off.
+/// brings it back to where it was over the same time, then calls onEnded. It stays enabled, so
+/// the puzzle object it sits on zooms again each time it comes back on.
 /// </summary>
 public class CameraZoomCtrlWithEnable : MonoBehaviour
 {
@@ -47,11 +48,7 @@ public class CameraZoomCtrlWithEnable : MonoBehaviour
 
         cam.position = toPos;
         cam.rotation = toRot;
-        if (back)
-        {
-            enabled = false;
-            if (onEnded != null)
-                onEnded();
-        }
+        if (back && onEnded != null)
+            onEnded();
     }
 }

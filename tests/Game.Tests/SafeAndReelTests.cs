@@ -391,6 +391,10 @@ public class SafeAndReelTests : GameTest, IDisposable
         Assert.False(reel.gameObject.activeSelf);
         Assert.True(HeroFree());
         Assert.True(Back());
+
+        reel.gameObject.SetActive(true);
+        Host.Run(1.1f);
+        Assert.True(Near(Camera.main.transform.position, new Vector3(0f, 0.6f, 1f)));
     }
 
     [Fact]
