@@ -63,11 +63,29 @@ namespace SimpleJSON
         }
     }
 
-    /// <summary>What a read past the end gives: a node standing for one not made yet, equal to null.</summary>
+    /// <summary>
+    /// What a read past the end gives: a node standing for one not made yet, equal to null. A write
+    /// through it makes that node an array holding what is written and adds it to the node read.
+    /// </summary>
     public class JSONLazyCreator : JSONNode
     {
+        private JSONNode m_Node;
+
         public JSONLazyCreator(JSONNode aNode)
         {
+            m_Node = aNode;
+        }
+
+        public override JSONNode this[int aIndex]
+        {
+            set { Add(null, value); }
+        }
+
+        public override void Add(string aKey, JSONNode aItem)
+        {
+            JSONArray tmp = new JSONArray();
+            tmp.Add(aKey, aItem);
+            m_Node.Add(null, tmp);
         }
 
         public override bool Equals(object obj)

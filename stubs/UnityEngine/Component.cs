@@ -70,14 +70,29 @@ namespace UnityEngine
             owner.SendMessage(methodName, value, options);
         }
 
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            owner.SendMessage(methodName, null, options);
+        }
+
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             owner.SendMessageUpwards(methodName, value, options);
         }
 
+        public void SendMessageUpwards(string methodName, SendMessageOptions options)
+        {
+            owner.SendMessageUpwards(methodName, null, options);
+        }
+
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             owner.BroadcastMessage(methodName, value, options);
+        }
+
+        public void BroadcastMessage(string methodName, SendMessageOptions options)
+        {
+            owner.BroadcastMessage(methodName, null, options);
         }
     }
 

@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics, done plainly: every collider is a box around its transform.
 // Raycasts hit the nearest enabled collider of an active object; once a frame a trigger that
-// starts or stops overlapping a collider whose object has a Rigidbody or a CharacterController
-// sends OnTriggerEnter/OnTriggerExit to both objects, and a solid collider of an object with a
+// starts or stops overlapping a collider, where either object has a Rigidbody or a
+// CharacterController, sends OnTriggerEnter/OnTriggerExit to both objects, and a solid collider of an object with a
 // non-kinematic Rigidbody that starts touching another solid collider sends OnCollisionEnter to
 // both. Rigidbodies hold their values.
 using System.Collections.Generic;
@@ -305,7 +305,7 @@ namespace UnityEngine
         internal static void UpdateTriggers()
         {
             List<Collider> live = Live();
-            List<KeyValuePair<Collider, Collider>> now = Overlapping(live, c => c.isTrigger, Moves);
+            List<KeyValuePair<Collider, Collider>> now = Overlapping(live, c => c.isTrigger, (a, b) => Moves(a) || Moves(b));
             List<KeyValuePair<Collider, Collider>> before = Keep(touching, now);
             foreach (KeyValuePair<Collider, Collider> p in before)
                 if (IndexOf(now, p.Key, p.Value) < 0 && p.Key != null && p.Value != null)
@@ -314,7 +314,7 @@ namespace UnityEngine
                 if (IndexOf(before, p.Key, p.Value) < 0)
                     Notify(p, "OnTriggerEnter", c => c);
 
-            now = Overlapping(live, c => !c.isTrigger && Falls(c), c => !c.isTrigger);
+            now = Overlapping(live, c => !c.isTrigger && Falls(c), (a, b) => !b.isTrigger);
             before = Keep(colliding, now);
             foreach (KeyValuePair<Collider, Collider> p in now)
                 if (IndexOf(before, p.Key, p.Value) < 0)
@@ -327,8 +327,8 @@ namespace UnityEngine
             return body != null && !body.isKinematic;
         }
 
-        /// <summary>Each overlapping pair of a collider that is first and one of another object that is other.</summary>
-        private static List<KeyValuePair<Collider, Collider>> Overlapping(List<Collider> live, System.Func<Collider, bool> first, System.Func<Collider, bool> other)
+        /// <summary>Each overlapping pair of a collider that is first and one of another object that goes with it.</summary>
+        private static List<KeyValuePair<Collider, Collider>> Overlapping(List<Collider> live, System.Func<Collider, bool> first, System.Func<Collider, Collider, bool> with)
         {
             List<KeyValuePair<Collider, Collider>> pairs = new List<KeyValuePair<Collider, Collider>>();
             foreach (Collider a in live)
@@ -336,7 +336,7 @@ namespace UnityEngine
                 if (!first(a))
                     continue;
                 foreach (Collider b in live)
-                    if (b.gameObject != a.gameObject && other(b) && IndexOf(pairs, a, b) < 0 && Overlap(a, b))
+                    if (b.gameObject != a.gameObject && with(a, b) && IndexOf(pairs, a, b) < 0 && Overlap(a, b))
                         pairs.Add(new KeyValuePair<Collider, Collider>(a, b));
             }
             return pairs;

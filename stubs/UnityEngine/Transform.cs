@@ -17,7 +17,12 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get; set; } = Vector3.zero;
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        private Quaternion localRot = Quaternion.identity;
+        public Quaternion localRotation
+        {
+            get { return localRot; }
+            set { localRot = Quaternion.Normalize(value); }
+        }
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent
