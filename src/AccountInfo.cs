@@ -1188,8 +1188,8 @@ public class AccountInfo : Singleton<AccountInfo> {
     }
 
     /// <summary>
-    /// Uses the first destroyed land the dictionary enumerates, and dictionary order carries no
-    /// meaning. With none, the default date is returned.
+    /// The latest destroyed date of the lands destroyed in the world boss window. With none, the
+    /// default date is returned.
     /// </summary>
     public void GetLastDestoryedLandDate(out DateTime OutInDate) {
         List<int> DestoryedLandNumbers = null;
@@ -1197,6 +1197,11 @@ public class AccountInfo : Singleton<AccountInfo> {
 
         if (DestoryedLandNumbers.Count > 0) {
             OutInDate = Singleton<AccountInfo>.Instance.dominionLandInfoList[DestoryedLandNumbers[0]].destoryedDate;
+            foreach (int landNumber in DestoryedLandNumbers) {
+                if (Singleton<AccountInfo>.Instance.dominionLandInfoList[landNumber].destoryedDate > OutInDate) {
+                    OutInDate = Singleton<AccountInfo>.Instance.dominionLandInfoList[landNumber].destoryedDate;
+                }
+            }
         } else {
             OutInDate = Utility.Game.DEFAULT_DATE_TIME;
         }
