@@ -36,6 +36,14 @@ public class ReStartSoundPlay : MonoBehaviour
         {
             StartCoroutine (ObjSoundsPlay ());
         }
+        else
+        {
+            // No clips to wait out: the lock ends at once.
+            if (touchScreen != null)
+                touchScreen.SetActive (true);
+
+            thisCol.enabled = true;
+        }
     }
 
     private IEnumerator ObjSoundsPlay ()

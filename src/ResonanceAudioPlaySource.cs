@@ -52,8 +52,8 @@ public class ResonanceAudioPlaySource : MonoBehaviour
 
 		public void Play ()
 		{
-				// Calls made while playing are ignored; only Stop or the end of a one-shot clears
-				// the flag.
+				// Calls made while playing are ignored; only Stop, the end of a one-shot or the
+				// object going off clears the flag.
 				if (bIsPlaying) {
 						return;
 				}
@@ -66,6 +66,12 @@ public class ResonanceAudioPlaySource : MonoBehaviour
 				bIsPlaying = true;
 				StartCoroutine (AudioPlay ());
 				
+		}
+
+		// Going off ends the play coroutine, so the flag is cleared for the next Play.
+		void OnDisable ()
+		{
+				bIsPlaying = false;
 		}
 
 		void Stop ()

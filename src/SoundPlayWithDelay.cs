@@ -344,7 +344,7 @@ public class SoundPlayWithDelay : MonoBehaviour
     /// <summary>
     /// With no audioClip, this object acts as an instant trigger. It applies every start and end
     /// toggle at once, then either disables itself or announces its event upwards. Either way, the
-    /// coroutine below still starts.
+    /// coroutine below does not start.
     /// </summary>
     private void OnEnable()
     {
@@ -359,7 +359,8 @@ public class SoundPlayWithDelay : MonoBehaviour
             {
                 for (int i = 0; i < ActiveObjs.Count; i++)
                 {
-                    ActiveObjs[i].SetActive(true);
+                    if (ActiveObjs[i] != null)
+                        ActiveObjs[i].SetActive(true);
                 }
             }
 
@@ -457,6 +458,7 @@ public class SoundPlayWithDelay : MonoBehaviour
                 transform.SendMessageUpwards(EventSendMessageName.ToString(), gameObject);
             }
 
+            return;
         }
 
         // PlaySound and PlayVRSound use the audioSource and vrAudioSource fields, which are only
@@ -595,7 +597,7 @@ public class SoundPlayWithDelay : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike the instant-trigger branch in OnEnable, these loops do not skip null entries.
+    /// As in the instant-trigger branch in OnEnable, these loops skip null entries.
     /// </summary>
     void StartFunctrions()
     {
@@ -608,7 +610,8 @@ public class SoundPlayWithDelay : MonoBehaviour
         {
             for (int i = 0; i < ActiveObjs.Count; i++)
             {
-                ActiveObjs[i].SetActive(true);
+                if (ActiveObjs[i] != null)
+                    ActiveObjs[i].SetActive(true);
             }
         }
 
@@ -616,7 +619,8 @@ public class SoundPlayWithDelay : MonoBehaviour
         {
             foreach (var a in ActiveAnimator)
             {
-                a.enabled = true;
+                if (a != null)
+                    a.enabled = true;
             }
         }
 
@@ -632,7 +636,8 @@ public class SoundPlayWithDelay : MonoBehaviour
         {
             foreach (var a in StartActiveObjs)
             {
-                a.gameObject.SetActive(true);
+                if (a != null)
+                    a.gameObject.SetActive(true);
             }
         }
 
@@ -640,7 +645,8 @@ public class SoundPlayWithDelay : MonoBehaviour
         {
             foreach (var a in StartDisableObjs)
             {
-                a.gameObject.SetActive(false);
+                if (a != null)
+                    a.gameObject.SetActive(false);
             }
         }
     }
@@ -772,7 +778,8 @@ public class SoundPlayWithDelay : MonoBehaviour
             {
                 foreach (var a in EndedActiveObjs)
                 {
-                    a.SetActive(true);
+                    if (a != null)
+                        a.SetActive(true);
                 }
             }
 
@@ -780,7 +787,8 @@ public class SoundPlayWithDelay : MonoBehaviour
             {
                 foreach (var a in EndedDisableObjs)
                 {
-                    a.SetActive(false);
+                    if (a != null)
+                        a.SetActive(false);
                 }
             }
 
@@ -935,9 +943,9 @@ public class SoundPlayWithDelay : MonoBehaviour
             float audioDelay = audioSource.clip.length;
             yield return YieldInstructionCache.WaitForSeconds(audioDelay);
             
-            // Checks the Korean text field no matter which subtitle language is shown, so Korean
-            // text must be set for the subtitle cleanup to run.
-            if (!string.IsNullOrEmpty(text))
+            // Runs when any language's text is set, so the subtitle of whichever language was
+            // shown is cleaned up.
+            if (!string.IsNullOrEmpty(text + engText + chnText + japText))
             {
                 if (UISub)
                 {
@@ -980,7 +988,8 @@ public class SoundPlayWithDelay : MonoBehaviour
             {
                 foreach (var a in EndedActiveObjs)
                 {
-                    a.SetActive(true);
+                    if (a != null)
+                        a.SetActive(true);
                 }
             }
 
@@ -988,7 +997,8 @@ public class SoundPlayWithDelay : MonoBehaviour
             {
                 foreach (var a in EndedDisableObjs)
                 {
-                    a.SetActive(false);
+                    if (a != null)
+                        a.SetActive(false);
                 }
             }
 

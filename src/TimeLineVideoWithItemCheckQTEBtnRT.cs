@@ -35,7 +35,7 @@ public class TimeLineVideoWithItemCheckQTEBtnRT : MonoBehaviour {
     /// </summary>
     bool bIsPlaying = false;
     /// <summary>
-    /// Guards the tap path so Update runs ItemCheck only once per enable.
+    /// Guards ItemCheck so it runs only once per enable, on a tap or when the timeline ends.
     /// </summary>
     bool bIsCheck = false;
 
@@ -73,9 +73,12 @@ public class TimeLineVideoWithItemCheckQTEBtnRT : MonoBehaviour {
         }
         verticalTimeLine.playableDirector.Play();
         bIsPlaying = true;
-        // Runs ItemCheck after the full timeline duration, even if a tap already ran it.
+        // Runs ItemCheck after the full timeline duration, unless a tap already ran it.
         yield return YieldInstructionCache.WaitForSeconds((float)verticalTimeLine.playableDirector.duration);
-        ItemCheck();
+        if(!bIsCheck) {
+            bIsCheck = true;
+            ItemCheck();
+        }
     }
 
     void Update() {

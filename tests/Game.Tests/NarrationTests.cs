@@ -224,6 +224,21 @@ public class NarrationTests : GameTest
     }
 
     [Fact]
+    public void LineWithNoClipHandsItsEventOnAtOnceAndPlaysNoGuideCueAfter()
+    {
+        OpenStartRoom(eLanguage.KOR, eLanguage.KOR);
+        Host.Set(Singleton<BGMManager>.Instance, "missionGuide", Clip("mission", 3f));
+        Story((first, second) => Set(WindowTests.Child(first, "Line").AddComponent<SoundPlayWithDelay>(),
+            "EventSendMessageName", EventSendMessageName.DrawingEvent, "EventActiveObj", second.gameObject));
+
+        // Drawing mode and the action cue of a second at once; no mission cue follows.
+        Host.Frame();
+        Assert.True(Singleton<HeroChecker>.Instance.bIsDrawingMode && effects.isPlaying);
+        Host.Run(1.5f);
+        Assert.False(effects.isPlaying);
+    }
+
+    [Fact]
     public void LoopingCallRepeatsAfterItsGapUntilTheHeroWalksIntoIt()
     {
         OpenStartRoom(eLanguage.KOR, eLanguage.KOR);

@@ -404,4 +404,31 @@ public class QuickTimeEventTests : GameTest
         Host.Run(2.1f);
         Assert.True(fell.activeSelf && ledge.activeSelf);
     }
+
+    [Fact]
+    public void TappedCutsceneBranchIsNotRunAgainWhenTheTimelineEnds()
+    {
+        OpenStartRoom();
+        QTEBtnWithTimeLineChecker btn = null;
+        GameObject saved = null, knife = null;
+        Host.Build(() =>
+        {
+            btn = Qte<QTEBtnWithTimeLineChecker>();
+            saved = Off("Saved");
+            knife = With(Off("KnifeCut").AddComponent<TimeLineVideoWithItemCheckQTEBtnRT>(), "checkItem", "Knife", "qteBtn", btn,
+                "verticalTimeLine", Video(Off("KnifeVideo"), 3), "successActiveObjs", new[] { saved }).gameObject;
+        });
+        Singleton<UserInfo>.Instance.AddItem("Knife");
+        knife.SetActive(true);
+        Host.Run(1f);
+        btn.gameObject.SetActive(true);
+        btn.OnClickQTEBtn();
+        Host.Frame();
+        Assert.True(saved.activeSelf);
+
+        // The next shot takes it away again; the timeline's end does not bring it back.
+        saved.SetActive(false);
+        Host.Run(2.5f);
+        Assert.False(saved.activeSelf);
+    }
 }
