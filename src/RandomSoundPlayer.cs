@@ -79,6 +79,10 @@ public class RandomSoundPlayer : MonoBehaviour {
     }
 
     private System.Collections.IEnumerator randomPlay() {
+        // Without clips there is nothing to pick from.
+        if (audioDelay == null) {
+            yield break;
+        }
         if (StartDelayTime > 0) {
             yield return YieldInstructionCache.WaitForSeconds(StartDelayTime);
         }

@@ -56,9 +56,13 @@ public class ScrollValueWithSounds : MonoBehaviour
         // throws even when there are no clips.
         var curValue = scv.centerOnChild.centeredObject.name;
 
-        // Without clips the method returns early, so ScrollChangeDelegate is not called either.
+        // Without clips nothing plays, but the child is still reported.
         if (clips == null || clips.Count <= 0)
+        {
+            if (ScrollChangeDelegate != null)
+                ScrollChangeDelegate (curValue);
             return;
+        }
 
         // Child names map to clip indexes 0 to 3, so clips needs four entries. Other names play
         // nothing but are still reported.

@@ -139,6 +139,9 @@ public class SoundPlayLoopWithDelay : MonoBehaviour {
             audioSource.volume = volume;
             audioSource.playOnAwake = false;
             audioSource.minDistance = SoundRange;
+            if (audioMixer != null) {
+                audioSource.outputAudioMixerGroup = audioMixer;
+            }
             StartCoroutine(PlaySound());
         }
         else {

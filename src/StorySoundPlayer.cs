@@ -82,7 +82,7 @@ public class StorySoundPlayer : MonoBehaviour {
 
         if (bIsVRSound) {
         }
-        else {
+        else if (audioSource != null) {
             // 비 VR 재생
             audioSource.Play();
         }

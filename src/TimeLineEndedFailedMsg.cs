@@ -15,9 +15,11 @@ public class TimeLineEndedFailedMsg : MonoBehaviour {
 	}
 	
     IEnumerator PlayVertical() {
-        // Autoplay is turned off so the video and timeline start only here, in order.
+        // Autoplay is turned off, and a timeline that it already started when the root was
+        // activated is stopped, so the video and timeline start only here, in order.
         if (verticalTimeLine.playableDirector.playOnAwake) {
             verticalTimeLine.playableDirector.playOnAwake = false;
+            verticalTimeLine.playableDirector.Stop();
         }
 
         if (verticalTimeLine.videoPlayer.playOnAwake) {

@@ -49,8 +49,9 @@ public class TimeLineTriggerChecker : MonoBehaviour {
     {
         if (col.tag.Equals(tagName))
         {
-            // Fires only once; later entries are ignored.
-            if (bIsHit)
+            // Fires only once, and not at all when Start found no rigidbodies; later entries are
+            // ignored.
+            if (bIsHit || targetObjRig == null)
                 return;
 
             bIsHit = true;
