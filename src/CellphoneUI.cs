@@ -33,6 +33,7 @@ public class CellphoneUI : Singleton_PrefabUI<CellphoneUI>
     {
         if (bIsInit)
             return;
+        bIsInit = true;
         base.Init();        
     }
     void SetDefaultVelues()

@@ -20,7 +20,7 @@ public class TxMeshFadeIn : MonoBehaviour {
 
         while(gameObject.activeSelf) {
             // Remaining fraction, e.g. 0.5 s left of 2 s gives 0.25, so alpha is 0.75.
-            float clampVal = Mathf.Clamp((Endtime - Time.time) / fadeInTime, 0f, 1f);
+            float clampVal = fadeInTime > 0f ? Mathf.Clamp((Endtime - Time.time) / fadeInTime, 0f, 1f) : 0f;
             textmesh.alpha = 1f - clampVal;
 
             // Alpha is forced to exactly 1 when time runs out.

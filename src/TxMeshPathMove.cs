@@ -22,7 +22,7 @@ public class TxMeshPathMove : MonoBehaviour {
 
     private void Start() {
         // Anchor points are read once at start, so later curve edits are not picked up here.
-        paths = bezierCurve.GetAnchorPoints();
+        paths = bezierCurve != null ? bezierCurve.GetAnchorPoints() : null;
         rig = GetComponent<Rigidbody>();
     }
 
