@@ -90,7 +90,8 @@ public class UIItemManager : Singleton<UIItemManager> {
         
         items.Remove(itemName);
         string spriteName = GetItemSpriteName(itemName);
-        // Every active slot showing the item's icon is hidden, not just the first one.
+        // Only the first active slot showing the item's icon is hidden, as two items without an
+        // icon share the empty name.
         for (int i = 0; i < sprites.Count; i++)
         {
             if (sprites[i].gameObject.activeSelf == false)
@@ -99,6 +100,7 @@ public class UIItemManager : Singleton<UIItemManager> {
             if(sprites[i].spriteName.Equals(spriteName))
             {
                 sprites[i].gameObject.SetActive(false);
+                break;
             }
         }
 

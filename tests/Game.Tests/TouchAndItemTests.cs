@@ -328,6 +328,15 @@ public class TouchAndItemTests : GameTest
     }
 
     [Fact]
+    public void RemovingOneOfTwoItemsWithoutAnIconHidesOnlyItsOwnSlot()
+    {
+        Singleton<UIItemManager>.Instance.AddItem("Rope");
+        Singleton<UIItemManager>.Instance.AddItem("Torch");
+        Singleton<UIItemManager>.Instance.RemoveItem("Rope");
+        Assert.Equal(new[] { "", null, null }, new[] { Slot(0), Slot(1), Slot(2) });
+    }
+
+    [Fact]
     public void ItemGatedTouchesRunTheirFailureListsWithoutTheItemAndTheirSuccessListsWithIt()
     {
         TouchActionWithItem door = null;
