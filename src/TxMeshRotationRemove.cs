@@ -304,7 +304,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 	{
 		bezierCurve = inBezier;
 		speed = followSpeed;
-		StartCoroutine (PathFollow ());
+		StartCoroutine (PathFollow (inBezier));
 	}
 
 	public void SetRotationRemove()
@@ -762,7 +762,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		yield return null;
 	}
 
-	IEnumerator PathFollow()
+	IEnumerator PathFollow(BezierCurve bezierCurve)
 	{
 		float StartTime = Time.time;
 		float MoveTime = 2f;
@@ -803,10 +803,9 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 		float clampVal = 0f;
 		StartTime = Time.time;
-		// EndTime is set before MoveTime becomes 4, so this phase still ends after 2 seconds.
-		// Within that time clampVal runs only from 0.5 to 1, because it divides by 4.
-		EndTime = StartTime + MoveTime;
+		// The second phase lasts 4 seconds, over which clampVal runs from 0 to 1.
 		MoveTime = 4f;
+		EndTime = StartTime + MoveTime;
 		while (true) {
 
 			clampVal = 1 - Mathf.Clamp ((EndTime - Time.time) / MoveTime, 0, 1);
@@ -926,7 +925,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 	public void AniEnded()
 	{
 		// The curve is released and the object is detached, so a parent set through SetParent is
-		// not kept after an animation ends.
+		// not kept after an animation ends; a running path follow keeps its own curve.
 		bezierCurve = null;
 		transform.parent = null;
 	}
