@@ -114,6 +114,7 @@ public class PopUpUIMessage : Singleton_PrefabUI<PopUpUIMessage>
         backGroundSp.color = new Color(1f, 1, 1);
         msgText.text = inText;
 
+        StopAllCoroutines();
         mainPanel.alpha = 1f;
 
         // Only this overload tolerates a missing hero; the other overloads throw if heroCtrl is
@@ -144,6 +145,7 @@ public class PopUpUIMessage : Singleton_PrefabUI<PopUpUIMessage>
         backGroundSp.color = new Color(1f, 1, 1);
         msgText.text = inText;
 
+        StopAllCoroutines();
         mainPanel.alpha = 1f;
 
         // Needs HeroChecker.heroCtrl to be set; a null here throws before the window content is
@@ -168,6 +170,7 @@ public class PopUpUIMessage : Singleton_PrefabUI<PopUpUIMessage>
         backGroundSp.color = c;
         msgText.text = inText;
 
+        StopAllCoroutines();
         mainPanel.alpha = 1f;
 
         bIsMove = Singleton<HeroChecker>.Instance.heroCtrl.bIsMove;
@@ -188,6 +191,7 @@ public class PopUpUIMessage : Singleton_PrefabUI<PopUpUIMessage>
         backGroundSp.color = c;
         msgText.text = inText;
 
+        StopAllCoroutines();
         mainPanel.alpha = 1f;
 
         bIsMove = Singleton<HeroChecker>.Instance.heroCtrl.bIsMove;
@@ -223,6 +227,7 @@ public class PopUpUIMessage : Singleton_PrefabUI<PopUpUIMessage>
 
         Singleton<HeroChecker>.Instance.SetHeroRotAndMove(false, false, false);
 
+        StopAllCoroutines();
         StartCoroutine(AlphaTweenStart());
     }
 
@@ -247,6 +252,7 @@ public class PopUpUIMessage : Singleton_PrefabUI<PopUpUIMessage>
 
         SetUIObject(state);
 
+        StopAllCoroutines();
         StartCoroutine(AlphaTweenStart());
     }
 
@@ -269,6 +275,7 @@ public class PopUpUIMessage : Singleton_PrefabUI<PopUpUIMessage>
 
         Singleton<HeroChecker>.Instance.SetHeroRotAndMove(false, false, false);
 
+        StopAllCoroutines();
         StartCoroutine(AlphaTweenStart());
     }
 
@@ -293,6 +300,7 @@ public class PopUpUIMessage : Singleton_PrefabUI<PopUpUIMessage>
 
         SetUIObject(state);
 
+        StopAllCoroutines();
         StartCoroutine(AlphaTweenStart());
     }
 

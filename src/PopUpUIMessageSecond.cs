@@ -101,7 +101,9 @@ public class PopUpUIMessageSecond : Singleton_PrefabUI<PopUpUIMessageSecond>
         backGroundSp.color = new Color(1f, 1, 1);
         msgText.text = inText;
 
+        StopAllCoroutines();
         mainPanel.alpha = 1f;
+        SetUIObject(ePopUpState.e_None);
     }
 
 
@@ -114,6 +116,7 @@ public class PopUpUIMessageSecond : Singleton_PrefabUI<PopUpUIMessageSecond>
         backGroundSp.color = new Color(1f, 1, 1);
         msgText.text = inText;
 
+        StopAllCoroutines();
         mainPanel.alpha = 1f;
 
         SetUIObject(state);
@@ -128,7 +131,9 @@ public class PopUpUIMessageSecond : Singleton_PrefabUI<PopUpUIMessageSecond>
         backGroundSp.color = c;
         msgText.text = inText;
 
+        StopAllCoroutines();
         mainPanel.alpha = 1f;
+        SetUIObject(ePopUpState.e_None);
     }
 
     public void OpenWindow(Color c, string inText, ePopUpState state, ResultDelegate resultDel = null)
@@ -140,6 +145,7 @@ public class PopUpUIMessageSecond : Singleton_PrefabUI<PopUpUIMessageSecond>
         backGroundSp.color = c;
         msgText.text = inText;
 
+        StopAllCoroutines();
         mainPanel.alpha = 1f;
 
         SetUIObject(state);
@@ -152,6 +158,8 @@ public class PopUpUIMessageSecond : Singleton_PrefabUI<PopUpUIMessageSecond>
         backGroundSp.color = new Color(1f, 1, 1);
         msgText.text = inText;
         mainPanel.alpha = 0f;
+        SetUIObject(ePopUpState.e_None);
+        StopAllCoroutines();
         StartCoroutine(AlphaTweenStart());
     }
 
@@ -162,6 +170,8 @@ public class PopUpUIMessageSecond : Singleton_PrefabUI<PopUpUIMessageSecond>
         backGroundSp.color = c;
         msgText.text = inText;
         mainPanel.alpha = 0f;
+        SetUIObject(ePopUpState.e_None);
+        StopAllCoroutines();
         StartCoroutine(AlphaTweenStart());
     }
 
@@ -173,6 +183,7 @@ public class PopUpUIMessageSecond : Singleton_PrefabUI<PopUpUIMessageSecond>
         msgText.text = inText;
         mainPanel.alpha = 0f;
         SetUIObject(state);
+        StopAllCoroutines();
         StartCoroutine(AlphaTweenStart());
     }
 

@@ -65,6 +65,7 @@ public class PopUpUITweenAlpha : Singleton_PrefabUI<PopUpUITweenAlpha>
             uiSprite.color = c;
         }
 
+        StopAllCoroutines ();
         StartCoroutine (SetTweenAlpha (fadeInTime, fadeOutTime));
     }
 
@@ -109,7 +110,7 @@ public class PopUpUITweenAlpha : Singleton_PrefabUI<PopUpUITweenAlpha>
         if (fadeOutTime < 1f)
             fadeOutTime = 2f;
 
-        yield return YieldInstructionCache.WaitForSeconds (fadeOutTime - 1f);
+        yield return new WaitForSecondsRealtime (fadeOutTime - 1f);
 
         StartTime = RealTime.time;
         EndTime = StartTime + 1f;

@@ -67,6 +67,7 @@ public class PopUpUITweenAlphaNoneDelay : Singleton_PrefabUI<PopUpUITweenAlphaNo
             uiSprite.color = c;
         }
 
+        StopAllCoroutines ();
         StartCoroutine (SetTweenAlpha (fadeInTime, fadeOutTime));
     }
 
@@ -98,9 +99,7 @@ public class PopUpUITweenAlphaNoneDelay : Singleton_PrefabUI<PopUpUITweenAlphaNo
     {
         yield return StartCoroutine (StartFadeIn (fadeInTime));
 
-        // WaitForSeconds uses scaled time, unlike the RealTime-driven fades, so this hold stalls
-        // when the time scale is zero.
-        yield return YieldInstructionCache.WaitForSeconds (waitDelay);
+        yield return new WaitForSecondsRealtime (waitDelay);
 
         if (waitDel != null)
         {
@@ -200,6 +199,7 @@ public class PopUpUITweenAlphaNoneDelay : Singleton_PrefabUI<PopUpUITweenAlphaNo
             uiSprite.alpha = 0f;
         }
 
+        StopAllCoroutines ();
         StartCoroutine (StartFadeIn (fadeInTime));
     }
 
@@ -266,6 +266,7 @@ public class PopUpUITweenAlphaNoneDelay : Singleton_PrefabUI<PopUpUITweenAlphaNo
             uiSprite.alpha = 1f;
         }
 
+        StopAllCoroutines ();
         StartCoroutine (StartFadeOut (fadeOutTime));
     }
 

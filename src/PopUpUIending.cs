@@ -56,6 +56,10 @@ public class PopUpUIending : Singleton_PrefabUI<PopUpUIending> {
         // Reset on every open so the buttons work again after an earlier visit locked them.
         bIsTouched = false;
 
+        if(episode1sp != null) episode1sp.SetActive(false);
+        if(episode2sp != null) episode2sp.SetActive(false);
+        if(episode3sp != null) episode3sp.SetActive(false);
+
         // Names other than "episode1" to "episode3" record nothing and show no label.
         if(endName.Equals("episode1")) {
             PlayerPrefs.SetString("episode1", "true");

@@ -26,6 +26,7 @@ public class PopupUI3Ending : Singleton_PrefabUI<PopupUI3Ending>
     public override void OpenWindow(ResultDelegate resuleDele = null)
     {
         base.OpenWindow(resuleDele);
+        bIsTouched = false;
 
         PlayerPrefs.SetString("episode3", "true");
         PlayerPrefs.Save();

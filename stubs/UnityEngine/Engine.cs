@@ -449,7 +449,7 @@ namespace UnityEngine
             else if (y is AsyncOperation)
                 c.operation = (AsyncOperation)y;
             else if (y is CustomYieldInstruction)
-                c.custom = (IEnumerator)y;
+                c.custom = ((IEnumerator)y).MoveNext() ? (IEnumerator)y : null; // first asked at the yield, as Unity does
             else if (y is IEnumerator)
                 c.waitingOn = StartCoroutine(c.owner, (IEnumerator)y, null);
         }
