@@ -77,7 +77,8 @@ public class EventAnimationCtrl : BaseEvent
             {
                 foreach (var item in firstActiveObjs)
                 {
-                    item.SetActive(true);
+                    if (item != null)
+                        item.SetActive(true);
                 }
             }
             // The event leaves the manager's list after its first response, which hides its icon.
@@ -93,7 +94,8 @@ public class EventAnimationCtrl : BaseEvent
             {
                 foreach (var item in SecondActiveObjs)
                 {
-                    item.SetActive(true);
+                    if (item != null)
+                        item.SetActive(true);
                 }
                 for (int i = 0; i < SecondActiveObjs.Length; i++)
                 {

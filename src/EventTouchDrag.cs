@@ -98,17 +98,16 @@ public class EventTouchDrag : BaseEvent
         if (bIsTouched == false)
             return;
 
-        // Touch 0 is read even when the mouse branch fires, so with a mouse and no touches
-        // GetTouch(0) throws.
+        // Touch 0 is read when there is one; a mouse with no touches gives the mouse position.
         if (Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
         {
-            originPos = Input.GetTouch(0).position;
+            originPos = Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
         }
         if (Input.GetMouseButton(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved))
         {
             if (bIsPos == true)
             {
-                Vector3 cur = Input.GetTouch(0).position;
+                Vector3 cur = Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
                 
                 // Delta runs from the previous to the current point, so a finger moving up gives a
                 // negative y.
@@ -183,13 +182,13 @@ public class EventTouchDrag : BaseEvent
             if (tempDelta.y < 0.0f)
             {
                 Debug.Log("Close");
-                // X moves a fixed 1.5 units per second; Z follows deltaPos.x, which may change
-                // while the slide runs because Update keeps writing it.
-                transform.Translate(  new Vector3(freezingPos.FreezeX == true ? 0.0f : 15.0f * Time.deltaTime * 0.1f, 0.0f, freezingPos.FreezeZ == true ? 0.0f : (deltaPos.x * Time.deltaTime * 0.1f)) );
+                // X moves a fixed 1.5 units per second; Z follows the x of the swipe that started
+                // the slide.
+                transform.Translate(  new Vector3(freezingPos.FreezeX == true ? 0.0f : 15.0f * Time.deltaTime * 0.1f, 0.0f, freezingPos.FreezeZ == true ? 0.0f : (tempDelta.x * Time.deltaTime * 0.1f)) );
             }
             else
             {
-                transform.Translate(new Vector3(freezingPos.FreezeX == true ? 0.0f : (-15.0f * Time.deltaTime * 0.1f), 0.0f, freezingPos.FreezeZ == true ? 0.0f : (deltaPos.x * Time.deltaTime * 0.1f)));
+                transform.Translate(new Vector3(freezingPos.FreezeX == true ? 0.0f : (-15.0f * Time.deltaTime * 0.1f), 0.0f, freezingPos.FreezeZ == true ? 0.0f : (tempDelta.x * Time.deltaTime * 0.1f)));
             }
 
             // Bounds compare distances from the local origin, not per-axis positions, and the move

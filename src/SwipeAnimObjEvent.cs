@@ -258,6 +258,11 @@ public class SwipeAnimObjEvent : MonoBehaviour
 			return;
 		}
 
+		if (gesture.State == GestureRecognizerState.Ended)
+		{
+			bIsLongPress = false;
+		}
+
 		isHit = Physics.Raycast(rayCamera.transform.position, rayCamera.transform.forward, out hit, distance);
 
 		if (isHit)
@@ -416,6 +421,7 @@ public class SwipeAnimObjEvent : MonoBehaviour
 			}
 			Singleton<EventMgr>.Instance.OffSetIcon(this.gameObject);
 			Singleton<EventMgr>.Instance.RemoveNormalEvents(this.gameObject);
+			FingersScript.Instance.RemoveGesture(longPress);
 			// Disabling stops Update, so the icon and hero flags are no longer refreshed after the
 			// final slide.
 			this.enabled = false;

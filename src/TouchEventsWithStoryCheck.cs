@@ -94,6 +94,26 @@ public class TouchEventsWithStoryCheck : BaseEvent
 				}
 			}
 		}
+		if (temp.activeAnimators != null && temp.activeAnimators.Length > 0)
+		{
+			for (int m = 0; m < temp.activeAnimators.Length; m++)
+			{
+				if (temp.activeAnimators[m] == null)
+				{
+					continue;
+				}
+				temp.activeAnimators[m].enabled = true;
+				// "Action" is triggered only on animators that declare it.
+				for (int n = 0; n < temp.activeAnimators[m].parameterCount; n++)
+				{
+					if (temp.activeAnimators[m].parameters[n].name.Equals("Action"))
+					{
+						temp.activeAnimators[m].SetTrigger("Action");
+						break;
+					}
+				}
+			}
+		}
 		if (temp.disableColliders != null && temp.disableColliders.Length > 0)
 		{
 			for (int k = 0; k < temp.disableColliders.Length; k++)

@@ -107,6 +107,7 @@ public class ZoomHandEvent : MonoBehaviour
 
     public void SwipeAction()
     {
+        gameObject.tag = "ZoomHandObj";
         if (ZoomActiveObj != null)
         {
             ZoomActiveObj.SetActive(false);
@@ -128,8 +129,6 @@ public class ZoomHandEvent : MonoBehaviour
             thisRig.freezeRotation = false;
             thisRig.velocity = dir;
         }
-
-        gameObject.tag = "ZoomHandObj";
     }
 
     public void SwipeAction(Vector3 vel)

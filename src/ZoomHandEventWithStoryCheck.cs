@@ -131,6 +131,7 @@ public class ZoomHandEventWithStoryCheck : MonoBehaviour
 
     public void SwipeAction()
     {
+        gameObject.tag = "ZoomHandObj";
         if (ZoomActiveObj != null)
         {
             ZoomActiveObj.SetActive(false);
@@ -159,8 +160,6 @@ public class ZoomHandEventWithStoryCheck : MonoBehaviour
             
             thisRig.freezeRotation = false;
         }
-
-        gameObject.tag = "ZoomHandObj";
     }
 
     public void SwipeAction(Vector3 vel)

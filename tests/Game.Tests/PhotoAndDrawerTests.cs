@@ -326,4 +326,25 @@ public class PhotoAndDrawerTests : GameTest
         Host.Run(1f);
         Assert.Equal(new Vector3(-1.4f, 0f, 0f), drawer.transform.localPosition);
     }
+
+    [Fact]
+    public void AMouseDraggedDownSlidesTheTouchedDrawerOpen()
+    {
+        OpenStartRoom(false);
+        Transform view;
+        Collider letter;
+        GameObject zoomEnd;
+        EventTouchDrag drawer = DrawerScene(out view, out letter, out zoomEnd);
+        Host.Frame();
+        Tap();
+        Host.Run(1f);
+        foreach (float y in new[] { 700f, 500f })
+        {
+            Host.SetMouse(new Vector3(960f, y, 0f), true);
+            Host.Frame();
+        }
+        Host.SetMouse(new Vector3(960f, 500f, 0f), false);
+        Host.Run(1f);
+        Assert.Equal(new Vector3(-1.4f, 0f, 0f), drawer.transform.localPosition);
+    }
 }

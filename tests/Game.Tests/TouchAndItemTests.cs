@@ -142,6 +142,28 @@ public class TouchAndItemTests : GameTest
     }
 
     [Fact]
+    public void ADoorListedAsANormalEventGivesItsSecondResponseOnTheNextTapPastAnEmptySlot()
+    {
+        EventAnimationCtrl door = null;
+        GameObject lit = null;
+        AudioSource sound = null;
+        Host.Build(() =>
+        {
+            door = Prop<EventAnimationCtrl>("Door", 0f, eTouchIcon.e_Open);
+            door.tag = "EventObj";
+            Host.Set(mgr, "listNormalEvents", new List<GameObject> { door.gameObject });
+            Host.Set(door, "audioSource", sound = door.gameObject.AddComponent<AudioSource>());
+            Host.Set(door, "secondSound", AudioClip.Create("Shut", 1000, 1, 1000, false));
+            Host.Set(door, "SecondActiveObjs", new[] { null, lit = Off("Lit") });
+        });
+        Host.Frame();
+        Tap(door);
+        Host.Run(0.1f);
+        Tap(door);
+        Assert.True(lit.activeSelf && sound.isPlaying);
+    }
+
+    [Fact]
     public void FarAwayWithoutTouchOrDuringAnActionNoIconShowsAndATapDoesNothing()
     {
         MultiEvents lamp = null;
