@@ -149,6 +149,14 @@ public class QTEArrowSync : MonoBehaviour
 
 	}
 
+	void OnDestroy()
+	{
+		if (swipe != null)
+		{
+			FingersScript.Instance.RemoveGesture(swipe);
+		}
+	}
+
 	/// <summary>
 	/// Opens the swipe input window. It is meant to be called at the pause point in the timeline.
 	/// </summary>

@@ -47,6 +47,8 @@ public class QTEDrag : MonoBehaviour
 
         bIsTouched = false;
         bIsPause = false;
+        mScreenWidth = Screen.width;
+        mScreenHeight = Screen.height;
 	}
 
     void OnEnable()
@@ -60,21 +62,21 @@ public class QTEDrag : MonoBehaviour
 	private int mUIHeight = 1280;
 	
 	/// <summary>
-	/// Screen size is read once, when the field is initialized. Later resolution changes are not
-	/// picked up.
+	/// Screen size is read once, in Init. Later resolution changes are not picked up.
 	/// </summary>
-	private int mScreenWidth = Screen.width;
-	private int mScreenHeight = Screen.height;
+	private int mScreenWidth;
+	private int mScreenHeight;
     
     void Update()
     {
 
-        // The object follows finger 0 only after TimeLinePause and while the button is held.
+        // The object follows finger 0 (the mouse when there is no touch) only after TimeLinePause
+        // and while the button is held.
         if (bIsPause)
         {
             if (bIsTouched)
             {
-                this.transform.localPosition = calcurateTargetPos(Input.GetTouch(0).position);
+                this.transform.localPosition = calcurateTargetPos(Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition);
             }
         }
     }

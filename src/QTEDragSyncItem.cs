@@ -123,9 +123,9 @@ public class QTEDragSyncItem : MonoBehaviour
 					return;
 			
 			
-				// Only touch 0 is read. A miss, or a hit outside the named colliders, stops the
-				// timeline and opens the failure popup.
-				ray = UICamera.currentCamera.ScreenPointToRay (Input.GetTouch (0).position);
+				// Only touch 0 (the mouse when there is no touch) is read. A miss, or a hit outside
+				// the named colliders, stops the timeline and opens the failure popup.
+				ray = UICamera.currentCamera.ScreenPointToRay (Input.touchCount > 0 ? (Vector3)Input.GetTouch (0).position : Input.mousePosition);
 
 				bool isHit = Physics.Raycast (ray.origin, ray.direction, out hit, Mathf.Infinity, layerMask);
 				if (isHit == true) {
@@ -142,6 +142,7 @@ public class QTEDragSyncItem : MonoBehaviour
 						} else {
 			
                                 // 실패
+								bIsPress = false;
 								if (director != null) {
 										director.Stop ();
 								}
@@ -150,6 +151,7 @@ public class QTEDragSyncItem : MonoBehaviour
 							}
 				} else {
 						//터치를 띈거임
+						bIsPress = false;
 						if (director != null) {
 								director.Stop ();
 						}
@@ -174,7 +176,7 @@ public class QTEDragSyncItem : MonoBehaviour
 		
 				float Endtime = Time.time + firstTouchTime;
 				
-				while (gameObject.activeSelf) {
+				while (gameObject.activeSelf && bIsPress == false) {
 						if (Endtime < Time.time)
 								break;
 				
@@ -222,7 +224,7 @@ public class QTEDragSyncItem : MonoBehaviour
 					return;
 				}
 				
-				ray = UICamera.currentCamera.ScreenPointToRay (Input.GetTouch (0).position);			
+				ray = UICamera.currentCamera.ScreenPointToRay (Input.touchCount > 0 ? (Vector3)Input.GetTouch (0).position : Input.mousePosition);			
 				bIsPress = true;
 		}
 

@@ -37,9 +37,9 @@ public class QTEPress : MonoBehaviour
 				
 				thisPanel.alpha = 1.0f;
 				
-				// The per-frame step uses the deltaTime of the enabling frame. At 60 fps with
-				// fillTotalTime 2 it is about 0.0083.
-				timePer = 1.0f / fillTotalTime * Time.deltaTime;;
+				// The fill per second; Update scales it by each frame's deltaTime. With
+				// fillTotalTime 2 it is 0.5.
+				timePer = 1.0f / fillTotalTime;
 		}
 		
 		void OnDisable ()
@@ -70,13 +70,13 @@ public class QTEPress : MonoBehaviour
 				
 				
 				if (reverse == true) {
-						fillSp.fillAmount -= timePer;
+						fillSp.fillAmount -= timePer * Time.deltaTime;
 						
 						if (fillSp.fillAmount <= 0) {
 								Success ();
 						}
 				} else {
-						fillSp.fillAmount += timePer;
+						fillSp.fillAmount += timePer * Time.deltaTime;
 				
 						if (fillSp.fillAmount >= 1) {
 								Success ();
