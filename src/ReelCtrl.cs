@@ -224,6 +224,7 @@ public class ReelCtrl : MonoBehaviour
             if (bIsTouch)
                 return;
 
+            tempTrans = null;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
             bool isHit = Physics.Raycast(ray, out hit, maxDistance, eventObjLayerMask);

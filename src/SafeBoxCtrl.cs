@@ -161,6 +161,8 @@ public class SafeBoxCtrl : MonoBehaviour {
 
         longPress = null;
         rotateGesture = null;
+        bIsRot = false;
+        bIsPull = false;
 
         if (exitBtn != null)
         {
@@ -361,11 +363,16 @@ public class SafeBoxCtrl : MonoBehaviour {
         tarTrans.transform.rotation = to;
     }
 
+    bool bIsPull = false;
     /// <summary>
-    /// Turns by angle and then back by -angle, each half taking duration seconds.
+    /// Turns by angle and then back by -angle, each half taking duration seconds. A swing asked
+    /// for while one runs is dropped, so the lever ends where that one started.
     /// </summary>
     IEnumerator RotateAndRollBack(GameObject tarTrans, Vector3 axis, float angle, float duration = 1f)
     {
+        if (bIsPull)
+            yield break;
+        bIsPull = true;
         Quaternion from = tarTrans.transform.rotation;
         Quaternion to = tarTrans.transform.rotation;
         to *= Quaternion.Euler(axis * angle);
@@ -394,6 +401,7 @@ public class SafeBoxCtrl : MonoBehaviour {
         }
 
         tarTrans.transform.rotation = to;
+        bIsPull = false;
     }
 
     /// <summary>

@@ -398,6 +398,19 @@ public class SafeAndReelTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void ALongPressOffTheReelsTurnsNoneOfThem()
+    {
+        EnterReels(false, "Intro_01");
+        Turn(0, true);
+        Quaternion turned = reels[0].transform.rotation;
+        GameObject gap = new GameObject("Gap");
+        gap.transform.position = new Vector3(0f, 1.2f, 2f);
+        Press(gap, 80f);
+        Host.Run(0.4f);
+        Assert.True(Same(turned, reels[0].transform.rotation));
+    }
+
+    [Fact]
     public void TheLockOpensEveryObjectWhenTheChapterIsAnyOfItsListedNames()
     {
         EnterReels(false, "", "Intro_00", "Intro_01");
