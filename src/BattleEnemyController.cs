@@ -503,8 +503,12 @@ public class BattleEnemyController : MonoBehaviour {
                         yield return null;
                     }
                 }
-                VRAudioPlay(idleAudio, IdleSound[Random.Range(0, IdleSound.Length)]);
-                VRAudioPlay(angryAudio, angrySound[Random.Range(0, angrySound.Length)]);
+                if (IdleSound.Length > 0) {
+                    VRAudioPlay(idleAudio, IdleSound[Random.Range(0, IdleSound.Length)]);
+                }
+                if (angrySound.Length > 0) {
+                    VRAudioPlay(angryAudio, angrySound[Random.Range(0, angrySound.Length)]);
+                }
 
                 //총 어택까지 걸릴 시간 체크
                 float deltaTime = 0.0F;
@@ -648,19 +652,22 @@ public class BattleEnemyController : MonoBehaviour {
 
             float distance = 0.0F;
 
-            // Picking the waypoint the enemy already stands on is not counted as a move; the index
-            // is stepped back so the cycle still makes rndNum real moves.
+            // Picking the waypoint the enemy already stands on is not counted as a move; while there
+            // is another waypoint the index is stepped back so the cycle still makes rndNum real
+            // moves, and with a single one the cycle makes none.
             if(transform.position.Equals(tempPos)) {
-                i--;
+                if (moveTargets.Length > 1) {
+                    i--;
+                }
                 continue;
             }
 
             //타겟 위치랑 초과하면 멈추기
             while (true) {
-                // The enemy walks straight along its facing at 6 units per second after LookAt,
-                // then snaps onto the waypoint once within 0.75, so a frame that overshoots cannot
-                // make it circle.
-                transform.Translate(Vector3.forward * Time.deltaTime * 6.0F);
+                // The enemy walks straight to the waypoint it faces after LookAt at 6 units per
+                // second, never past it, then snaps onto it once within 0.75, so a long frame
+                // cannot carry it away.
+                transform.position = Vector3.MoveTowards(transform.position, tempPos, Time.deltaTime * 6.0F);
 
                 distance = Vector3.Distance(transform.position, tempPos);
 
@@ -732,6 +739,9 @@ public class BattleEnemyController : MonoBehaviour {
         if (currentLife <= 0) {
             //절대적으로 대기 코루틴 멈추기
             StopAllCoroutines();
+            // The stop also cut the damage effect started above; it is started again so it hides
+            // itself when it has played.
+            ShowDamageUI();
             EnemyDie();
             return;
         }

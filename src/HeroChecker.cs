@@ -24,6 +24,7 @@ public class HeroChecker : Singleton<HeroChecker>
 
     public AudioClip DrawingAudio;
     private AudioSource audioSource;
+    private Coroutine lookState;
 
     [SerializeField]
     private AudioClip earPhoneAudio;
@@ -133,18 +134,17 @@ public class HeroChecker : Singleton<HeroChecker>
         {
             if (Input.GetMouseButtonDown(0))
             {
-                // Positions are normalized, so start and end are unit directions from the screen
-                // origin, and the 0.5 threshold below compares directions, not pixel distances.
-                originMousePos = Input.mousePosition.normalized;
+                // Positions are scaled by the screen height, so the 0.5 threshold below is half the
+                // screen's height of pointer travel.
+                originMousePos = Input.mousePosition / Screen.height;
             }
 
             if (Input.GetMouseButtonUp(0))
             {
                 float ds = Vector3.Distance(originMousePos, endedMousePos);
                 Debug.LogError(ds);
-                // A swipe whose start and end directions differ by at least 0.5 leaves drawing
-                // mode; a shorter one clears only the end point, so the next drag starts its end
-                // point fresh.
+                // A swipe whose start and end lie at least 0.5 apart leaves drawing mode; a shorter
+                // one clears only the end point, so the next drag starts its end point fresh.
                 if (ds >= 0.5f)
                 {
                     originMousePos = Vector3.zero;
@@ -173,14 +173,13 @@ public class HeroChecker : Singleton<HeroChecker>
 
                 if (endedMousePos == Vector3.zero)
                 {
-                    endedMousePos = Input.mousePosition.normalized;
+                    endedMousePos = Input.mousePosition / Screen.height;
                 }
                 else
                 {
-                    // Max is taken per axis against the raw pointer position before normalizing,
-                    // so the end direction leans toward the largest coordinates seen during the
-                    // drag.
-                    endedMousePos = Vector3.Max(endedMousePos, Input.mousePosition).normalized;
+                    // Max is taken per axis against the raw pointer position before scaling; the raw
+                    // coordinates are the larger ones, so the end point follows the pointer.
+                    endedMousePos = Vector3.Max(endedMousePos, Input.mousePosition) / Screen.height;
                 }
             }
         }
@@ -301,8 +300,8 @@ public class HeroChecker : Singleton<HeroChecker>
         {
             return;
         }
-        // Only the position is applied; rot is not used.
         heroCtrl.transform.position = pos;
+        heroCtrl.transform.rotation = rot;
 
         
     }
@@ -315,6 +314,7 @@ public class HeroChecker : Singleton<HeroChecker>
         }
 
         heroCtrl.transform.position = tr.position;
+        heroCtrl.transform.rotation = tr.rotation;
     }
 
     public void SetDrawMode(bool b)
@@ -330,6 +330,7 @@ public class HeroChecker : Singleton<HeroChecker>
         if (heroCtrl == null)
         {
             Debug.Log("HeroCtrl is null");
+            return;
         }
 
         if(joyStickbtn == null)
@@ -399,24 +400,19 @@ public class HeroChecker : Singleton<HeroChecker>
         if (heroCtrl == null)
             return;
 
-        // Rotation control is taken from the hero before the active check, so it stays off even
-        // when the hero is inactive and no look runs; only the end of HeroLookState sets it back
-        // to true.
-        heroCtrl.bIsRot = false;
-        
         if(!heroCtrl.gameObject.activeSelf)
         {
             return;
         }
 
-        // The name-based StopCoroutine only stops coroutines started by name; HeroLookState is
-        // started from an IEnumerator below, so the StopAllCoroutines call is the one that cancels
-        // a running look.
-        StopCoroutine("HeroLookState");
-        // StopAllCoroutines also ends any DrawingAudioFadeOut in progress, so a look request
-        // during a fade can leave the drawing sound playing at a partial volume.
-        StopAllCoroutines();
-        StartCoroutine(HeroLookState(tr));
+        // Rotation control is taken from the hero only when a look runs; the end of HeroLookState
+        // sets it back to true.
+        heroCtrl.bIsRot = false;
+
+        // Only a running look is cancelled, so a DrawingAudioFadeOut in progress runs to its end.
+        if (lookState != null)
+            StopCoroutine(lookState);
+        lookState = StartCoroutine(HeroLookState(tr));
     }
 
     public void HeroLookAtTarget(Transform tr, float rotSpeed)
@@ -429,8 +425,9 @@ public class HeroChecker : Singleton<HeroChecker>
             return;
         }
 
-        StopAllCoroutines();
-        StartCoroutine(HeroLookState(tr, rotSpeed));
+        if (lookState != null)
+            StopCoroutine(lookState);
+        lookState = StartCoroutine(HeroLookState(tr, rotSpeed));
     }
 
     private IEnumerator HeroLookState(Transform tr, float rotSpeed)

@@ -34,9 +34,8 @@ public class HeroMoveToTarget : MonoBehaviour
         while (true)
         {
             var moveDiff = transform.position - target.transform.position;
-            // The step scales with deltaTime, so the stop test below depends on frame rate: at 60
-            // fps a step is 15/60 = 0.25, and it only drops under 0.05 per axis once the direction
-            // lies almost along the other axis.
+            // The step scales with deltaTime; the stop test below is on the remaining offset, so it
+            // does not depend on frame rate.
             var movDir = moveDiff.normalized * 15 * Time.deltaTime;
 
             // The Slerp takes the current rotation as its start each frame, so the turn eases in
@@ -60,9 +59,9 @@ public class HeroMoveToTarget : MonoBehaviour
             {
                 bIsRotEnded = true;
             }
-            // Movement ends only on the x and z parts of the step, so a height difference alone
-            // never holds the loop open.
-            if (Mathf.Abs(movDir.x) <= 0.05f && Mathf.Abs(movDir.z) <= 0.05f)
+            // Movement ends once the x and z parts of the remaining offset are within 0.05, so a
+            // height difference alone never holds the loop open.
+            if (Mathf.Abs(moveDiff.x) <= 0.05f && Mathf.Abs(moveDiff.z) <= 0.05f)
             {
                 bIsMoveEnded = true;
             }
@@ -104,7 +103,7 @@ public class HeroMoveToTarget : MonoBehaviour
             var moveDiff = MoveEndedTarget.position - target.transform.position;
             var movDir = moveDiff.normalized * 15 * Time.deltaTime;
 
-            if (Mathf.Abs(movDir.x) <= 0.05f && Mathf.Abs(movDir.z) <= 0.05f)
+            if (Mathf.Abs(moveDiff.x) <= 0.05f && Mathf.Abs(moveDiff.z) <= 0.05f)
             {
                 bIsMoveEnded = true;
             }

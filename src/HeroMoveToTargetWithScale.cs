@@ -53,7 +53,7 @@ public class HeroMoveToTargetWithScale : MonoBehaviour
             {
                 bIsRotEnded = true;
             }
-            if (Mathf.Abs(moveDir.x) <= 0.05f && Mathf.Abs(moveDir.z) <= 0.05f)
+            if (Mathf.Abs(moveDiff.x) <= 0.05f && Mathf.Abs(moveDiff.z) <= 0.05f)
             {
                 bIsMoveEnded = true;
             }
@@ -90,7 +90,7 @@ public class HeroMoveToTargetWithScale : MonoBehaviour
             var moveDiff = moveEndedTarget.position - target.transform.position;
             var movDir = moveDiff.normalized * 15 * Time.deltaTime;
 
-            if (Mathf.Abs(movDir.x) <= 0.05f && Mathf.Abs(movDir.z) <= 0.05f)
+            if (Mathf.Abs(moveDiff.x) <= 0.05f && Mathf.Abs(moveDiff.z) <= 0.05f)
             {
                 bIsMoveEnded = true;
             }

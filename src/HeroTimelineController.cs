@@ -82,9 +82,12 @@ public class HeroTimelineController : Singleton<HeroTimelineController>
             cameraBrain.enabled = false; 
         }
 
-        // This needs a child camera from Init; without one, mainCamera is null here.
-        mainCamera.transform.localPosition = cameraOriginPos;
-        mainCamera.transform.localRotation = cameraOriginRot;
+        // Without a child camera from Init no pose was stored, so there is none to put back.
+        if (mainCamera != null)
+        {
+            mainCamera.transform.localPosition = cameraOriginPos;
+            mainCamera.transform.localRotation = cameraOriginRot;
+        }
     }
 
     public void SetPlayableDataWithPlay(PlayableAsset inData)

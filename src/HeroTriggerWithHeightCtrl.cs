@@ -72,8 +72,12 @@ public class HeroTriggerWithHeightCtrl : MonoBehaviour
         // afterwards.
         target.height = tempHeight;
         
-        // Turning off this object after one use also stops any later trigger calls from it.
-        gameObject.SetActive (false);
+        // Turning off this object after one use also stops any later trigger calls from it; a
+        // component that also grows the hero back on exit stays on until then.
+        if (!bIsTriggerExit)
+        {
+            gameObject.SetActive (false);
+        }
     }
 
     private IEnumerator TargetCtrlScaleReverse()

@@ -173,11 +173,11 @@ public class MoveEvents : MonoBehaviour {
         }
 
         Vector3 targetDir = targetPosition - target.transform.position;
-        // Step length is 15 units per second times the frame time, e.g. 0.25 at 60 fps; arrival is
-        // declared once both x and z of the step are at most 0.1, which depends on frame rate.
-        Vector3 nextStep = targetDir.normalized * 15 * Time.deltaTime;
+        // Step length is 2.5 units per second times the frame time, e.g. 0.0833 at 30 fps; arrival
+        // is declared once both x and z of the remaining offset are at most 0.1.
+        Vector3 nextStep = targetDir.normalized * 2.5f * Time.deltaTime;
         
-        if(Mathf.Abs(nextStep.x) <= 0.1f && Mathf.Abs(nextStep.z) <= 0.1f)
+        if(Mathf.Abs(targetDir.x) <= 0.1f && Mathf.Abs(targetDir.z) <= 0.1f)
         {
             bIsMoveEnded = true;
             return;
@@ -187,11 +187,11 @@ public class MoveEvents : MonoBehaviour {
         // point.
         if (nextStep.sqrMagnitude < targetDir.sqrMagnitude)
         {
-            target.heroController.Move(nextStep * 5 * Time.deltaTime);
+            target.heroController.Move(nextStep);
         }
         else
         {
-            target.heroController.Move(targetDir * 5 * Time.deltaTime);
+            target.heroController.Move(targetDir);
         }
     }
 }

@@ -191,6 +191,37 @@ public class BattleTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void WithOneWaypointTheEnemyStaysOnItAndStillAttacks()
+    {
+        OpenBattle(false, 3);
+        Host.Set(enemy, "moveTargets", new[] { GameObject.Find("Waypoint0").transform });
+        Vector3 start = enemy.transform.position;
+        RunUntil(() => Playing("IdleAudio", "standBy"));
+        Assert.Equal(start, enemy.transform.position);
+        RunUntil(() => enemy.bIsRealAttack);
+    }
+
+    [Fact]
+    public void ALongFrameOnTheWayStillBringsTheEnemyToAWaypoint()
+    {
+        OpenBattle(false, 3);
+        RunUntil(() => enemy.bIsMoveing);
+        // A device that stalls: frames of 0.35 s while the enemy walks.
+        Host.Run(2f, 0.35f);
+        RunUntil(() => Playing("IdleAudio", "standBy"));
+        Assert.Equal(12f, enemy.transform.position.z, 3);
+    }
+
+    [Fact]
+    public void WithoutIdleOrAngrySoundsTheEnemyStillAttacks()
+    {
+        OpenBattle(false, 3);
+        enemy.IdleSound = enemy.angrySound = new AudioClip[0];
+        RunUntil(() => enemy.bIsRealAttack);
+        Assert.True(Playing("AttackAudio", "attack"));
+    }
+
+    [Fact]
     public void AHitFirstCancelsTheAttackAndTheThirdUnansweredAttackLosesTheBattle()
     {
         OpenBattle(true, 5);

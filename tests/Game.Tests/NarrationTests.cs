@@ -212,11 +212,11 @@ public class NarrationTests : GameTest
         Assert.True(Singleton<HeroChecker>.Instance.bIsDrawingMode);
         Assert.True(line.gameObject.activeSelf && !done.activeSelf);
         Assert.False(effects.isPlaying);
-        Host.SetMouse(new Vector3(100f, 0f, 0f), true);
+        Host.SetMouse(new Vector3(600f, 0f, 0f), true);
         Host.Frame();
-        Host.SetMouse(new Vector3(0f, 100f, 0f), true);
+        Host.SetMouse(new Vector3(0f, 600f, 0f), true);
         Host.Frame();
-        Host.SetMouse(new Vector3(0f, 100f, 0f), false);
+        Host.SetMouse(new Vector3(0f, 600f, 0f), false);
         Host.Run(0.1f);
         Assert.False(Singleton<HeroChecker>.Instance.bIsDrawingMode);
         Assert.True(done.activeSelf && !line.gameObject.activeSelf);
