@@ -7,7 +7,7 @@ using UnityEngine.Timeline;
 using UnityEngine.Video;
 using Xunit;
 
-/// <summary>J17, timeline and video cutscenes, in the opening room in joystick mode with its pads on screen.</summary>
+/// <summary>Timeline and video cutscenes, in the opening room in joystick mode with its pads on screen.</summary>
 public class CutsceneTests : GameTest
 {
     private HeroChecker checker;

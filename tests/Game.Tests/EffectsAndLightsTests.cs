@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J29, blink, blur and fake blindness on the hero's camera; J30, lights; J31, object switches.
+/// Blink, blur and fake blindness on the hero's camera; lights; object switches.
 /// </summary>
 public class EffectsAndLightsTests : GameTest
 {

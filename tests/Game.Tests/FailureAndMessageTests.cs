@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// J20 game over and continue, J28 message popups and J19 timers, in the opening room with the
+/// Game over and continue, message popups and timers, in the opening room with the
 /// popups built as a scene holds them.
 /// </summary>
 public class FailureAndMessageTests : GameTest, IDisposable

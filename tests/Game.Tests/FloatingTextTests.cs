@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J26, floating 3D text: TxMeshRotationRemove's pool of letters shown, faded in, scattered and
+/// Floating 3D text: TxMeshRotationRemove's pool of letters shown, faded in, scattered and
 /// sent along a path; and the TextMeshPro fades and reveal.
 /// </summary>
 public class FloatingTextTests : GameTest

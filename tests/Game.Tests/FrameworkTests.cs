@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the managers and windows rest on, the launch constants (J36) and a test prop (J37).
+/// The rules the managers and windows rest on, the launch constants and a test prop.
 /// </summary>
 public class FrameworkTests : GameTest
 {

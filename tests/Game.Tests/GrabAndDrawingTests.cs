@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// J13 grab, drop and throw, and J16 the scratch drawing puzzle, in the opening room at Intro_02.
+/// Grab, drop and throw, and the scratch drawing puzzle, in the opening room at Intro_02.
 /// </summary>
 public class GrabAndDrawingTests : GameTest
 {

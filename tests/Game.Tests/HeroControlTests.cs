@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// J9, hero control (look, walk, locks, joystick mode, drawing mode, spawn), and J10, the scripted
+/// Hero control (look, walk, locks, joystick mode, drawing mode, spawn), and the scripted
 /// moves, in the opening room.
 /// </summary>
 public class HeroControlTests : GameTest

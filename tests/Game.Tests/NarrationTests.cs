@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// J22, narration: lines of a story group in the opening room with subtitles, guide cues and story
+/// Narration: lines of a story group in the opening room with subtitles, guide cues and story
 /// events; looping calls and typed captions.
 /// </summary>
 public class NarrationTests : GameTest

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// J11 the photo event and J12 the drawer drag, with J31's SetHeroCamZoomEndEvent, in the opening
+/// The photo event and the drawer drag, with SetHeroCamZoomEndEvent, in the opening
 /// room at Intro_02.
 /// </summary>
 public class PhotoAndDrawerTests : GameTest
@@ -52,7 +52,7 @@ public class PhotoAndDrawerTests : GameTest
         Host.Frame();
     }
 
-    // ---- J11: the photo event ----
+    // ---- the photo event ----
 
     /// <summary>The camera view (aim mark, picture), the shared blur, the flash, and two photo spots.</summary>
     private List<MoveEventItem> PhotoScene(out GameObject view, out SuperBlur.SuperBlur blur, out MoveEvents moves)
@@ -206,7 +206,7 @@ public class PhotoAndDrawerTests : GameTest
         Assert.True(picture.activeSelf);
     }
 
-    // ---- J12: the drawer drag, and J31's SetHeroCamZoomEndEvent ----
+    // ---- the drawer drag, and SetHeroCamZoomEndEvent ----
 
     /// <summary>
     /// EventMgr with an icon item and its sound effects, and a desk whose drawer, two metres ahead,

@@ -10,7 +10,7 @@ using UnityEngine.Video;
 using Xunit;
 
 /// <summary>
-/// J18 quick-time events in the opening room. A test turns a QTE on and off as the cutscene's
+/// Quick-time events in the opening room. A test turns a QTE on and off as the cutscene's
 /// activation track would, and calls its timeline signals and NGUI bindings as Unity would.
 /// </summary>
 public class QuickTimeEventTests : GameTest

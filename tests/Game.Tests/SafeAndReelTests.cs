@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J14 safe dial and J15 reel lock in the opening room at Intro_01, each built as a level holds it and
+/// The safe dial and the reel lock in the opening room at Intro_01, each built as a level holds it and
 /// entered as the touch on it would: its objects switched on.
 /// </summary>
 public class SafeAndReelTests : GameTest, IDisposable

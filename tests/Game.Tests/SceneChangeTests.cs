@@ -9,7 +9,7 @@ using UnityEngine.Video;
 using Xunit;
 
 /// <summary>
-/// J1, the opening scene, and J2, the scene change through the loading scene, on the start's own
+/// The opening scene, and the scene change through the loading scene, on the start's own
 /// scene builders.
 /// </summary>
 public class SceneChangeTests : GameTest, IDisposable

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Room = StoryAndTriggerTests;
 
-/// <summary>J23 music and sound effects, J24 the phone call, J25 memo reading.</summary>
+/// <summary>Music and sound effects, the phone call, memo reading.</summary>
 public class SoundPhoneMemoTests : GameTest
 {
     private static AudioClip Clip(string name, float seconds) => AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);

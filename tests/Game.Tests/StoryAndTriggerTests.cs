@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// J6, the first or second story, and J8, the trigger volumes, with the hero of the opening room
+/// The first or second story, and the trigger volumes, with the hero of the opening room
 /// walking into them.
 /// </summary>
 public class StoryAndTriggerTests : GameTest

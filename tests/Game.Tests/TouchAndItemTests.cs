@@ -7,7 +7,7 @@ using UnityEngine.Timeline;
 using Xunit;
 
 /// <summary>
-/// J7 touching objects and J5 items, in the opening room at Intro_02 with what a level adds: EventMgr
+/// Touching objects and items, in the opening room at Intro_02 with what a level adds: EventMgr
 /// with four icon items, sound effects, blur, a three-slot item HUD and the hero's timeline.
 /// </summary>
 public class TouchAndItemTests : GameTest

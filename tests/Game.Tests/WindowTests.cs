@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// J3 settings, J4 view angle and option menu, J21 endings and J27 screen fades, with each window
+/// Settings, the view angle and option menu, the endings and the screen fades, with each window
 /// built as a scene holds it, in the opening room.
 /// </summary>
 public class WindowTests : GameTest
