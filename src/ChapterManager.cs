@@ -43,7 +43,7 @@ public class ChapterManager : Singleton<ChapterManager> {
                 // later duplicates.
                 if (listChapterObjs[i].name.Equals(Singleton<UserInfo>.Instance.NextChapterObjName)) {
 
-                    Debug.LogError(Singleton<UserInfo>.instance.NextChapterObjName);
+                    Debug.LogError(Singleton<UserInfo>.Instance.NextChapterObjName);
                     listChapterObjs[i].SetActive(true);
                     break;
                 }

@@ -47,8 +47,8 @@ public class MixerManager : Singleton<MixerManager>
 
     IEnumerator OpenScene()
     {
-        float tempDelay = 1f;
-        float EndTime = Time.time + tempDelay;
+        float fadeInTime = 1f;
+        float EndTime = Time.time + fadeInTime;
         
         // Starts silent before the first frame so there is no burst of full volume.
         masterMixer.audioMixer.SetFloat("MasterVol", -80f);
@@ -56,7 +56,7 @@ public class MixerManager : Singleton<MixerManager>
         float clampVal = 0;
         while (true)
         {
-            clampVal = Mathf.Clamp((EndTime - Time.time) / tempDelay, 0, 1);
+            clampVal = Mathf.Clamp((EndTime - Time.time) / fadeInTime, 0, 1);
             // Linear in dB: halfway through the one-second fade the volume is -40 dB.
             masterMixer.audioMixer.SetFloat("MasterVol", (clampVal) * (-80));
             

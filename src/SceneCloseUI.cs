@@ -7,12 +7,12 @@ public class SceneCloseUI : Singleton_PrefabUI<SceneCloseUI>
 {
     private TweenAlpha tweenAlpha;
 
-    public void OpenWindow (float delay)
+    public void OpenWindow (float duration)
     {
         if (tweenAlpha == null)
             tweenAlpha = gameObject.GetComponent<TweenAlpha> ();
 
-        tweenAlpha.duration = delay;
+        tweenAlpha.duration = duration;
         tweenAlpha.enabled = true;
     }
 }

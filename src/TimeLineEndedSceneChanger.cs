@@ -27,17 +27,17 @@ public class TimeLineEndedSceneChanger : MonoBehaviour {
         if (director == null)
             yield break;
         //Vid
-        var v = transform.GetComponentInChildren<VideoPlayer>();
+        var videoPlayer = transform.GetComponentInChildren<VideoPlayer>();
         // With no child VideoPlayer the director is never played here, so it must start by itself
         // (for example play on awake).
-        if (v != null)
+        if (videoPlayer != null)
         {
-            v.Play();
+            videoPlayer.Play();
 
             // The director starts only once the video reports playing, so both begin together.
             while (true)
             {
-                if (v.isPlaying)
+                if (videoPlayer.isPlaying)
                 {
                     break;
                 }
