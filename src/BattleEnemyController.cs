@@ -643,9 +643,7 @@ public class BattleEnemyController : MonoBehaviour {
         int rndNum = Random.Range(3, 6);   //이동할 횟수 계산
 
         for(int i = 0; i< rndNum; ++i) {
-            int rnd = Random.Range(0, moveTargets.Length);
-
-            moveIndex = rnd;
+            moveIndex = Random.Range(0, moveTargets.Length);
             Vector3 tempPos = moveTargets[moveIndex].position;
 
             transform.LookAt(tempPos);

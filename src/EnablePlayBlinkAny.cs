@@ -24,9 +24,7 @@ public class EnablePlayBlinkAny : MonoBehaviour {
     IEnumerator PlayAnyBlink()
     {
         // The wait is built from the delay value as it stands when the object is enabled.
-        YieldInstruction yi = YieldInstructionCache.WaitForSeconds(delay);
-
-        yield return yi;
+        yield return YieldInstructionCache.WaitForSeconds(delay);
 
         Singleton<HeroBlinkCtrl>.Instance.PlayBlinkAny();
         // Disabled only after the blink fires, so re-enabling the object during the wait starts a

@@ -17,9 +17,7 @@ public class EnablePlayBlinkWithDelay : MonoBehaviour
     IEnumerator BlinkPlay()
     {
         // With the default delay of 1, the blink plays one second after the object is enabled.
-        YieldInstruction yi = YieldInstructionCache.WaitForSeconds(delay);
-    
-        yield return yi;
+        yield return YieldInstructionCache.WaitForSeconds(delay);
         Singleton<HeroBlinkCtrl>.Instance.PlayBlink(playCount);
         enabled = false;
     }

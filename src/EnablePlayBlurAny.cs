@@ -42,9 +42,7 @@ public class EnablePlayBlurAny : MonoBehaviour {
 
     IEnumerator PlayBlurAny()
     {
-        YieldInstruction yi = YieldInstructionCache.WaitForSeconds(delay);
-
-        yield return yi;
+        yield return YieldInstructionCache.WaitForSeconds(delay);
 
         Singleton<HeroBlurCtrl>.Instance.PlayBlurAny(fadeInTime, minVal, maxVal, minInterVal, maxInterVal);
         // The component disables itself only after the delayed call, so one enable gives one call.

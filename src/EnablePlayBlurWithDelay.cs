@@ -30,8 +30,7 @@ public class EnablePlayBlurWithDelay : MonoBehaviour
     {
         // The start delay comes first; the fade in, wait and fade out times count only after it
         // ends.
-        YieldInstruction yi = YieldInstructionCache.WaitForSeconds(StartDelayTime);
-        yield return yi;
+        yield return YieldInstructionCache.WaitForSeconds(StartDelayTime);
 
         if (noneDelay)
         {
