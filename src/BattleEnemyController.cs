@@ -121,7 +121,7 @@ public class BattleEnemyController : MonoBehaviour {
 
     [SerializeField] private UISpriteAnimation[] attackUI;
     [SerializeField] private UISpriteAnimation[] attackUI_H;
-    private int attackUIItdx;
+    private int attackUIIndex;
     #endregion
 
     #region "[Damage]"
@@ -511,13 +511,13 @@ public class BattleEnemyController : MonoBehaviour {
                 }
 
                 //총 어택까지 걸릴 시간 체크
-                float deltaTime = 0.0F;
+                float idleTime = 0.0F;
                 // The enemy gives warnings for idlePlayTime seconds; a hit during that time skips
                 // the attack entirely.
                 while (!bIsDamage) {
-                    deltaTime += Time.deltaTime;
+                    idleTime += Time.deltaTime;
 
-                    if (deltaTime >= idlePlayTime) {
+                    if (idleTime >= idlePlayTime) {
                         break;
                     }
 
@@ -640,20 +640,20 @@ public class BattleEnemyController : MonoBehaviour {
         moveAudio.audioSource.Play();
         //목표 위치에서 이동할 랜덤 위치 얻기
 
-        int rndNum = Random.Range(3, 6);   //이동할 횟수 계산
+        int moveCount = Random.Range(3, 6);   //이동할 횟수 계산
 
-        for(int i = 0; i< rndNum; ++i) {
+        for(int i = 0; i< moveCount; ++i) {
             moveIndex = Random.Range(0, moveTargets.Length);
-            Vector3 tempPos = moveTargets[moveIndex].position;
+            Vector3 targetPos = moveTargets[moveIndex].position;
 
-            transform.LookAt(tempPos);
+            transform.LookAt(targetPos);
 
             float distance = 0.0F;
 
             // Picking the waypoint the enemy already stands on is not counted as a move; while there
-            // is another waypoint the index is stepped back so the cycle still makes rndNum real
+            // is another waypoint the index is stepped back so the cycle still makes moveCount real
             // moves, and with a single one the cycle makes none.
-            if(transform.position.Equals(tempPos)) {
+            if(transform.position.Equals(targetPos)) {
                 if (moveTargets.Length > 1) {
                     i--;
                 }
@@ -665,19 +665,19 @@ public class BattleEnemyController : MonoBehaviour {
                 // The enemy walks straight to the waypoint it faces after LookAt at 6 units per
                 // second, never past it, then snaps onto it once within 0.75, so a long frame
                 // cannot carry it away.
-                transform.position = Vector3.MoveTowards(transform.position, tempPos, Time.deltaTime * 6.0F);
+                transform.position = Vector3.MoveTowards(transform.position, targetPos, Time.deltaTime * 6.0F);
 
-                distance = Vector3.Distance(transform.position, tempPos);
+                distance = Vector3.Distance(transform.position, targetPos);
 
                 if (distance <= 0.75F) {
-                    transform.position = tempPos;
+                    transform.position = targetPos;
                     break;
                 }
 
                 yield return null;
             }
 
-            Debug.LogError("RndNum : " + rndNum + " / " + i);
+            Debug.LogError("RndNum : " + moveCount + " / " + i);
         }
 
         bisMoveing = false;
@@ -787,33 +787,33 @@ public class BattleEnemyController : MonoBehaviour {
 
     private IEnumerator AttackUIShow() {
         if (Singleton<UserInfo>.Instance.bIsJoyStick) {
-            attackUIItdx = Random.Range(0, attackUI_H.Length);
+            attackUIIndex = Random.Range(0, attackUI_H.Length);
 
-            attackUI_H[attackUIItdx].gameObject.SetActive(true);
-            attackUI_H[attackUIItdx].ResetToBeginning();
+            attackUI_H[attackUIIndex].gameObject.SetActive(true);
+            attackUI_H[attackUIIndex].ResetToBeginning();
 
             while (true) {
-                if (!attackUI_H[attackUIItdx].isPlaying) {
+                if (!attackUI_H[attackUIIndex].isPlaying) {
                     break;
                 }
                 yield return null;
             }
 
-            attackUI_H[attackUIItdx].gameObject.SetActive(false);
+            attackUI_H[attackUIIndex].gameObject.SetActive(false);
         } else {
-            attackUIItdx = Random.Range(0, attackUI.Length);
+            attackUIIndex = Random.Range(0, attackUI.Length);
 
-            attackUI[attackUIItdx].gameObject.SetActive(true);
-            attackUI[attackUIItdx].ResetToBeginning();
+            attackUI[attackUIIndex].gameObject.SetActive(true);
+            attackUI[attackUIIndex].ResetToBeginning();
 
             while (true) {
-                if (!attackUI[attackUIItdx].isPlaying) {
+                if (!attackUI[attackUIIndex].isPlaying) {
                     break;
                 }
                 yield return null;
             }
 
-            attackUI[attackUIItdx].gameObject.SetActive(false);
+            attackUI[attackUIIndex].gameObject.SetActive(false);
         }
     }
 
