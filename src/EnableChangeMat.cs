@@ -27,19 +27,19 @@ public class EnableChangeMat : MonoBehaviour
                     // A renderer with no materials is skipped for this entry.
                     if (targetModel[i].materials.Length <= 0)
                         continue;
-                    Material[] tmp = targetModel[i].materials;
-                    for (int k = 0; k < tmp.Length; k++)
+                    Material[] materials = targetModel[i].materials;
+                    for (int k = 0; k < materials.Length; k++)
                     {
                         // This is a substring match, so instance names carrying a suffix still
                         // match. Any material whose name contains the origin name is replaced too.
-                        if (tmp[k].name.Contains(changeMats[j].originMat.name))
+                        if (materials[k].name.Contains(changeMats[j].originMat.name))
                         {
-                            tmp[k] = changeMats[j].targetMat;
+                            materials[k] = changeMats[j].targetMat;
                         }
                     }
                     // The edited copy must be assigned back, because changing the array that was
                     // read does not change the renderer.
-                    targetModel[i].materials = tmp;
+                    targetModel[i].materials = materials;
                 }
             }
         }

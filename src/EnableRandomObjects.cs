@@ -19,9 +19,9 @@ public class EnableRandomObjects : MonoBehaviour
                     // The int overload of Random.Range excludes the upper bound, so for a group of
                     // 3 the index is 0, 1 or 2. An empty group gives 0 and then fails on the
                     // index.
-                    int ran = Random.Range(0, randomObjects[i].rndObjs.Count);
-                    Debug.LogError(ran);
-                    randomObjects[i].rndObjs[ran].SetActive(true);
+                    int index = Random.Range(0, randomObjects[i].rndObjs.Count);
+                    Debug.LogError(index);
+                    randomObjects[i].rndObjs[index].SetActive(true);
                 }
             }
         }

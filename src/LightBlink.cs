@@ -22,18 +22,18 @@ public class LightBlink : MonoBehaviour
             yield break;
         }
         
-        int idx = 0;
+        int blinkCount = 0;
         while (true)
         {
             LightVisibleCtrl(false);
             
             yield return YieldInstructionCache.WaitForSeconds(intervalTime);
             LightVisibleCtrl(true);
-            idx++;
+            blinkCount++;
             
             // The loop runs at least once even when loopCount is 0 or less; the last pass skips
             // the wait after the lights come back on.
-            if (idx >= loopCount)
+            if (blinkCount >= loopCount)
             {
                 break;
             }

@@ -64,16 +64,16 @@ public class PostEffectController : Singleton<PostEffectController>
             this.blur.enabled = false;
     }
 
-    private bool currentType = false;
+    private bool bIsEffectOn = false;
 
     public void SetBlinkAndBlur(bool b)
     {
         // Repeating the current state returns early, so no second fade opens and the blink loop is
         // not restarted.
-        if (currentType == b)
+        if (bIsEffectOn == b)
             return;
 
-        currentType = b;
+        bIsEffectOn = b;
 
         if (b)
         {
@@ -92,12 +92,12 @@ public class PostEffectController : Singleton<PostEffectController>
     }
 
     /// <summary>
-    /// Always turns the effects on, even when already on, and sets currentType so a later
+    /// Always turns the effects on, even when already on, and sets bIsEffectOn so a later
     /// SetBlinkAndBlur(true) does nothing.
     /// </summary>
     public void SetBlinkAndBlur(float interpolation, int downsample)
 	{
-        currentType = true;
+        bIsEffectOn = true;
         Singleton_PrefabUI<PopUpUITweenAlphaNoneDelay>.instance.OpenWindow(Color.black, 0.5f, 0.5f);
         StartBlinkEffect();
 
