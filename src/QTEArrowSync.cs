@@ -82,11 +82,11 @@ public class QTEArrowSync : MonoBehaviour
 		// Failed states are checked as well, so a swipe is judged on its end direction even if the
 		// recognizer failed it.
 		if (gesture.State == GestureRecognizerState.Ended || gesture.State == GestureRecognizerState.Failed) {
-			SwipeGestureRecognizer percentage = gesture as SwipeGestureRecognizer;
+			SwipeGestureRecognizer swipeGesture = gesture as SwipeGestureRecognizer;
 
-            Debug.LogWarning("Arrow Touch Ended ### / " + percentage.EndDirection);
+            Debug.LogWarning("Arrow Touch Ended ### / " + swipeGesture.EndDirection);
 
-			if (percentage.EndDirection == SwipeGestureRecognizerDirection.Right) {
+			if (swipeGesture.EndDirection == SwipeGestureRecognizerDirection.Right) {
 				
 				// Only the first right swipe counts, so the success sprite is activated once.
 				if(bIsTouched)

@@ -118,9 +118,9 @@ public class QTEArrowWithTimeLine : MonoBehaviour
 	void Swipe_Updated(GestureRecognizer gesture)
 	{
 		if (gesture.State == GestureRecognizerState.Ended) {
-			SwipeGestureRecognizer percentage = gesture as SwipeGestureRecognizer;
+			SwipeGestureRecognizer swipeGesture = gesture as SwipeGestureRecognizer;
 
-			Debug.Log(percentage.Direction);
+			Debug.Log(swipeGesture.Direction);
 
 			
 		}

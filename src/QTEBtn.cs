@@ -20,7 +20,7 @@ public class QTEBtn : MonoBehaviour
         }
     }
 
-    private UIPanel uiSp;
+    private UIPanel uiPanel;
 
     void Start()
     {
@@ -34,11 +34,11 @@ public class QTEBtn : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
-		if (uiSp == null)
+		if (uiPanel == null)
 		{
-			uiSp = GetComponent<UIPanel>();
+			uiPanel = GetComponent<UIPanel>();
 		}
-		uiSp.alpha = 1f;
+		uiPanel.alpha = 1f;
         bIsTouched = false;
     }
 
@@ -59,6 +59,6 @@ public class QTEBtn : MonoBehaviour
             successObj.transform.position = this.transform.position;
             successObj.SetActive(true);
         }
-		uiSp.alpha = 0f;
+		uiPanel.alpha = 0f;
     }
 }

@@ -23,16 +23,16 @@ public class QTEBtnWithTimeLineChecker : MonoBehaviour
         }
     }
 
-    private UIPanel uiSp;
+    private UIPanel uiPanel;
 
 
 	void OnEnable()
 	{
-        if (uiSp == null)
+        if (uiPanel == null)
         {
-            uiSp = GetComponent<UIPanel>();
+            uiPanel = GetComponent<UIPanel>();
         }
-        uiSp.alpha = 1f;
+        uiPanel.alpha = 1f;
         bIsTouched = false;
     }
 
@@ -59,6 +59,6 @@ public class QTEBtnWithTimeLineChecker : MonoBehaviour
             successObj.transform.position = this.transform.position;
             successObj.SetActive(true);
         }
-		uiSp.alpha = 0f;
+		uiPanel.alpha = 0f;
     }
 }

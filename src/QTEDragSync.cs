@@ -51,11 +51,11 @@ public class QTEDragSync : MonoBehaviour
         ObjectNullCheckWithSetActive(QTE_DragEnd , true);
     }
 
-    private void ObjectNullCheckWithSetActive(GameObject obj , bool b)
+    private void ObjectNullCheckWithSetActive(GameObject obj , bool bActive)
     {
         if (obj != null)
         {
-            obj.SetActive(b);
+            obj.SetActive(bActive);
         }
     }
 

@@ -22,7 +22,7 @@ public class QTEDragSyncItem : MonoBehaviour
 		public float moveTime = 5f;
 		public float firstTouchTime = 1f;
 		private int idx;
-		private float moveSpeed;
+		private float legTime;
 		private float rate;
 		private float Speed;
 		private Vector3 oriPos;
@@ -63,7 +63,7 @@ public class QTEDragSyncItem : MonoBehaviour
 				rate = 1 / moveTime;
 		
 		
-				moveSpeed = 0;
+				legTime = 0;
 				// The first leg starts here; each later leg starts at the previous target.
 				oriPos = transform.localPosition;
 				
@@ -83,15 +83,15 @@ public class QTEDragSyncItem : MonoBehaviour
 					return;	
 			}
 
-			moveSpeed += Time.deltaTime;
+			legTime += Time.deltaTime;
 				
 				
 			// Each leg gets moveTime / targets.Length seconds, so 5 s with 2 targets gives 2.5 s
 			// per leg.
-			transform.localPosition = Vector3.Lerp (oriPos, targets [idx].localPosition, moveSpeed / (moveTime / targets.Length));
+			transform.localPosition = Vector3.Lerp (oriPos, targets [idx].localPosition, legTime / (moveTime / targets.Length));
 	
 			// Hide the reached target, then either show the next one or finish after the last.
-			if (moveSpeed >= moveTime / targets.Length) {
+			if (legTime >= moveTime / targets.Length) {
 					
 					targets [idx].gameObject.SetActive (false);
 					idx++;
@@ -112,7 +112,7 @@ public class QTEDragSyncItem : MonoBehaviour
 						
 						targets [idx].gameObject.SetActive (true);
 						oriPos		= targets [idx - 1].localPosition;
-						moveSpeed	= 0;
+						legTime		= 0;
 					}
 			}
 		}
