@@ -58,11 +58,11 @@ public class TimeLineEndLength : MonoBehaviour {
         {
             // Only the position is applied to the hero.
             Singleton<HeroChecker>.Instance.heroCtrl.transform.position = heroChangeTrans.position;
-            var y = new Quaternion();
-            var x = new Quaternion();
-            y.eulerAngles = new Vector3(0, heroChangeTrans.rotation.eulerAngles.y, 0);
+            var yRotation = new Quaternion();
+            var xRotation = new Quaternion();
+            yRotation.eulerAngles = new Vector3(0, heroChangeTrans.rotation.eulerAngles.y, 0);
             Debug.Log(heroChangeTrans.rotation.eulerAngles.y);
-            x.eulerAngles = new Vector3(heroChangeTrans.rotation.eulerAngles.x, 0, 0);
+            xRotation.eulerAngles = new Vector3(heroChangeTrans.rotation.eulerAngles.x, 0, 0);
         }
         // Deactivating this object first does not stop the coroutine before the remaining lines
         // run in this frame.

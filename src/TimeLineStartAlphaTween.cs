@@ -66,26 +66,26 @@ public class TimeLineStartAlphaTween : MonoBehaviour {
         playableTime = (float)director.playableAsset.duration;
 
         //Vid
-        var v = transform.GetComponentInChildren<VideoPlayer>();
-        if (v != null)
+        var videoPlayer = transform.GetComponentInChildren<VideoPlayer>();
+        if (videoPlayer != null)
         {
             // Waits for prepare and then for playback so the director starts in step with the
             // first video frame.
-            v.Prepare();
+            videoPlayer.Prepare();
 
             while (true)
             {
-                if (v.isPrepared)
+                if (videoPlayer.isPrepared)
                 {
                     break;
                 }
                 yield return null;
             }
-            v.Play();
+            videoPlayer.Play();
 
             while (true)
             {
-                if (v.isPlaying)
+                if (videoPlayer.isPlaying)
                 {
                     break;
                 }
