@@ -811,9 +811,9 @@ public class AccountInfo : Singleton<AccountInfo> {
         if (this.Account.Key == null) {
             return;
         }
-        // Key is stored as text, so it goes through ToString and int.Parse; a value that is not an
+        // Key is stored as text, so it goes through int.Parse; a value that is not an
         // integer throws here on the coroutine.
-        int mCurrentKey = int.Parse(Account.Key.ToString());
+        int mCurrentKey = int.Parse(Account.Key);
         int mMaxKey = int.Parse(Account.Key_Max);
 
         // At or above the maximum, the partial recharge time is dropped, so a key spent later

@@ -212,8 +212,7 @@ public class EquipmentInfo
                 Game.stringBuilder2.AppendFormat("{0:P1}", value);
                 break;
             case Game.EItemStatus.Fightback:
-                int ceil = Mathf.CeilToInt(value);
-                Game.stringBuilder2.AppendFormat("{0}", ceil);
+                Game.stringBuilder2.AppendFormat("{0}", Mathf.CeilToInt(value));
                 break;
         }
         return Game.stringBuilder2.ToString();
