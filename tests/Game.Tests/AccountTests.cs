@@ -7,7 +7,7 @@ using Utility;
 using Xunit;
 
 /// <summary>
-/// J33 account data: the AccountInfo of a scene keeps the account, its heroes, decks, friends,
+/// Account data: the AccountInfo of a scene keeps the account, its heroes, decks, friends,
 /// equipment, buffs and the world boss.
 /// </summary>
 public class AccountTests : GameTest

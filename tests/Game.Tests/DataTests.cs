@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// J34 asset bundles and J35 the JSON array, through their public calls.
+/// Asset bundles and the JSON array, through their public calls.
 /// </summary>
 public class DataTests : GameTest
 {
