@@ -8,17 +8,17 @@ using System.Collections;
 public class TimeChecker : Singleton<TimeChecker> 
 {
 	private bool bisInit = false;
-	private bool bisChekcer = false;
+	private bool bisChecker = false;
 	public bool bIsChecker
 	{
 		get
 		{
-			return bisChekcer;
+			return bisChecker;
 		}
 
 		set
 		{
-			bisChekcer = value;
+			bisChecker = value;
 		}
 	}
 
@@ -63,7 +63,7 @@ public class TimeChecker : Singleton<TimeChecker>
 	{
 		// A new timer replaces any running one, and its callbacks never fire.
 		StopAllCoroutines();
-		bisChekcer = false;
+		bisChecker = false;
 
 		SuccessDel = inSuccessDel;
 		FailedDel = inFailedDel;
@@ -74,8 +74,7 @@ public class TimeChecker : Singleton<TimeChecker>
 	{
 		Debug.Log("Start");
 		float StartTime = Time.time;
-		float delayTime = inTime;
-		float EndTime = StartTime + delayTime;
+		float EndTime = StartTime + inTime;
 
 		// Checked once per frame, so a success set in the final frame still counts.
 		while(!bIsChecker)
