@@ -141,11 +141,11 @@ public class HeroChecker : Singleton<HeroChecker>
 
             if (Input.GetMouseButtonUp(0))
             {
-                float ds = Vector3.Distance(originMousePos, endedMousePos);
-                Debug.LogError(ds);
+                float dragDist = Vector3.Distance(originMousePos, endedMousePos);
+                Debug.LogError(dragDist);
                 // A swipe whose start and end lie at least 0.5 apart leaves drawing mode; a shorter
                 // one clears only the end point, so the next drag starts its end point fresh.
-                if (ds >= 0.5f)
+                if (dragDist >= 0.5f)
                 {
                     originMousePos = Vector3.zero;
                     endedMousePos = Vector3.zero;
@@ -543,13 +543,13 @@ public class HeroChecker : Singleton<HeroChecker>
                     // reach 1 and end the blend; switching to joystick mode ends it sooner.
                     tt += Time.deltaTime * rate;
 
-                    Quaternion gryAtt = Input.gyro.attitude;
+                    Quaternion gyroAtt = Input.gyro.attitude;
                     Quaternion target = new Quaternion(0, heroCtrl.valXAngle, 1, 0);
 
                     // SmoothStep weight rises from 0 to 1 as tt goes 0 to 1, and Slerp is applied
                     // to the current rotation each frame, so the camera settles on the gyro
                     // rotation faster than the raw weight.
-                    Camera.main.transform.localRotation = Quaternion.Slerp(Camera.main.transform.localRotation, gryAtt * target, Mathf.SmoothStep(0, 1, tt));
+                    Camera.main.transform.localRotation = Quaternion.Slerp(Camera.main.transform.localRotation, gyroAtt * target, Mathf.SmoothStep(0, 1, tt));
 
                     if (tt >= 1)
                     {

@@ -114,8 +114,8 @@ public class HeroTimelineController : Singleton<HeroTimelineController>
     /// </summary>
     private IEnumerator PlayCinemachineWithList()
     {
-        int tempIdx = 0;
-        playableDirector.playableAsset = playList[tempIdx];
+        int playIdx = 0;
+        playableDirector.playableAsset = playList[playIdx];
         
         if (cameraBrain != null)
         {
@@ -128,16 +128,16 @@ public class HeroTimelineController : Singleton<HeroTimelineController>
             playableDirector.Play();
             // The wait uses the asset's duration, not Director events, so a director that is
             // paused or slowed gets cut off when this wait ends.
-            yield return YieldInstructionCache.WaitForSeconds((float)playList[tempIdx].duration);
+            yield return YieldInstructionCache.WaitForSeconds((float)playList[playIdx].duration);
 
-            tempIdx++;
-            if (tempIdx >= playList.Count)
+            playIdx++;
+            if (playIdx >= playList.Count)
             {
                 break;
             }
             else
             {
-               playableDirector.playableAsset = playList[tempIdx]; 
+               playableDirector.playableAsset = playList[playIdx]; 
             }
         }
         

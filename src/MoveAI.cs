@@ -67,10 +67,10 @@ public class MoveAI : MonoBehaviour
 
     public void StartMove()
     {
-        StartCoroutine(MoveWithTargersStart());
+        StartCoroutine(MoveWithTargetsStart());
     }
 
-    IEnumerator MoveWithTargersStart()
+    IEnumerator MoveWithTargetsStart()
     {
         if (thisChar == null)
         {
