@@ -24,8 +24,8 @@ public class HeroMoveToTargetWithScale : MonoBehaviour
         Quaternion camRot = Quaternion.Euler(0, 90, 0);
         
         float t = 0;
-        // 0.6666667 is 2/3, so the first turn takes about 1.5 seconds.
-        float rate = 0.6666667f;
+        // At 2/3 per second, the first turn takes about 1.5 seconds.
+        float rate = 2f / 3f;
 
         while (true)
         {
