@@ -156,8 +156,8 @@ public class CellphoneUI : Singleton_PrefabUI<CellphoneUI>
         while (true)
         {
             timer += Time.deltaTime;
-            string min = Mathf.Floor((float)timer / 60f).ToString("00");
-            string sec = Mathf.Floor((float)timer % 60f).ToString("00");
+            string min = Mathf.Floor(timer / 60f).ToString("00");
+            string sec = Mathf.Floor(timer % 60f).ToString("00");
 
             // Hours are always shown as "00"; for example, 75 seconds shows "00:01:15".
             receiveTimeLb.text = string.Format("00:{0}:{1}", min, sec);

@@ -140,8 +140,8 @@ public class CellphoneUI_H : Singleton_PrefabUI<CellphoneUI_H>
         while (true)
         {
             timer += Time.deltaTime;
-            string min = Mathf.Floor((float)timer / 60f).ToString("00");
-            string sec = Mathf.Floor((float)timer % 60f).ToString("00");
+            string min = Mathf.Floor(timer / 60f).ToString("00");
+            string sec = Mathf.Floor(timer % 60f).ToString("00");
 
             receiveTimeLb.text = string.Format("00:{0}:{1}", min, sec);
             yield return null;

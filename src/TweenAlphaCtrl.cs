@@ -52,31 +52,31 @@ public class TweenAlphaCtrl : MonoBehaviour
 		enableTwwen.to = 1f;
 		enableTwwen.duration = 1.5f;
 		enableTwwen.style = UITweener.Style.Once;
-		((Behaviour)enableTwwen).enabled = false;
+		enableTwwen.enabled = false;
 		disableTween = base.gameObject.AddComponent<TweenAlpha>();
 		disableTween.from = 1f;
 		disableTween.to = 0f;
 		disableTween.duration = 1f;
 		disableTween.style = UITweener.Style.Once;
-		((Behaviour)disableTween).enabled = false;
+		disableTween.enabled = false;
 		// The fade-out finishing clears the EventMgr action flag set by the show methods.
 		disableTween.SetOnFinished(TweenEnded);
 		if (base.transform.Find("SkipBtn") != null)
 		{
-			skipBtn = ((Component)base.transform.Find("SkipBtn")).GetComponent<UIButton>();
-			((Component)skipBtn).gameObject.SetActive(false);
+			skipBtn = base.transform.Find("SkipBtn").GetComponent<UIButton>();
+			skipBtn.gameObject.SetActive(false);
 		}
 		if (base.transform.Find("ExitBtn") != null)
 		{
-			exitBtn = ((Component)base.transform.Find("ExitBtn")).GetComponent<UIButton>();
-			((Component)exitBtn).gameObject.SetActive(false);
+			exitBtn = base.transform.Find("ExitBtn").GetComponent<UIButton>();
+			exitBtn.gameObject.SetActive(false);
 		}
 		if (base.gameObject.GetComponentInChildren<UILabel>() != null)
 		{
 			uiLb = base.gameObject.GetComponentInChildren<UILabel>();
-			if (((Component)uiLb).GetComponent<UITextAlphaActive>() != null)
+			if (uiLb.GetComponent<UITextAlphaActive>() != null)
 			{
-				typeWriterEffect = ((Component)uiLb).GetComponent<UITextAlphaActive>();
+				typeWriterEffect = uiLb.GetComponent<UITextAlphaActive>();
 			}
 			// The memo font follows the sub-language; unknown languages fall back to the Korean
 			// memo font.
@@ -106,15 +106,15 @@ public class TweenAlphaCtrl : MonoBehaviour
 		}
 		if (base.transform.Find("Cut") != null)
 		{
-			cutUIObj = ((Component)base.transform.Find("Cut")).gameObject;
+			cutUIObj = base.transform.Find("Cut").gameObject;
 		}
 		if (base.transform.Find("Normal") != null)
 		{
-			normalUIObj = ((Component)base.transform.Find("Normal")).gameObject;
+			normalUIObj = base.transform.Find("Normal").gameObject;
 		}
 		if (base.transform.Find("Wrinkle") != null)
 		{
-			WrinkleUIObj = ((Component)base.transform.Find("Wrinkle")).gameObject;
+			WrinkleUIObj = base.transform.Find("Wrinkle").gameObject;
 		}
 	}
 
@@ -136,15 +136,15 @@ public class TweenAlphaCtrl : MonoBehaviour
 
 	public void EnableObject()
 	{
-		Debug.LogError((object)"EnableObject");
+		Debug.LogError("EnableObject");
 		if (!(enableTwwen == null))
 		{
 			enableTwwen.ResetToBeginning();
-			((Behaviour)enableTwwen).enabled = true;
+			enableTwwen.enabled = true;
 			if (skipBtn != null)
 			{
-				((Component)skipBtn).gameObject.SetActive(true);
-				((Component)exitBtn).gameObject.SetActive(false);
+				skipBtn.gameObject.SetActive(true);
+				exitBtn.gameObject.SetActive(false);
 			}
 			bisVisible = true;
 		}
@@ -161,12 +161,12 @@ public class TweenAlphaCtrl : MonoBehaviour
 			Singleton<EventMgr>.Instance.SetAction(true);
 			SetPageUIObject(state);
 			enableTwwen.ResetToBeginning();
-			((Behaviour)enableTwwen).enabled = true;
+			enableTwwen.enabled = true;
 			targetUI = targetObj;
 			targetObj.SetActive(true);
 			uiLb.text = string.Empty;
-			((Component)skipBtn).gameObject.SetActive(false);
-			((Component)exitBtn).gameObject.SetActive(true);
+			skipBtn.gameObject.SetActive(false);
+			exitBtn.gameObject.SetActive(true);
 			bisVisible = true;
 		}
 	}
@@ -182,9 +182,9 @@ public class TweenAlphaCtrl : MonoBehaviour
 			{
 				uiLb.overflowMethod = UILabel.Overflow.ShrinkContent;
 			}
-			Debug.LogWarning((object)"EnableObjectStr");
+			Debug.LogWarning("EnableObjectStr");
 			enableTwwen.ResetToBeginning();
-			((Behaviour)enableTwwen).enabled = true;
+			enableTwwen.enabled = true;
 			// Clearing endedObj means closing will always return hero control.
 			endedObj = null;
 			if (uiLb != null && typeWriterEffect != null)
@@ -193,8 +193,8 @@ public class TweenAlphaCtrl : MonoBehaviour
 				typeWriterEffect.ResetToBeginning(alphatime, text);
 				if (skipBtn != null)
 				{
-					((Component)skipBtn).gameObject.SetActive(true);
-					((Component)exitBtn).gameObject.SetActive(false);
+					skipBtn.gameObject.SetActive(true);
+					exitBtn.gameObject.SetActive(false);
 				}
 			}
 			bisVisible = true;
@@ -215,15 +215,15 @@ public class TweenAlphaCtrl : MonoBehaviour
 			// object can take over.
 			endedObj = endObj;
 			enableTwwen.ResetToBeginning();
-			((Behaviour)enableTwwen).enabled = true;
+			enableTwwen.enabled = true;
 			if (uiLb != null && typeWriterEffect != null)
 			{
 				uiLb.text = text;
 				typeWriterEffect.ResetToBeginning(alphatime, text);
 				if (skipBtn != null)
 				{
-					((Component)skipBtn).gameObject.SetActive(true);
-					((Component)exitBtn).gameObject.SetActive(false);
+					skipBtn.gameObject.SetActive(true);
+					exitBtn.gameObject.SetActive(false);
 				}
 			}
 			bisVisible = true;
@@ -240,7 +240,7 @@ public class TweenAlphaCtrl : MonoBehaviour
 			Singleton<EventMgr>.Instance.SetAction(true);
 			SetPageUIObject(state);
 			enableTwwen.ResetToBeginning();
-			((Behaviour)enableTwwen).enabled = true;
+			enableTwwen.enabled = true;
 			so = inSo;
 			endedObj = null;
 			if (uiLb != null && typeWriterEffect != null)
@@ -249,8 +249,8 @@ public class TweenAlphaCtrl : MonoBehaviour
 				typeWriterEffect.ResetToBeginning(alphaTime, text);
 				if (skipBtn != null)
 				{
-					((Component)skipBtn).gameObject.SetActive(true);
-					((Component)exitBtn).gameObject.SetActive(false);
+					skipBtn.gameObject.SetActive(true);
+					exitBtn.gameObject.SetActive(false);
 				}
 			}
 			bisVisible = true;
@@ -264,7 +264,7 @@ public class TweenAlphaCtrl : MonoBehaviour
 			Singleton<EventMgr>.Instance.SetAction(true);
 			SetPageUIObject(state);
 			enableTwwen.ResetToBeginning();
-			((Behaviour)enableTwwen).enabled = true;
+			enableTwwen.enabled = true;
 			so = inSo;
 			endedObj = endObj;
 			if (uiLb != null && typeWriterEffect != null)
@@ -273,8 +273,8 @@ public class TweenAlphaCtrl : MonoBehaviour
 				typeWriterEffect.ResetToBeginning(alphaTime, text);
 				if (skipBtn != null)
 				{
-					((Component)skipBtn).gameObject.SetActive(true);
-					((Component)exitBtn).gameObject.SetActive(false);
+					skipBtn.gameObject.SetActive(true);
+					exitBtn.gameObject.SetActive(false);
 				}
 			}
 			bisVisible = true;
@@ -315,11 +315,11 @@ public class TweenAlphaCtrl : MonoBehaviour
 	{
 		if (skipBtn != null)
 		{
-			((Component)skipBtn).gameObject.SetActive(false);
+			skipBtn.gameObject.SetActive(false);
 		}
 		if (exitBtn != null)
 		{
-			((Component)exitBtn).gameObject.SetActive(true);
+			exitBtn.gameObject.SetActive(true);
 		}
 		DisableObjectEnded();
 	}
@@ -334,20 +334,20 @@ public class TweenAlphaCtrl : MonoBehaviour
 	/// </summary>
 	public void DisableObject()
 	{
-		Debug.LogError((object)"DisableObjs");
+		Debug.LogError("DisableObjs");
 		bisVisible = false;
 		if (!(disableTween == null))
 		{
 			if (skipBtn != null)
 			{
-				((Component)skipBtn).gameObject.SetActive(false);
+				skipBtn.gameObject.SetActive(false);
 			}
 			if (exitBtn != null)
 			{
-				((Component)exitBtn).gameObject.SetActive(false);
+				exitBtn.gameObject.SetActive(false);
 			}
 			disableTween.ResetToBeginning();
-			((Behaviour)disableTween).enabled = true;
+			disableTween.enabled = true;
 			// Hero control comes back only if there is no follow-up object or it has already been
 			// deactivated.
 			if (endedObj != null)
@@ -368,10 +368,10 @@ public class TweenAlphaCtrl : MonoBehaviour
 
 	public void DisableObjectEnded()
 	{
-		Debug.LogError((object)"DisableObjectEnded");
+		Debug.LogError("DisableObjectEnded");
 		if (so != null)
 		{
-			((Component)so).gameObject.SetActive(false);
+			so.gameObject.SetActive(false);
 			so = null;
 		}
 	}
@@ -391,21 +391,21 @@ public class TweenAlphaCtrl : MonoBehaviour
 		}
 		if (skipBtn != null)
 		{
-			((Component)skipBtn).gameObject.SetActive(false);
+			skipBtn.gameObject.SetActive(false);
 		}
 		if (exitBtn != null)
 		{
-			((Component)exitBtn).gameObject.SetActive(true);
+			exitBtn.gameObject.SetActive(true);
 		}
 		DisableObjectEnded();
 	}
 
 	public void OnClickExitBtn()
 	{
-		Debug.LogError((object)"ExitBtn");
+		Debug.LogError("ExitBtn");
 		if (exitBtn != null)
 		{
-			((Component)exitBtn).gameObject.SetActive(false);
+			exitBtn.gameObject.SetActive(false);
 		}
 		// The same hero-release rule runs here and again in DisableObject; both release calls are
 		// harmless repeats.
