@@ -758,9 +758,7 @@ public class SoundPlayWithDelay : MonoBehaviour
         // it.
         if (Loop == false)
         {
-            float audioDelay = vrAudioSource.audioSource.clip.length;
-
-            yield return YieldInstructionCache.WaitForSeconds(audioDelay);
+            yield return YieldInstructionCache.WaitForSeconds(vrAudioSource.audioSource.clip.length);
 
 
             if (DisableUI != null)
@@ -833,8 +831,7 @@ public class SoundPlayWithDelay : MonoBehaviour
             yield break;
         }
 
-        // This point is reached only in the event branch. The no-event branch falls through here
-        // as well.
+        // Both the event and the no-event branch reach this point.
         if (!Singleton<TxMeshRotationRemove>.Instance.bIsTriggerRemove)
         {
             Singleton<TxMeshRotationRemove>.Instance.SetRotationRemove(removeTime);
@@ -940,8 +937,7 @@ public class SoundPlayWithDelay : MonoBehaviour
 
         if (Loop == false)
         {
-            float audioDelay = audioSource.clip.length;
-            yield return YieldInstructionCache.WaitForSeconds(audioDelay);
+            yield return YieldInstructionCache.WaitForSeconds(audioSource.clip.length);
             
             // Runs when any language's text is set, so the subtitle of whichever language was
             // shown is cleaned up.

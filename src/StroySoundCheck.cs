@@ -28,14 +28,14 @@ public class StroySoundCheck : MonoBehaviour {
             return;
         }
 
-        bool b = true;
+        bool allInactive = true;
         for (int i = 0; i < childCount; i++) {
             if (transform.GetChild(i).gameObject.activeSelf) { // childCount가 1개 이상이거나 해당 이벤트가 아직 끝나지 않았으면
-                b = false;
+                allInactive = false;
                 break;
             }
         }
-        if (b) {
+        if (allInactive) {
 
             // The last sibling closes the whole parent group through AllVisibleOff, while earlier
             // siblings only lower the parent's active-child count.
@@ -62,8 +62,7 @@ public class StroySoundCheck : MonoBehaviour {
         SoundPlayWithDelay sd = obj.GetComponent<SoundPlayWithDelay>();
 
 
-        int bIndex = obj.GetComponent<SoundPlayWithDelay>().BattleIndex;
-        Singleton<MainManager>.Instance.BattleIndex = bIndex;
+        Singleton<MainManager>.Instance.BattleIndex = obj.GetComponent<SoundPlayWithDelay>().BattleIndex;
         Singleton<MainManager>.Instance.BattleStartSound = sd.FindSuccessAudioClip;
         Singleton<MainManager>.Instance.MonsterResurrect = sd.FindFailedAudioClip;
 

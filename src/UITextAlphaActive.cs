@@ -258,12 +258,12 @@ public class UITextAlphaActive : MonoBehaviour
     private string uiTextSetAlpha(char text, int idx, float endTime, float inDelay)
     {
         StringBuilder sb = new StringBuilder();
-        float temp = endTime - Time.time;
-        float tempTime = inDelay / mFullText.Length * (mFullText.Length - idx);
+        float timeLeft = endTime - Time.time;
+        float charFadeTime = inDelay / mFullText.Length * (mFullText.Length - idx);
 
-        float tempAlpha = 1.0f - Mathf.Clamp(temp / tempTime, 0.0f, 1.0f);
+        float alpha = 1.0f - Mathf.Clamp(timeLeft / charFadeTime, 0.0f, 1.0f);
         sb.Append('[');
-        sb.Append(NGUIText.EncodeAlpha(tempAlpha));
+        sb.Append(NGUIText.EncodeAlpha(alpha));
         sb.Append(']');
         sb.Append(text);
 
