@@ -29,13 +29,13 @@ public class TxAlphaActive : MonoBehaviour
 		// one the mode is turned off and an error is logged.
 		if (bIsPlayOnTrigger)
 		{
-			if (base.gameObject.GetComponent<Collider>() != null)
+			if (gameObject.GetComponent<Collider>() != null)
 			{
-				base.gameObject.GetComponent<Collider>().isTrigger = true;
+				gameObject.GetComponent<Collider>().isTrigger = true;
 				return;
 			}
 			bIsPlayOnTrigger = false;
-			Debug.LogError((object)("Object Name : " + ((Object)base.gameObject).name + " / Collider is NULL"));
+			Debug.LogError("Object Name : " + gameObject.name + " / Collider is NULL");
 		}
 	}
 
@@ -45,7 +45,7 @@ public class TxAlphaActive : MonoBehaviour
 		// re-enabling never repeats it.
 		if (!playOnce && bIsPlayOnAwake)
 		{
-			Singleton<TxMeshRotationRemove>.Instance.SetActiveTextWithAlpha(base.transform, text, fontSize, fadeTime);
+			Singleton<TxMeshRotationRemove>.Instance.SetActiveTextWithAlpha(transform, text, fontSize, fadeTime);
 			playOnce = true;
 		}
 	}
@@ -54,7 +54,7 @@ public class TxAlphaActive : MonoBehaviour
 	{
 		if (!playOnce && bIsPlayOnTrigger && (col.tag.Equals("hero") || col.tag.Equals("Hero")))
 		{
-			Singleton<TxMeshRotationRemove>.Instance.SetActiveTextWithAlpha(base.transform, text, fontSize, fadeTime);
+			Singleton<TxMeshRotationRemove>.Instance.SetActiveTextWithAlpha(transform, text, fontSize, fadeTime);
 			playOnce = true;
 		}
 	}

@@ -332,8 +332,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		transform.position = pos.position;
 		transform.rotation = pos.rotation;
 
-		string tmp = inStr;
-		char[] chars = tmp.ToCharArray ();
+		char[] chars = inStr.ToCharArray ();
 		bool bIsSpace = false;
 		bool bIsEnter = false;
 		strLength = chars.Length;
@@ -377,7 +376,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 			tmList[i].tm.gameObject.SetActive (true);
 			if (i == 0) {
-				tmList[i].tm.transform.localPosition = new Vector3 ((float)-maxFontCountParent, tmList[i].tm.preferredHeight * (float)enterCount, 0f);
+				tmList[i].tm.transform.localPosition = new Vector3 (-maxFontCountParent, tmList[i].tm.preferredHeight * enterCount, 0f);
 			} else {
 				// A line break returns to the start x and drops by this letter's preferredHeight.
 				// A space moves right by its own preferredWidth times 550. Any other letter moves
@@ -400,8 +399,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		transform.position = pos;
 		transform.rotation = Quaternion.identity;
 
-		string tmp = inStr;
-		char[] chars = tmp.ToCharArray ();
+		char[] chars = inStr.ToCharArray ();
 		bool bIsSpace = false;
 		bool bIsEnter = false;
 		strLength = chars.Length;
@@ -438,7 +436,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 			tmList[i].tm.gameObject.SetActive (true);
 			if (i == 0) {
-				tmList[i].tm.transform.localPosition = new Vector3 ((float)-maxFontCountParent, tmList[i].tm.preferredHeight * (float)enterCount, 0f);
+				tmList[i].tm.transform.localPosition = new Vector3 (-maxFontCountParent, tmList[i].tm.preferredHeight * enterCount, 0f);
 			} else {
 				tmList[i].tm.transform.localPosition = new Vector3 (bIsEnter ? -maxFontCountParent : !bIsSpace ? 
 					tmList [i - 1].tm.transform.localPosition.x + tmList [i - 1].tm.preferredWidth : 
@@ -459,8 +457,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		transform.position = pos.position;
 		transform.rotation = pos.rotation;
 
-		string tmp = inStr;
-		char[] chars = tmp.ToCharArray ();
+		char[] chars = inStr.ToCharArray ();
 		bool bIsSpace = false;
 		bool bIsEnter = false;
 		strLength = chars.Length;
@@ -503,7 +500,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 			tmList[i].tm.gameObject.SetActive (true);
 			if (i == 0) {
-				tmList[i].tm.transform.localPosition = new Vector3 ((float)-maxFontCountParent, tmList[i].tm.preferredHeight * (float)enterCount, 0f);
+				tmList[i].tm.transform.localPosition = new Vector3 (-maxFontCountParent, tmList[i].tm.preferredHeight * enterCount, 0f);
 			} else {
 
 				// The space advance depends on the sub language: fontSize times 10 for Korean, 15
@@ -596,8 +593,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		transform.position = pos.position;
 		transform.rotation = pos.rotation;
 
-		string tmp = inStr;
-		char[] chars = tmp.ToCharArray ();
+		char[] chars = inStr.ToCharArray ();
 		bool bIsSpace = false;
 		bool bIsEnter = false;
 		strLength = chars.Length;
@@ -642,7 +638,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 			tmList[i].tm.gameObject.SetActive (true);
 			if (i == 0) {
-				tmList[i].tm.transform.localPosition = new Vector3 ((float)-maxFontCountParent, tmList[i].tm.preferredHeight * (float)enterCount, 0f);
+				tmList[i].tm.transform.localPosition = new Vector3 (-maxFontCountParent, tmList[i].tm.preferredHeight * enterCount, 0f);
 			} else {
 				tmList[i].tm.transform.localPosition = new Vector3 (bIsEnter ? -maxFontCountParent : !bIsSpace ? 
 					tmList [i - 1].tm.transform.localPosition.x + tmList [i - 1].tm.preferredWidth : 
@@ -893,13 +889,12 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		if (colors32 == null)
 			return;
 		
-		Color32 color0 = tmList[idx].tm.color;
-		Color32 c = color0;
+		Color32 c = tmList[idx].tm.color;
 
 		// Same staggered fade as the float overload but driven by fadeDelay, with the alpha
 		// written straight into the vertex colors. With idx equal to strLength the divisor is
 		// zero; that never happens here because idx stays below the active count.
-		c.a = (byte)(255 * (1f - Mathf.Clamp ((endTime - Time.time) / (fadeDelay / (float)strLength * (strLength - idx)), 0, 1)));
+		c.a = (byte)(255 * (1f - Mathf.Clamp ((endTime - Time.time) / (fadeDelay / strLength * (strLength - idx)), 0, 1)));
 
 		// Each object holds a single character, so characterInfo[0] is its only quad and the four
 		// vertices from vertexIndex are that quad's corners.
@@ -919,7 +914,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		// inDelay*(strLength-idx)/strLength and is full at endTime, so the letters fade in one
 		// after another from the left. Example: inDelay 2, strLength 4: letter 0 starts at once,
 		// letter 3 only 0.5 s before endTime.
-		tmList[idx].tm.alpha = 1f - Mathf.Clamp ((endTime - Time.time) / (inDelay / (float)strLength * (strLength - idx)), 0, 1);
+		tmList[idx].tm.alpha = 1f - Mathf.Clamp ((endTime - Time.time) / (inDelay / strLength * (strLength - idx)), 0, 1);
 	}
 
 	public void AniEnded()
