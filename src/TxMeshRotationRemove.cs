@@ -77,11 +77,11 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		gameObject.layer = 15;
 		if(GetComponent<BoxCollider>() == null)
 		{
-			BoxCollider cc = gameObject.AddComponent<BoxCollider> ();
+			BoxCollider boxCollider = gameObject.AddComponent<BoxCollider> ();
 			// Without an existing BoxCollider, a trigger of this size is added so the hero can
 			// touch the text.
-			cc.size = new Vector3 (18, 25, 3);
-			cc.isTrigger = true;
+			boxCollider.size = new Vector3 (18, 25, 3);
+			boxCollider.isTrigger = true;
 		}
 
 		if (Application.isPlaying) {
@@ -126,10 +126,10 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 				if (fontAsset != null) {
 					tmpText.font = fontAsset;
 				}
-				TxRemove tmp = new TxRemove ();
-				tmp.tm = tmpText;
-				tmp.pathItem = pathFollowItem;
-				tmList.Add (tmp);
+				TxRemove item = new TxRemove ();
+				item.tm = tmpText;
+				item.pathItem = pathFollowItem;
+				tmList.Add (item);
 
 				// Item 0 is the root of the chain. Every later item points back to the one before
 				// it, but the last item is never set as a child of its predecessor.
@@ -195,10 +195,10 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 				if (fontAsset != null) {
 					tmpText.font = fontAsset;
 				}
-				TxRemove tmp = new TxRemove ();
-				tmp.tm = tmpText;
-				tmp.pathItem = pathFollowItem;
-				tmList.Add (tmp);
+				TxRemove item = new TxRemove ();
+				item.tm = tmpText;
+				item.pathItem = pathFollowItem;
+				tmList.Add (item);
 
 				if (i == 0) {
 					tmList [i].pathItem.bIsRoot = true;
@@ -687,7 +687,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 			if (!tmList [i].tm.gameObject.activeSelf) {
 				break;
 			}
-			tmList [i].dirPps = new Vector3 (Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f));
+			tmList [i].dirMove = new Vector3 (Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f));
 			tmList [i].dirRot = Random.rotation;
 		}
 
@@ -706,7 +706,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 					break;
 				}
 				tmList [i].tm.alpha = clampVal;
-				tmList [i].tm.transform.Translate (tmList [i].dirPps*0.1f);
+				tmList [i].tm.transform.Translate (tmList [i].dirMove*0.1f);
 				tmList [i].tm.transform.localRotation = Quaternion.Slerp (tmList [i].tm.transform.localRotation, tmList [i].dirRot, Time.deltaTime);
 			}
 
@@ -727,7 +727,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 			if (!tmList [i].tm.gameObject.activeSelf) {
 				break;
 			}
-			tmList [i].dirPps = new Vector3 (Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f));
+			tmList [i].dirMove = new Vector3 (Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f));
 			tmList [i].dirRot = Random.rotation;
 		}
 
@@ -744,7 +744,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 					break;
 				}
 				tmList [i].tm.alpha = clampVal;
-				tmList [i].tm.transform.Translate (tmList [i].dirPps*0.1f);
+				tmList [i].tm.transform.Translate (tmList [i].dirMove*0.1f);
 				tmList [i].tm.transform.localRotation = Quaternion.Slerp (tmList [i].tm.transform.localRotation, tmList [i].dirRot, Time.deltaTime);
 			}
 
@@ -928,7 +928,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 public class TxRemove {
 	public TextMeshPro tm;
-	public Vector3 dirPps;
+	public Vector3 dirMove;
 	public Quaternion dirRot;
 	public TxPathFollowItem pathItem;
 }

@@ -38,9 +38,9 @@ public class TxSetPosition : Singleton<TxSetPosition>
         {
             // Enum.Parse throws if a child name is not a TxPosition member, and Add throws on two
             // children with the same name, so child names must be unique enum names.
-            TxPosition tx = (TxPosition)Enum.Parse(typeof(TxPosition), transform.GetChild(i).name);
+            TxPosition txPosition = (TxPosition)Enum.Parse(typeof(TxPosition), transform.GetChild(i).name);
 
-            dicTxPositions.Add(tx, transform.GetChild(i));
+            dicTxPositions.Add(txPosition, transform.GetChild(i));
         }
     }
 
