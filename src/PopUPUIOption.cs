@@ -37,9 +37,9 @@ public class PopUPUIOption : Singleton_PrefabUI<PopUPUIOption>
         base.Init();
     }
 
-    public override void OpenWindow(ResultDelegate resuleDele = null)
+    public override void OpenWindow(ResultDelegate resultDel = null)
     {
-        base.OpenWindow(resuleDele);
+        base.OpenWindow(resultDel);
 
         // Init may not have run on this instance yet, so the slider is looked up again.
         if (slider == null)

@@ -98,9 +98,9 @@ public class PopUpUIMessage : Singleton_PrefabUI<PopUpUIMessage>
     /// Open시에 히어로의 움직임은 움직이지 못하게하되,
     /// 닫는 즉시 상수값을 리턴해주어야 한다.
     /// </summary>
-    public void OpenWindow(string inText, bool bState=false, ResultDelegate resuleDele = null)
+    public void OpenWindow(string inText, bool bState=false, ResultDelegate resultDel = null)
     {
-        base.OpenWindow(resuleDele);
+        base.OpenWindow(resultDel);
 
         // z = 30 puts this popup in front of or behind other UI by depth; the second message popup
         // uses 150.

@@ -90,9 +90,9 @@ public class PopUpUIMessageSecond : Singleton_PrefabUI<PopUpUIMessageSecond>
     #endregion //Init
 
 
-    public void OpenWindow(string inText, ResultDelegate resuleDele = null)
+    public void OpenWindow(string inText, ResultDelegate resultDel = null)
     {
-        base.OpenWindow(resuleDele);
+        base.OpenWindow(resultDel);
 
         // z = 150 is deeper than PopUpUIMessage's 30, so the two can be open together with a fixed
         // order.

@@ -39,9 +39,9 @@ public class PopUpUIOKCancel : Singleton_PrefabUI<PopUpUIOKCancel>
     #endregion //Init
 
 
-    public override void OpenWindow(ResultDelegate resuleDele = null)
+    public override void OpenWindow(ResultDelegate resultDel = null)
     {
-        base.OpenWindow(resuleDele);
+        base.OpenWindow(resultDel);
     }
 
 

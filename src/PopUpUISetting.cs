@@ -69,9 +69,9 @@ public class PopUpUISetting : Singleton_PrefabUI<PopUpUISetting>
     }
 
 
-    public override void OpenWindow(ResultDelegate resuleDele = null)
+    public override void OpenWindow(ResultDelegate resultDel = null)
     {
-        base.OpenWindow(resuleDele);
+        base.OpenWindow(resultDel);
 
         //밖에서 여기 Awake에서 만들어가 있는지 모르는 상황에서 안열릴 수 있기때문에
         //최초 한번 Open할때 초기화시켜주는 방식.
@@ -295,26 +295,26 @@ public class LanguageObjs
         {
             for (int a = 0; a < obj.transform.childCount; a++)
             {
-                GameObject tempObj = obj.transform.GetChild(a).gameObject;
+                GameObject child = obj.transform.GetChild(a).gameObject;
 
-                if (tempObj.name.Equals("KR"))
+                if (child.name.Equals("KR"))
                 {
-                    KR = GetButtonComponent(tempObj);
+                    KR = GetButtonComponent(child);
                 }
 
-                if (tempObj.name.Equals("ENG"))
+                if (child.name.Equals("ENG"))
                 {
-                    ENG = GetButtonComponent(tempObj);
+                    ENG = GetButtonComponent(child);
                 }
 
-                if (tempObj.name.Equals("JP")) 
+                if (child.name.Equals("JP")) 
                 {
-                    JP = GetButtonComponent(tempObj);
+                    JP = GetButtonComponent(child);
                 }
 
-                if (tempObj.name.Equals("CHN")) 
+                if (child.name.Equals("CHN")) 
                 {
-                    CHN = GetButtonComponent(tempObj);
+                    CHN = GetButtonComponent(child);
                 }
 
             }
@@ -345,21 +345,21 @@ public class GraphicObjs
         {
             for (int a = 0; a < obj.transform.childCount; a++)
             {
-                GameObject tempObj = obj.transform.GetChild(a).gameObject;
+                GameObject child = obj.transform.GetChild(a).gameObject;
 
-                if (tempObj.name.Equals("High"))
+                if (child.name.Equals("High"))
                 {
-                    HighObj = GetUIToggleComponent(tempObj);
+                    HighObj = GetUIToggleComponent(child);
                 }
 
-                if (tempObj.name.Equals("Mid"))
+                if (child.name.Equals("Mid"))
                 {
-                    MiddleObj = GetUIToggleComponent(tempObj);
+                    MiddleObj = GetUIToggleComponent(child);
                 }
 
-                if (tempObj.name.Equals("Low"))
+                if (child.name.Equals("Low"))
                 {
-                    LowObj = GetUIToggleComponent(tempObj);
+                    LowObj = GetUIToggleComponent(child);
                 }
 
             }

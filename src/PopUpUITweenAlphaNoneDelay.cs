@@ -275,8 +275,8 @@ public class PopUpUITweenAlphaNoneDelay : Singleton_PrefabUI<PopUpUITweenAlphaNo
     /// </summary>
     private IEnumerator StartFadeOut (float fadeOutTime)
     {
-        float StartTIme = RealTime.time;
-        float EndTime = StartTIme + fadeOutTime;
+        float StartTime = RealTime.time;
+        float EndTime = StartTime + fadeOutTime;
         float clampVal = 0f;
 
         while (true)

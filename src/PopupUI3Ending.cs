@@ -23,9 +23,9 @@ public class PopupUI3Ending : Singleton_PrefabUI<PopupUI3Ending>
     }
 
 
-    public override void OpenWindow(ResultDelegate resuleDele = null)
+    public override void OpenWindow(ResultDelegate resultDel = null)
     {
-        base.OpenWindow(resuleDele);
+        base.OpenWindow(resultDel);
         bIsTouched = false;
 
         PlayerPrefs.SetString("episode3", "true");
