@@ -3,7 +3,7 @@ using UnityEngine;
 using DigitalRubyShared;
 
 /// <summary>
-/// Starts a camera path move on the shared TxMeshRotationRemove singleton, at most once per
+/// Starts the text's path move on the shared TxMeshRotationRemove singleton, at most once per
 /// component instance, either when enabled or when the hero enters the trigger.
 /// </summary>
 public class TxPathFollow : MonoBehaviour

@@ -3,7 +3,7 @@ using UnityEngine;
 using DigitalRubyShared;
 
 /// <summary>
-/// Same once-only start rules as TxPathFollow, but asks the singleton for a rotation reset after
+/// Same once-only start rules as TxPathFollow, but asks the singleton to scatter the text over
 /// DelayTime instead of a path move.
 /// </summary>
 public class TxRotationRemove : MonoBehaviour
@@ -63,7 +63,7 @@ public class TxRotationRemove : MonoBehaviour
 
         if (bIsPlayOnTrigger)
         {
-            // Only a collider tagged "hero" or "Hero" fires the reset; playOnce then blocks every
+            // Only a collider tagged "hero" or "Hero" fires the scatter; playOnce then blocks every
             // later entry.
             if (col.tag.Equals("hero") || col.tag.Equals("Hero"))
             {
