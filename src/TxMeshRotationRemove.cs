@@ -77,11 +77,11 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		gameObject.layer = 15;
 		if(GetComponent<BoxCollider>() == null)
 		{
-			BoxCollider cc = gameObject.AddComponent<BoxCollider> ();
+			BoxCollider boxCollider = gameObject.AddComponent<BoxCollider> ();
 			// Without an existing BoxCollider, a trigger of this size is added so the hero can
 			// touch the text.
-			cc.size = new Vector3 (18, 25, 3);
-			cc.isTrigger = true;
+			boxCollider.size = new Vector3 (18, 25, 3);
+			boxCollider.isTrigger = true;
 		}
 
 		if (Application.isPlaying) {
@@ -126,10 +126,10 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 				if (fontAsset != null) {
 					tmpText.font = fontAsset;
 				}
-				TxRemove tmp = new TxRemove ();
-				tmp.tm = tmpText;
-				tmp.pathItem = pathFollowItem;
-				tmList.Add (tmp);
+				TxRemove item = new TxRemove ();
+				item.tm = tmpText;
+				item.pathItem = pathFollowItem;
+				tmList.Add (item);
 
 				// Item 0 is the root of the chain. Every later item points back to the one before
 				// it, but the last item is never set as a child of its predecessor.
@@ -195,10 +195,10 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 				if (fontAsset != null) {
 					tmpText.font = fontAsset;
 				}
-				TxRemove tmp = new TxRemove ();
-				tmp.tm = tmpText;
-				tmp.pathItem = pathFollowItem;
-				tmList.Add (tmp);
+				TxRemove item = new TxRemove ();
+				item.tm = tmpText;
+				item.pathItem = pathFollowItem;
+				tmList.Add (item);
 
 				if (i == 0) {
 					tmList [i].pathItem.bIsRoot = true;
@@ -332,8 +332,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		transform.position = pos.position;
 		transform.rotation = pos.rotation;
 
-		string tmp = inStr;
-		char[] chars = tmp.ToCharArray ();
+		char[] chars = inStr.ToCharArray ();
 		bool bIsSpace = false;
 		bool bIsEnter = false;
 		strLength = chars.Length;
@@ -377,7 +376,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 			tmList[i].tm.gameObject.SetActive (true);
 			if (i == 0) {
-				tmList[i].tm.transform.localPosition = new Vector3 ((float)-maxFontCountParent, tmList[i].tm.preferredHeight * (float)enterCount, 0f);
+				tmList[i].tm.transform.localPosition = new Vector3 (-maxFontCountParent, tmList[i].tm.preferredHeight * enterCount, 0f);
 			} else {
 				// A line break returns to the start x and drops by this letter's preferredHeight.
 				// A space moves right by its own preferredWidth times 550. Any other letter moves
@@ -400,8 +399,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		transform.position = pos;
 		transform.rotation = Quaternion.identity;
 
-		string tmp = inStr;
-		char[] chars = tmp.ToCharArray ();
+		char[] chars = inStr.ToCharArray ();
 		bool bIsSpace = false;
 		bool bIsEnter = false;
 		strLength = chars.Length;
@@ -438,7 +436,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 			tmList[i].tm.gameObject.SetActive (true);
 			if (i == 0) {
-				tmList[i].tm.transform.localPosition = new Vector3 ((float)-maxFontCountParent, tmList[i].tm.preferredHeight * (float)enterCount, 0f);
+				tmList[i].tm.transform.localPosition = new Vector3 (-maxFontCountParent, tmList[i].tm.preferredHeight * enterCount, 0f);
 			} else {
 				tmList[i].tm.transform.localPosition = new Vector3 (bIsEnter ? -maxFontCountParent : !bIsSpace ? 
 					tmList [i - 1].tm.transform.localPosition.x + tmList [i - 1].tm.preferredWidth : 
@@ -459,8 +457,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		transform.position = pos.position;
 		transform.rotation = pos.rotation;
 
-		string tmp = inStr;
-		char[] chars = tmp.ToCharArray ();
+		char[] chars = inStr.ToCharArray ();
 		bool bIsSpace = false;
 		bool bIsEnter = false;
 		strLength = chars.Length;
@@ -503,7 +500,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 			tmList[i].tm.gameObject.SetActive (true);
 			if (i == 0) {
-				tmList[i].tm.transform.localPosition = new Vector3 ((float)-maxFontCountParent, tmList[i].tm.preferredHeight * (float)enterCount, 0f);
+				tmList[i].tm.transform.localPosition = new Vector3 (-maxFontCountParent, tmList[i].tm.preferredHeight * enterCount, 0f);
 			} else {
 
 				// The space advance depends on the sub language: fontSize times 10 for Korean, 15
@@ -596,8 +593,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		transform.position = pos.position;
 		transform.rotation = pos.rotation;
 
-		string tmp = inStr;
-		char[] chars = tmp.ToCharArray ();
+		char[] chars = inStr.ToCharArray ();
 		bool bIsSpace = false;
 		bool bIsEnter = false;
 		strLength = chars.Length;
@@ -642,7 +638,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 			tmList[i].tm.gameObject.SetActive (true);
 			if (i == 0) {
-				tmList[i].tm.transform.localPosition = new Vector3 ((float)-maxFontCountParent, tmList[i].tm.preferredHeight * (float)enterCount, 0f);
+				tmList[i].tm.transform.localPosition = new Vector3 (-maxFontCountParent, tmList[i].tm.preferredHeight * enterCount, 0f);
 			} else {
 				tmList[i].tm.transform.localPosition = new Vector3 (bIsEnter ? -maxFontCountParent : !bIsSpace ? 
 					tmList [i - 1].tm.transform.localPosition.x + tmList [i - 1].tm.preferredWidth : 
@@ -691,7 +687,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 			if (!tmList [i].tm.gameObject.activeSelf) {
 				break;
 			}
-			tmList [i].dirPps = new Vector3 (Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f));
+			tmList [i].dirMove = new Vector3 (Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f));
 			tmList [i].dirRot = Random.rotation;
 		}
 
@@ -710,7 +706,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 					break;
 				}
 				tmList [i].tm.alpha = clampVal;
-				tmList [i].tm.transform.Translate (tmList [i].dirPps*0.1f);
+				tmList [i].tm.transform.Translate (tmList [i].dirMove*0.1f);
 				tmList [i].tm.transform.localRotation = Quaternion.Slerp (tmList [i].tm.transform.localRotation, tmList [i].dirRot, Time.deltaTime);
 			}
 
@@ -731,7 +727,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 			if (!tmList [i].tm.gameObject.activeSelf) {
 				break;
 			}
-			tmList [i].dirPps = new Vector3 (Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f));
+			tmList [i].dirMove = new Vector3 (Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f), Random.Range (-0.05f, 0.05f));
 			tmList [i].dirRot = Random.rotation;
 		}
 
@@ -748,7 +744,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 					break;
 				}
 				tmList [i].tm.alpha = clampVal;
-				tmList [i].tm.transform.Translate (tmList [i].dirPps*0.1f);
+				tmList [i].tm.transform.Translate (tmList [i].dirMove*0.1f);
 				tmList [i].tm.transform.localRotation = Quaternion.Slerp (tmList [i].tm.transform.localRotation, tmList [i].dirRot, Time.deltaTime);
 			}
 
@@ -893,13 +889,12 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		if (colors32 == null)
 			return;
 		
-		Color32 color0 = tmList[idx].tm.color;
-		Color32 c = color0;
+		Color32 c = tmList[idx].tm.color;
 
 		// Same staggered fade as the float overload but driven by fadeDelay, with the alpha
 		// written straight into the vertex colors. With idx equal to strLength the divisor is
 		// zero; that never happens here because idx stays below the active count.
-		c.a = (byte)(255 * (1f - Mathf.Clamp ((endTime - Time.time) / (fadeDelay / (float)strLength * (strLength - idx)), 0, 1)));
+		c.a = (byte)(255 * (1f - Mathf.Clamp ((endTime - Time.time) / (fadeDelay / strLength * (strLength - idx)), 0, 1)));
 
 		// Each object holds a single character, so characterInfo[0] is its only quad and the four
 		// vertices from vertexIndex are that quad's corners.
@@ -919,7 +914,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 		// inDelay*(strLength-idx)/strLength and is full at endTime, so the letters fade in one
 		// after another from the left. Example: inDelay 2, strLength 4: letter 0 starts at once,
 		// letter 3 only 0.5 s before endTime.
-		tmList[idx].tm.alpha = 1f - Mathf.Clamp ((endTime - Time.time) / (inDelay / (float)strLength * (strLength - idx)), 0, 1);
+		tmList[idx].tm.alpha = 1f - Mathf.Clamp ((endTime - Time.time) / (inDelay / strLength * (strLength - idx)), 0, 1);
 	}
 
 	public void AniEnded()
@@ -933,7 +928,7 @@ public class TxMeshRotationRemove : Singleton<TxMeshRotationRemove> {
 
 public class TxRemove {
 	public TextMeshPro tm;
-	public Vector3 dirPps;
+	public Vector3 dirMove;
 	public Quaternion dirRot;
 	public TxPathFollowItem pathItem;
 }
