@@ -9,7 +9,7 @@ public class EnableActiveObjsWithStoryCheck : MonoBehaviour
     private StoryActiveObjs firstStoryObjs;
     [SerializeField]
     private StoryActiveObjs secondStoryObjs;
-    private StoryActiveObjs temp;
+    private StoryActiveObjs storyObjs;
 
     void OnEnable()
     {
@@ -19,37 +19,37 @@ public class EnableActiveObjsWithStoryCheck : MonoBehaviour
         // The flag being false selects the first set, and true selects the second.
         if (!Singleton<UserInfo>.Instance.GetSecondStoryFlag())
         {
-            temp = firstStoryObjs;
+            storyObjs = firstStoryObjs;
         }
         else
         {
-            temp = secondStoryObjs;
+            storyObjs = secondStoryObjs;
         }
 
         //활성화
         #region OnEnable
 
         #region activeObjs
-        if (temp.activeObjs != null && temp.activeObjs.Length > 0)
+        if (storyObjs.activeObjs != null && storyObjs.activeObjs.Length > 0)
         {
             // Empty entries in the arrays are skipped, so gaps in the inspector lists are allowed.
-            for (int i = 0; i < temp.activeObjs.Length; i++)
+            for (int i = 0; i < storyObjs.activeObjs.Length; i++)
             {
-                if (temp.activeObjs[i] != null)
+                if (storyObjs.activeObjs[i] != null)
                 {
-                    temp.activeObjs[i].SetActive(true);
+                    storyObjs.activeObjs[i].SetActive(true);
                 }
             }
         }
         #endregion
         #region activeCollider
-        if (temp.activeColliders != null && temp.activeColliders.Length > 0)
+        if (storyObjs.activeColliders != null && storyObjs.activeColliders.Length > 0)
         {
-            for (int i = 0; i < temp.activeColliders.Length; i++)
+            for (int i = 0; i < storyObjs.activeColliders.Length; i++)
             {
-                if (temp.activeColliders[i] != null)
+                if (storyObjs.activeColliders[i] != null)
                 {
-                    temp.activeColliders[i].enabled = true;
+                    storyObjs.activeColliders[i].enabled = true;
                 }
             }
         }
@@ -57,47 +57,47 @@ public class EnableActiveObjsWithStoryCheck : MonoBehaviour
         #region disableCollider
         // Colliders are disabled after others are enabled, so a collider listed in both ends up
         // disabled.
-        if (temp.disableColliders != null && temp.disableColliders.Length > 0)
+        if (storyObjs.disableColliders != null && storyObjs.disableColliders.Length > 0)
         {
-            for (int i = 0; i < temp.disableColliders.Length; i++)
+            for (int i = 0; i < storyObjs.disableColliders.Length; i++)
             {
-                if (temp.disableColliders[i] != null)
+                if (storyObjs.disableColliders[i] != null)
                 {
-                    temp.disableColliders[i].enabled = false;
+                    storyObjs.disableColliders[i].enabled = false;
                 }
             }
         }
         #endregion
         #region disableObjs
         // Objects are disabled after activeObjs, so an object listed in both ends up inactive.
-        if (temp.disableObjs != null && temp.disableObjs.Length > 0)
+        if (storyObjs.disableObjs != null && storyObjs.disableObjs.Length > 0)
         {
-            for (int i = 0; i < temp.disableObjs.Length; i++)
+            for (int i = 0; i < storyObjs.disableObjs.Length; i++)
             {
-                if (temp.disableObjs[i] != null)
+                if (storyObjs.disableObjs[i] != null)
                 {
-                    temp.disableObjs[i].SetActive(false);
+                    storyObjs.disableObjs[i].SetActive(false);
                 }
             }
         }
         #endregion
         #region activeAnimator
-        if (temp.activeAnimators != null && temp.activeAnimators.Length > 0)
+        if (storyObjs.activeAnimators != null && storyObjs.activeAnimators.Length > 0)
         {
-            for (int i = 0; i < temp.activeAnimators.Length; i++)
+            for (int i = 0; i < storyObjs.activeAnimators.Length; i++)
             {
-                if (temp.activeAnimators[i] != null)
+                if (storyObjs.activeAnimators[i] != null)
                 {
-                    temp.activeAnimators[i].enabled = true;
+                    storyObjs.activeAnimators[i].enabled = true;
                     // The Action trigger is set only when the animator declares a parameter with
                     // that exact name.
-                    if (temp.activeAnimators[i].parameterCount > 0)
+                    if (storyObjs.activeAnimators[i].parameterCount > 0)
                     {
-                        for (int j = 0; j < temp.activeAnimators[i].parameterCount; j++)
+                        for (int j = 0; j < storyObjs.activeAnimators[i].parameterCount; j++)
                         {
-                            if (temp.activeAnimators[i].parameters[j].name.Equals("Action"))
+                            if (storyObjs.activeAnimators[i].parameters[j].name.Equals("Action"))
                             {
-                                temp.activeAnimators[i].SetTrigger("Action");
+                                storyObjs.activeAnimators[i].SetTrigger("Action");
                                 break;
                             }
                         }

@@ -12,7 +12,7 @@ public class TouchEventsWithStoryCheck : BaseEvent
 	[SerializeField]
 	private StoryActiveObjs secondStoryObjs;
 
-	private StoryActiveObjs temp;
+	private StoryActiveObjs storyObjs;
 
 	private bool bIsTouched;
 
@@ -68,73 +68,73 @@ public class TouchEventsWithStoryCheck : BaseEvent
 		// is honoured.
 		if (!Singleton<UserInfo>.Instance.GetSecondStoryFlag())
 		{
-			temp = firstStoryObjs;
+			storyObjs = firstStoryObjs;
 		}
 		else
 		{
-			temp = secondStoryObjs;
+			storyObjs = secondStoryObjs;
 		}
-		if (temp.activeColliders != null && temp.activeColliders.Length > 0)
+		if (storyObjs.activeColliders != null && storyObjs.activeColliders.Length > 0)
 		{
-			for (int i = 0; i < temp.activeColliders.Length; i++)
+			for (int i = 0; i < storyObjs.activeColliders.Length; i++)
 			{
-				if (temp.activeColliders[i] != null)
+				if (storyObjs.activeColliders[i] != null)
 				{
-					temp.activeColliders[i].enabled = true;
+					storyObjs.activeColliders[i].enabled = true;
 				}
 			}
 		}
-		if (temp.activeObjs != null && temp.activeObjs.Length > 0)
+		if (storyObjs.activeObjs != null && storyObjs.activeObjs.Length > 0)
 		{
-			for (int j = 0; j < temp.activeObjs.Length; j++)
+			for (int i = 0; i < storyObjs.activeObjs.Length; i++)
 			{
-				if (temp.activeObjs[j] != null)
+				if (storyObjs.activeObjs[i] != null)
 				{
-					temp.activeObjs[j].SetActive(true);
+					storyObjs.activeObjs[i].SetActive(true);
 				}
 			}
 		}
-		if (temp.activeAnimators != null && temp.activeAnimators.Length > 0)
+		if (storyObjs.activeAnimators != null && storyObjs.activeAnimators.Length > 0)
 		{
-			for (int m = 0; m < temp.activeAnimators.Length; m++)
+			for (int i = 0; i < storyObjs.activeAnimators.Length; i++)
 			{
-				if (temp.activeAnimators[m] == null)
+				if (storyObjs.activeAnimators[i] == null)
 				{
 					continue;
 				}
-				temp.activeAnimators[m].enabled = true;
+				storyObjs.activeAnimators[i].enabled = true;
 				// "Action" is triggered only on animators that declare it.
-				for (int n = 0; n < temp.activeAnimators[m].parameterCount; n++)
+				for (int j = 0; j < storyObjs.activeAnimators[i].parameterCount; j++)
 				{
-					if (temp.activeAnimators[m].parameters[n].name.Equals("Action"))
+					if (storyObjs.activeAnimators[i].parameters[j].name.Equals("Action"))
 					{
-						temp.activeAnimators[m].SetTrigger("Action");
+						storyObjs.activeAnimators[i].SetTrigger("Action");
 						break;
 					}
 				}
 			}
 		}
-		if (temp.disableColliders != null && temp.disableColliders.Length > 0)
+		if (storyObjs.disableColliders != null && storyObjs.disableColliders.Length > 0)
 		{
-			for (int k = 0; k < temp.disableColliders.Length; k++)
+			for (int i = 0; i < storyObjs.disableColliders.Length; i++)
 			{
-				if (temp.disableColliders[k] != null)
+				if (storyObjs.disableColliders[i] != null)
 				{
-					temp.disableColliders[k].enabled = false;
+					storyObjs.disableColliders[i].enabled = false;
 				}
 			}
 		}
 		// Early return only skips the last step; every earlier list has already been applied. Null
 		// entries in any list are skipped.
-		if (temp.disableObjs == null || temp.disableObjs.Length <= 0)
+		if (storyObjs.disableObjs == null || storyObjs.disableObjs.Length <= 0)
 		{
 			return;
 		}
-		for (int l = 0; l < temp.disableObjs.Length; l++)
+		for (int i = 0; i < storyObjs.disableObjs.Length; i++)
 		{
-			if (temp.disableObjs[l] != null)
+			if (storyObjs.disableObjs[i] != null)
 			{
-				temp.disableObjs[l].SetActive(false);
+				storyObjs.disableObjs[i].SetActive(false);
 			}
 		}
 	}

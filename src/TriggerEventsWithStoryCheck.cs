@@ -12,7 +12,7 @@ public class TriggerEventsWithStoryCheck : BaseEvent
 	[SerializeField]
 	private StoryActiveObjs secondStoryObjs;
 
-	private StoryActiveObjs temp;
+	private StoryActiveObjs storyObjs;
 
 	private void Awake()
 	{
@@ -48,78 +48,78 @@ public class TriggerEventsWithStoryCheck : BaseEvent
 		// The set is chosen at entry time from the current second-story flag.
 		if (!Singleton<UserInfo>.Instance.GetSecondStoryFlag())
 		{
-			temp = firstStoryObjs;
+			storyObjs = firstStoryObjs;
 		}
 		else
 		{
-			temp = secondStoryObjs;
+			storyObjs = secondStoryObjs;
 		}
-		if (temp.activeColliders != null && temp.activeColliders.Length > 0)
+		if (storyObjs.activeColliders != null && storyObjs.activeColliders.Length > 0)
 		{
-			for (int i = 0; i < temp.activeColliders.Length; i++)
+			for (int i = 0; i < storyObjs.activeColliders.Length; i++)
 			{
-				if (temp.activeColliders[i] != null)
+				if (storyObjs.activeColliders[i] != null)
 				{
-					temp.activeColliders[i].enabled = true;
+					storyObjs.activeColliders[i].enabled = true;
 				}
 			}
 		}
-		if (temp.activeObjs != null && temp.activeObjs.Length > 0)
+		if (storyObjs.activeObjs != null && storyObjs.activeObjs.Length > 0)
 		{
-			for (int j = 0; j < temp.activeObjs.Length; j++)
+			for (int i = 0; i < storyObjs.activeObjs.Length; i++)
 			{
-				if (temp.activeObjs[j] != null)
+				if (storyObjs.activeObjs[i] != null)
 				{
-					temp.activeObjs[j].SetActive(true);
+					storyObjs.activeObjs[i].SetActive(true);
 				}
 			}
 		}
-		if (temp.activeAnimators != null && temp.activeAnimators.Length > 0)
+		if (storyObjs.activeAnimators != null && storyObjs.activeAnimators.Length > 0)
 		{
-			for (int k = 0; k < temp.activeAnimators.Length; k++)
+			for (int i = 0; i < storyObjs.activeAnimators.Length; i++)
 			{
-				if (temp.activeAnimators[k] != null)
+				if (storyObjs.activeAnimators[i] != null)
 				{
-					temp.activeAnimators[k].enabled = true;
+					storyObjs.activeAnimators[i].enabled = true;
 					// Animators with no parameters are enabled only.
-					if (temp.activeAnimators[k].parameterCount <= 0)
+					if (storyObjs.activeAnimators[i].parameterCount <= 0)
 					{
 						continue;
 					}
 					// SetTrigger is called only when an "Action" parameter exists, which avoids
 					// warnings on controllers that lack it; the first match ends the search.
-					for (int l = 0; l < temp.activeAnimators[k].parameterCount; l++)
+					for (int j = 0; j < storyObjs.activeAnimators[i].parameterCount; j++)
 					{
-						if (temp.activeAnimators[k].parameters[l].name.Equals("Action"))
+						if (storyObjs.activeAnimators[i].parameters[j].name.Equals("Action"))
 						{
-							temp.activeAnimators[k].SetTrigger("Action");
+							storyObjs.activeAnimators[i].SetTrigger("Action");
 							break;
 						}
 					}
 				}
 			}
 		}
-		if (temp.disableColliders != null && temp.disableColliders.Length > 0)
+		if (storyObjs.disableColliders != null && storyObjs.disableColliders.Length > 0)
 		{
-			for (int m = 0; m < temp.disableColliders.Length; m++)
+			for (int i = 0; i < storyObjs.disableColliders.Length; i++)
 			{
-				if (temp.disableColliders[m] != null)
+				if (storyObjs.disableColliders[i] != null)
 				{
-					temp.disableColliders[m].enabled = false;
+					storyObjs.disableColliders[i].enabled = false;
 				}
 			}
 		}
 		// Objects are disabled last, after colliders and animators, so an animator or collider on
 		// an object in this list has already been switched before the object goes inactive.
-		if (temp.disableObjs == null || temp.disableObjs.Length <= 0)
+		if (storyObjs.disableObjs == null || storyObjs.disableObjs.Length <= 0)
 		{
 			return;
 		}
-		for (int n = 0; n < temp.disableObjs.Length; n++)
+		for (int i = 0; i < storyObjs.disableObjs.Length; i++)
 		{
-			if (temp.disableObjs[n] != null)
+			if (storyObjs.disableObjs[i] != null)
 			{
-				temp.disableObjs[n].SetActive(false);
+				storyObjs.disableObjs[i].SetActive(false);
 			}
 		}
 	}
