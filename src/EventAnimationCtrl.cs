@@ -28,7 +28,7 @@ public class EventAnimationCtrl : BaseEvent
     [SerializeField]
     private GameObject[] SecondActiveObjs;
 
-    private AudioClip tempSound;
+    private AudioClip currentSound;
     private WaitForSeconds ws;
 
     void Start()
@@ -69,9 +69,9 @@ public class EventAnimationCtrl : BaseEvent
         {
             if (firstSound != null)
             {
-                // tempSound is only overwritten when a clip is set, so a missing clip replays the
+                // currentSound is only overwritten when a clip is set, so a missing clip replays the
                 // last one used.
-                tempSound = firstSound;
+                currentSound = firstSound;
             }
             if (firstActiveObjs != null && firstActiveObjs.Length > 0)
             {
@@ -88,7 +88,7 @@ public class EventAnimationCtrl : BaseEvent
         {
             if (secondSound != null)
             {
-                tempSound = secondSound;
+                currentSound = secondSound;
             }
             if (SecondActiveObjs != null && SecondActiveObjs.Length > 0)
             {
@@ -106,9 +106,9 @@ public class EventAnimationCtrl : BaseEvent
                 }
             }
         }
-        if (audioSource != null && tempSound != null)
+        if (audioSource != null && currentSound != null)
         {
-            audioSource.clip = tempSound;
+            audioSource.clip = currentSound;
             audioSource.Play();
         }
         StartCoroutine(AniEndedCheck());

@@ -25,13 +25,13 @@ public class GetItemEventChildMesh : BaseEvent
 
         for (int i = 0; i < this.gameObject.transform.childCount; i++)
         {
-            GameObject tmp = this.gameObject.transform.GetChild(i).gameObject;
-            if (tmp.GetComponentsInChildren<MeshRenderer>().Length > 0)
+            GameObject child = this.gameObject.transform.GetChild(i).gameObject;
+            if (child.GetComponentsInChildren<MeshRenderer>().Length > 0)
             {
-                MeshRenderer[] tmpArr = tmp.GetComponentsInChildren<MeshRenderer>();
-                for (int j = 0; j < tmpArr.Length; j++)
+                MeshRenderer[] childRenderers = child.GetComponentsInChildren<MeshRenderer>();
+                for (int j = 0; j < childRenderers.Length; j++)
                 {
-                    childMesh.Add(tmpArr[j]);
+                    childMesh.Add(childRenderers[j]);
                 }
             }
         }

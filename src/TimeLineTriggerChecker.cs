@@ -35,12 +35,12 @@ public class TimeLineTriggerChecker : MonoBehaviour {
             return;
         }
 
-        var tmp = targetObj.GetComponentsInChildren<Rigidbody>();
+        var rigidbodies = targetObj.GetComponentsInChildren<Rigidbody>();
 
         targetObjRig = new List<Rigidbody>();
 
-        for (int i = 0; i < tmp.Length; i++)
-            targetObjRig.Add(tmp[i]);
+        for (int i = 0; i < rigidbodies.Length; i++)
+            targetObjRig.Add(rigidbodies[i]);
         bIsHit = false;
         thisCol = this.gameObject.GetComponent<Collider>();
     }

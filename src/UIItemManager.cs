@@ -122,7 +122,7 @@ public class UIItemManager : Singleton<UIItemManager> {
 
     string GetItemSpriteName(string itemName)
     {
-        string temp = string.Empty;
+        string spriteName = string.Empty;
         if (itemName.Equals("Carkey"))
         {
             return "Icon_Carkey";
@@ -140,30 +140,30 @@ public class UIItemManager : Singleton<UIItemManager> {
             return "Icon_Lever";
         }
         // Unknown item names map to an empty sprite name.
-        return temp;
+        return spriteName;
     }
-    void SetSprite(UISprite sp, string spriteName)
+    void SetSprite(UISprite sp, string itemName)
     {
-        string temp = string.Empty;
-        if (spriteName.Equals("Carkey"))
+        string spriteName = string.Empty;
+        if (itemName.Equals("Carkey"))
         {
-            temp = "Icon_Carkey";            
+            spriteName = "Icon_Carkey";            
         }
-        if (spriteName.Equals("Keys_6"))
+        if (itemName.Equals("Keys_6"))
         {
-            temp = "Icon_Key1";            
+            spriteName = "Icon_Key1";            
         }
-        if (spriteName.Equals("Key_Item"))
+        if (itemName.Equals("Key_Item"))
         {
-            temp = "Icon_Key2";            
+            spriteName = "Icon_Key2";            
         }
-        if (spriteName.Equals("Lever_handle"))
+        if (itemName.Equals("Lever_handle"))
         {
-            temp = "Icon_Lever";            
+            spriteName = "Icon_Lever";            
         }
 
         // An unknown name gives an empty sprite, but the slot is still shown and counted as taken.
-        sp.spriteName = temp;
+        sp.spriteName = spriteName;
         sp.gameObject.SetActive(true);
     }
 }
