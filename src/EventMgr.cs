@@ -136,19 +136,19 @@ public class EventMgr : Singleton<EventMgr>
         }
         if (be.touchIcon == eTouchIcon.e_None)
             return;
-        bool check = false;
+        bool bIsAttached = false;
         foreach (var item in mgrItem)
         {
             if (item.IconTarget != null)
             {
                 if (item.IconTarget.Equals(be))
                 {
-                    check = true;
+                    bIsAttached = true;
                     break;
                 }
             }
         }
-        if (check)
+        if (bIsAttached)
         {
             foreach (var item in mgrItem)
             {
@@ -192,19 +192,19 @@ public class EventMgr : Singleton<EventMgr>
     /// </summary>
     private void SetIcon(GameObject obj, eTouchIcon icon)
     {
-        bool check = false;
+        bool bIsAttached = false;
         foreach (var item in mgrItem)
         {
             if (item.IconTargetObj != null)
             {
                 if (item.IconTargetObj.Equals(obj))
                 {
-                    check = true;
+                    bIsAttached = true;
                     break;
                 }
             }
         }
-        if (check)
+        if (bIsAttached)
         {
             foreach (var item in mgrItem)
             {
@@ -303,14 +303,14 @@ public class EventMgr : Singleton<EventMgr>
             OffSetIcon(be);
             return;
         }
-        bool bcheck = false;
+        bool bIsAttached = false;
         foreach (var item in mgrItem)
         {
             if (item.IconTarget != null)
             {
                 if (item.IconTarget.Equals(be))
                 {
-                    bcheck = true;
+                    bIsAttached = true;
                     item.EyeVisible(be, true);
                     item.transform.position = be.transform.position;
                     if (Camera.main != null)
@@ -322,7 +322,7 @@ public class EventMgr : Singleton<EventMgr>
                 }
             }
         }
-        if (bcheck)
+        if (bIsAttached)
             return;
         foreach (var item in mgrItem)
         {
@@ -347,14 +347,14 @@ public class EventMgr : Singleton<EventMgr>
             AllOffIcons();
             return;
         }
-        bool bcheck = false;
+        bool bIsAttached = false;
         foreach (var item in mgrItem)
         {
             if (item.IconTargetObj != null)
             {
                 if (item.IconTargetObj.Equals(obj))
                 {
-                    bcheck = true;
+                    bIsAttached = true;
                     item.transform.position = obj.transform.position;
                     if (Camera.main != null)
                     {
@@ -365,7 +365,7 @@ public class EventMgr : Singleton<EventMgr>
                 }
             }
         }
-        if (bcheck)
+        if (bIsAttached)
             return;
         Debug.Log("Eye");
         foreach (var item in mgrItem)
@@ -516,10 +516,10 @@ public class EventMgr : Singleton<EventMgr>
         {
             if (item.bIsVisible)
             {
-                eTouchIcon tmpIcon = item.GetState();
-                if (tmpIcon == eTouchIcon.e_None)
+                eTouchIcon icon = item.GetState();
+                if (icon == eTouchIcon.e_None)
                     continue;
-                if (tmpIcon == eTouchIcon.e_Eye)
+                if (icon == eTouchIcon.e_Eye)
                     continue;
                 item.VisibleOffNotEye();
             }
@@ -542,13 +542,13 @@ public class EventMgr : Singleton<EventMgr>
         {
             if (obj.Equals(item.gameObject))
             {
-                foreach (var tempItem in mgrItem)
+                foreach (var iconItem in mgrItem)
                 {
-                    if (tempItem.IconTarget == null)
+                    if (iconItem.IconTarget == null)
                         continue;
-                    if (tempItem.IconTarget.Equals(item))
+                    if (iconItem.IconTarget.Equals(item))
                     {
-                        if (tempItem.IconTarget.touchIcon.Equals(tempItem.GetState()))
+                        if (iconItem.IconTarget.touchIcon.Equals(iconItem.GetState()))
                         {
                             item.TouchEvent();
                             Debug.LogError(obj.name + " / TouchEvent");

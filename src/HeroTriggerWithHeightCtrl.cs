@@ -49,8 +49,8 @@ public class HeroTriggerWithHeightCtrl : MonoBehaviour
         // on the same component.
         originHeight = target.height;
 
-        float tempHeight = 0.4f;
-        float musHeight = originHeight - tempHeight;
+        float targetHeight = 0.4f;
+        float minusHeight = originHeight - targetHeight;
         float EndTime = Time.time + 0.3f;
         float clampVal = 0;
 
@@ -59,7 +59,7 @@ public class HeroTriggerWithHeightCtrl : MonoBehaviour
             // clampVal rises from 0 to 1 over 0.3 s; for example a 2.0 height shrinks by up to 1.6
             // toward 0.4.
             clampVal = 1 - Mathf.Clamp ((EndTime - Time.time) /0.3f, 0, 1);
-            target.height = originHeight - (clampVal * musHeight);
+            target.height = originHeight - (clampVal * minusHeight);
 
             if (EndTime < Time.time)
             {
@@ -70,7 +70,7 @@ public class HeroTriggerWithHeightCtrl : MonoBehaviour
 
         // The final frame may stop short of the target, so the height is set to exactly 0.4
         // afterwards.
-        target.height = tempHeight;
+        target.height = targetHeight;
         
         // Turning off this object after one use also stops any later trigger calls from it; a
         // component that also grows the hero back on exit stays on until then.
@@ -82,8 +82,8 @@ public class HeroTriggerWithHeightCtrl : MonoBehaviour
 
     private IEnumerator TargetCtrlScaleReverse()
     {
-        float tempHeight = target.height;
-        float addHeight = originHeight - tempHeight;
+        float startHeight = target.height;
+        float addHeight = originHeight - startHeight;
         float EndTime = Time.time + 0.5f;
         float clampVal = 0;
 
@@ -91,7 +91,7 @@ public class HeroTriggerWithHeightCtrl : MonoBehaviour
         {
             // Grows from the current height back to originHeight over 0.5 s.
             clampVal =1 -  Mathf.Clamp ((EndTime - Time.time) /0.5f, 0, 1);
-            target.height = tempHeight + clampVal * addHeight;
+            target.height = startHeight + clampVal * addHeight;
             
             if (EndTime < Time.time)
             {

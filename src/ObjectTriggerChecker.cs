@@ -39,19 +39,19 @@ public class ObjectTriggerChecker : MonoBehaviour {
 
         for (int i = 0; i < listCol.Count; i++)
         {
-            TriggerChecker temp = new TriggerChecker();
-            temp.col = listCol[i];
-            temp.bIsHit = false;
+            TriggerChecker checker = new TriggerChecker();
+            checker.col = listCol[i];
+            checker.bIsHit = false;
 
             if(i != 0)
             {
-                if (temp != null)
+                if (checker != null)
                 {
-                    temp.col.enabled = false;
+                    checker.col.enabled = false;
                 }
             }
 
-            listTriggerChecker.Add(temp);
+            listTriggerChecker.Add(checker);
         }
     }
 
@@ -104,7 +104,7 @@ public class ObjectTriggerChecker : MonoBehaviour {
             return;
         }
 
-        bool bTeamLuncher = true;
+        bool bAllHit = true;
 
         Debug.Log("OnCollisionEnter / " + c.collider.gameObject);
 
@@ -129,11 +129,11 @@ public class ObjectTriggerChecker : MonoBehaviour {
         {
             if (!listTriggerChecker[i].bIsHit)
             {
-                bTeamLuncher = false;
+                bAllHit = false;
             }
         }
 
-        if (bTeamLuncher)
+        if (bAllHit)
         {
             Singleton<TimeChecker>.Instance.bIsChecker = true;
 
@@ -185,7 +185,7 @@ public class ObjectTriggerChecker : MonoBehaviour {
             return;
         }
 
-        bool bTeamLuncher = true;
+        bool bAllHit = true;
         for (int i = 0; i < listTriggerChecker.Count; i++)
         {
             if (listTriggerChecker[i].col.Equals(col))
@@ -199,11 +199,11 @@ public class ObjectTriggerChecker : MonoBehaviour {
         {
             if (!listTriggerChecker[i].bIsHit)
             {
-                bTeamLuncher = false;
+                bAllHit = false;
             }
         }
 
-        if (bTeamLuncher)
+        if (bAllHit)
         {
             Singleton<TimeChecker>.Instance.bIsChecker = true;
 
