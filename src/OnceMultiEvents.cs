@@ -35,7 +35,7 @@ public class OnceMultiEvents : BaseEvent
 
         // Moving to layer 0 takes the object out of whatever layer touch picking uses, so it can
         // fire only once.
-        gameObject.layer = 0x0;
+        gameObject.layer = 0;
 
         if (activeObjs != null && activeObjs.Length > 0)
         {

@@ -72,15 +72,15 @@ public class TriggerEventWithLookTarget : BaseEvent
 			camRot.x = lookRot.x;
 			// Slerp runs from the current rotation each frame with a SmoothStep weight, so the
 			// turn eases in and ends exactly on lookRot when t reaches 1.
-			target.rotation = Quaternion.Slerp(((Component)target).transform.rotation, lookRot, Mathf.SmoothStep(0f, 1f, t));
-			((Component)Camera.main).transform.localRotation = Quaternion.Slerp(((Component)Camera.main).transform.localRotation, camRot, Mathf.SmoothStep(0f, 1f, t));
+			target.rotation = Quaternion.Slerp(target.rotation, lookRot, Mathf.SmoothStep(0f, 1f, t));
+			Camera.main.transform.localRotation = Quaternion.Slerp(Camera.main.transform.localRotation, camRot, Mathf.SmoothStep(0f, 1f, t));
 			if (t >= 1f)
 			{
 				break;
 			}
 			yield return null;
 		}
-		Debug.LogError((object)"Ended");
+		Debug.LogError("Ended");
 		SetTriggerObjs();
 	}
 

@@ -51,7 +51,7 @@ public class TriggerEventWithTargetPos : BaseEvent
 			}
 			else
 			{
-				target.transform.position = base.transform.position;
+				target.transform.position = transform.position;
 			}
 		}
 		if (activeObjs != null && activeObjs.Length > 0)
