@@ -21,20 +21,20 @@ public class DrawingObjCtrl : MonoBehaviour {
         if(rayObjs == null) { return; }
         if(rayObjs.Length <= 0) { return; }
         if(bIsEnded) { return; }
-        bool b = false;
+        bool bIsUnerased = false;
         for(int i = 0; i < rayObjs.Length; i++) {
             if (rayObjs[i].bIsTri) {
                 // 참이면 다음 것도 확인해서
             }
             else {
-                b = true;
+                bIsUnerased = true;
                 // Any child still false ends the check here, so the swap happens only when all are
                 // true.
                 return;
                 // 거짓이면 반복문 종료하고 끝
             }
         }
-        if (b) {
+        if (bIsUnerased) {
             // 종료
             return;
         }

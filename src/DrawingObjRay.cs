@@ -24,12 +24,12 @@ public class DrawingObjRay : MonoBehaviour {
 
     void Update() {
         if (target == null) { return; }
-        Vector3 t = target.transform.position - transform.position;
-        t.Normalize();
+        Vector3 dir = target.transform.position - transform.position;
+        dir.Normalize();
         RaycastHit hitInfo;
         // The ray reaches only 10 units, so a target farther away is never checked.
-        bool isTri = Physics.Raycast(transform.position, t, out hitInfo, 10f);
-        if (isTri) {
+        bool isHit = Physics.Raycast(transform.position, dir, out hitInfo, 10f);
+        if (isHit) {
             if (hitInfo.collider.gameObject.Equals(imgTarget)) {
                 if (imgMat == null) { return; }
                 if (imgCollider == null) {
@@ -42,14 +42,14 @@ public class DrawingObjRay : MonoBehaviour {
 
                 // GetPixel needs a readable Texture2D, and textureCoord needs a MeshCollider hit.
                 // For example, a UV of 0.5,0.25 on a 512x512 texture reads pixel 256,128.
-                Texture2D t2 = imgRenderer.material.mainTexture as Texture2D;
+                Texture2D tex = imgRenderer.material.mainTexture as Texture2D;
                 Vector2 pixelUv = hitInfo.textureCoord;
 
-                pixelUv.x *= t2.width;
-                pixelUv.y *= t2.height;
+                pixelUv.x *= tex.width;
+                pixelUv.y *= tex.height;
                 // alpha값 확인하는 코드 시작
 
-                if (t2.GetPixel((int)pixelUv.x, (int)pixelUv.y).a <= 0) {
+                if (tex.GetPixel((int)pixelUv.x, (int)pixelUv.y).a <= 0) {
                     // A transparent pixel means this part is erased, so the target is hidden and
                     // the parent controller is told.
                     target.SetActive(false);
