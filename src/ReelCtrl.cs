@@ -71,7 +71,7 @@ public class ReelCtrl : MonoBehaviour
     private AudioClip failedAudio;
     [SerializeField]
     private AudioClip successAudio;
-    private ReelSuccessAngleInfo tempTrans;
+    private ReelSuccessAngleInfo selectedReel;
 
     [SerializeField]
     private GameObject openCap;
@@ -132,7 +132,7 @@ public class ReelCtrl : MonoBehaviour
         this.audioSource = null;
         this.failedAudio = null;
         this.successAudio = null;
-        this.tempTrans = null;
+        this.selectedReel = null;
         this.openCap = null;
         this.cameraPath = null;
 
@@ -171,7 +171,6 @@ public class ReelCtrl : MonoBehaviour
         longPress.MinimumDurationSeconds = .1f;
         longPress.StateUpdated += LongPressGestureCallback;
         FingersScript.Instance.AddGesture(longPress);
-        bIsInit = false;
         bIsInit = true;
         popupEnded = true;
 
@@ -224,7 +223,7 @@ public class ReelCtrl : MonoBehaviour
             if (bIsTouch)
                 return;
 
-            tempTrans = null;
+            selectedReel = null;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
             bool isHit = Physics.Raycast(ray, out hit, maxDistance, eventObjLayerMask);
@@ -234,15 +233,15 @@ public class ReelCtrl : MonoBehaviour
                 {
                     if (reelSuccessAngle[i].obj.gameObject == hit.collider.gameObject)
                     {
-                        tempTrans = reelSuccessAngle[i];
-                        Debug.Log(tempTrans.obj.name);
+                        selectedReel = reelSuccessAngle[i];
+                        Debug.Log(selectedReel.obj.name);
                         break;
                     }
                 }
             }
         }
 
-        if (gesture.State == GestureRecognizerState.Executing && tempTrans != null && gesture.DeltaY != 0.0f)
+        if (gesture.State == GestureRecognizerState.Executing && selectedReel != null && gesture.DeltaY != 0.0f)
         {
             if (bIsRot)
                 return;
@@ -254,18 +253,18 @@ public class ReelCtrl : MonoBehaviour
                 return;
 
             Debug.Log(gesture.DeltaY + " / " + gesture.StartFocusY + " / " + gesture.FocusY);
-            if (tempTrans != null)
+            if (selectedReel != null)
             {
                 bIsTouch = true;
                 // In joystick mode the horizontal swipe sets the direction. Otherwise the vertical
                 // swipe does.
                 if (Singleton<UserInfo>.Instance.bIsJoyStick)
                 {
-                    StartCoroutine(Rotate(tempTrans, Vector3.forward, 45f * (gesture.StartFocusX - gesture.FocusX < 0 ? -1 : 1), 0.3f));
+                    StartCoroutine(Rotate(selectedReel, Vector3.forward, 45f * (gesture.StartFocusX - gesture.FocusX < 0 ? -1 : 1), 0.3f));
                 }
                 else
                 {
-                    StartCoroutine(Rotate(tempTrans, Vector3.forward, 45f * (gesture.StartFocusY - gesture.FocusY < 0 ? -1 : 1), 0.3f));
+                    StartCoroutine(Rotate(selectedReel, Vector3.forward, 45f * (gesture.StartFocusY - gesture.FocusY < 0 ? -1 : 1), 0.3f));
                 }
             }
         }
@@ -301,13 +300,13 @@ public class ReelCtrl : MonoBehaviour
     /// Turns one reel, lights the up or down hint while it moves, then judges the result against
     /// the reel's target angle and its place in the order.
     /// </summary>
-    private IEnumerator Rotate(ReelSuccessAngleInfo tarTrans, Vector3 axis, float angle, float duration = 1.0f)
+    private IEnumerator Rotate(ReelSuccessAngleInfo reel, Vector3 axis, float angle, float duration = 1.0f)
     {
         if (!bIsInit)
             yield break;
 
-        Quaternion from = tarTrans.obj.transform.rotation;
-        Quaternion to = tarTrans.obj.transform.rotation;
+        Quaternion from = reel.obj.transform.rotation;
+        Quaternion to = reel.obj.transform.rotation;
         to *= Quaternion.Euler(axis * angle);
 
         Debug.Log(to.eulerAngles);
@@ -326,7 +325,7 @@ public class ReelCtrl : MonoBehaviour
 
         while (elapsed < duration)
         {
-            tarTrans.obj.transform.rotation = Quaternion.Slerp(from, to, elapsed / duration);
+            reel.obj.transform.rotation = Quaternion.Slerp(from, to, elapsed / duration);
             elapsed += Time.deltaTime;
             yield return null;
         }
@@ -337,28 +336,28 @@ public class ReelCtrl : MonoBehaviour
             downMesh.material = offMat;
         }
 
-        tarTrans.obj.transform.rotation = to;
+        reel.obj.transform.rotation = to;
 
         bIsRot = false;
-        Debug.Log((int)to.eulerAngles.z + " / " + tarTrans.angle);
+        Debug.Log((int)to.eulerAngles.z + " / " + reel.angle);
         Debug.LogError(angle);
         // Allows one degree either way, because the Euler angle after rounding can come out just
         // off the target, for example 44.99 truncates to 44 against a target of 45.
-        if ((int)to.eulerAngles.z == (int)tarTrans.angle || (int)to.eulerAngles.z + 1 == (int)tarTrans.angle || (int)to.eulerAngles.z - 1 == (int)tarTrans.angle)
+        if ((int)to.eulerAngles.z == (int)reel.angle || (int)to.eulerAngles.z + 1 == (int)reel.angle || (int)to.eulerAngles.z - 1 == (int)reel.angle)
         {
-            if (tarTrans.idx == currentIdx)
+            if (reel.idx == currentIdx)
             {
                 // In shuffled mode a reel that moves in the direction equal to its moveDir sign
                 // counts as a fail. Progress is kept and the reel can be turned again.
                 if (bIsRandom)
                 {
-                    if (tempTrans.moveDir.Equals(1) && angle > 0)
+                    if (selectedReel.moveDir.Equals(1) && angle > 0)
                     {
                         audioSource.PlayOneShot(failedAudio);
                         bIsTouch = false;
                         yield break;
                     }
-                    if (tempTrans.moveDir.Equals(-1) && angle < 0)
+                    if (selectedReel.moveDir.Equals(-1) && angle < 0)
                     {
                         audioSource.PlayOneShot(failedAudio);
                         bIsTouch = false;
@@ -425,7 +424,7 @@ public class ReelCtrl : MonoBehaviour
                     this.enabled = false;
                 }
             }
-            else if (tarTrans.idx < currentIdx)
+            else if (reel.idx < currentIdx)
             {
                 audioSource.PlayOneShot(failedAudio);
                 // Swipes are ignored until the popup calls ResetReel.
@@ -446,7 +445,7 @@ public class ReelCtrl : MonoBehaviour
         }
         else
         {
-            if (tarTrans.idx < currentIdx)
+            if (reel.idx < currentIdx)
             {
                 audioSource.PlayOneShot(failedAudio);
                 popupEnded = false;
@@ -473,7 +472,7 @@ public class ReelCtrl : MonoBehaviour
     {
         if (!bIsInit)
             yield break;
-        Quaternion tempRot = new Quaternion(tr.localRotation.x, tr.localRotation.y, tr.localRotation.z + (targetAngle * 0.017453292f), tr.localRotation.w);
+        Quaternion tempRot = new Quaternion(tr.localRotation.x, tr.localRotation.y, tr.localRotation.z + (targetAngle * Mathf.Deg2Rad), tr.localRotation.w);
 
         tr.localRotation = Quaternion.Slerp(tr.localRotation, tempRot, 1f);
 
@@ -490,7 +489,7 @@ public class ReelCtrl : MonoBehaviour
     /// </summary>
     public void ResetReel(bool b)
     {
-        tempTrans = null;
+        selectedReel = null;
         currentIdx = 1;
         bIsTouch = false;
         popupEnded = true;

@@ -46,8 +46,8 @@ public class ReelCtrlWithRandom : MonoBehaviour
             reelCtrl.reelSuccessAngle[rand[i] - 1].idx = i + 1;
 
             // Values 6 to 9 out of 0 to 9 give -1, so about 40% of reels get down and 60% get up.
-            int rMin = Random.Range(0, 10);
-            if (rMin > 5)
+            int dirRoll = Random.Range(0, 10);
+            if (dirRoll > 5)
             {
                 reelCtrl.reelSuccessAngle[rand[i] - 1].moveDir = -1;
                 // The hint image at position i shows which reel comes at that step and the
@@ -64,17 +64,17 @@ public class ReelCtrlWithRandom : MonoBehaviour
         }
     }
 
-    private void SetImageTexture(Image idxImage, int num, int dir)
+    private void SetImageTexture(Image idxImage, int reelNum, int dir)
     {
         try
         {
             if (dir.Equals(1))
             {
-                idxImage.sprite = upTextures[num - 1];
+                idxImage.sprite = upTextures[reelNum - 1];
             }
             else
             {
-                idxImage.sprite = downTextures[num - 1];
+                idxImage.sprite = downTextures[reelNum - 1];
             }
         }
         catch(System.NullReferenceException e)
