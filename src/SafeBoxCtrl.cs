@@ -214,22 +214,20 @@ public class SafeBoxCtrl : MonoBehaviour {
                     vAngle += 360;
                 }
 
-                int temp = Mathf.RoundToInt(vAngle);
+                int roundedAngle = Mathf.RoundToInt(vAngle);
                 Debug.Log(vAngle);
-                Debug.Log(temp % 36);
+                Debug.Log(roundedAngle % 36);
                 // Accepts angles within 2 degrees of a multiple of 36, e.g. 107 gives 107 % 36 =
                 // 35, 36 - 35 = 1, accepted.
-                if (temp % 36 == 0 || 36 - (temp % 36) <= 2 || temp % 36 <= 2)
+                if (roundedAngle % 36 == 0 || 36 - (roundedAngle % 36) <= 2 || roundedAngle % 36 <= 2)
                 {
                     // Value is angle/36 rounded, e.g. 107 / 36 = 2.97 gives 3; 358 gives 10.
-                    float t = (Mathf.Ceil(temp) / 36);
-                    int angle = 0;
-                    angle = Mathf.RoundToInt(t);
-                    Debug.LogError(angle);
+                    int dialNum = Mathf.RoundToInt(Mathf.Ceil(roundedAngle) / 36);
+                    Debug.LogError(dialNum);
 
                     // idx is never reset here, so after a wrong pull the player keeps progress on
                     // digits already matched.
-                    if (numbers[idx] == angle)
+                    if (numbers[idx] == dialNum)
                     {
                         //success
                         idx++;
@@ -328,17 +326,15 @@ public class SafeBoxCtrl : MonoBehaviour {
             angle += 360;
         }
 
-        int temp = Mathf.RoundToInt(angle);
+        int roundedAngle = Mathf.RoundToInt(angle);
         Debug.Log(angle);
-        Debug.Log(temp % 36);
-        if (temp % 36 == 0 || 36 - (temp % 36) <= 2 || temp % 36 <= 2)
+        Debug.Log(roundedAngle % 36);
+        if (roundedAngle % 36 == 0 || 36 - (roundedAngle % 36) <= 2 || roundedAngle % 36 <= 2)
         {
-            float t = (Mathf.Ceil(temp) / 36);
-            int vAngle = 0;
-            vAngle = Mathf.RoundToInt(t);
-            Debug.LogError(vAngle);
+            int dialNum = Mathf.RoundToInt(Mathf.Ceil(roundedAngle) / 36);
+            Debug.LogError(dialNum);
             // Only hints at the current digit; progress advances only on a lever pull.
-            if (idx < numbers.Length && numbers[idx] == vAngle)
+            if (idx < numbers.Length && numbers[idx] == dialNum)
             {
                 audioSource.PlayOneShot(RotSuccessSound);
             }
@@ -346,21 +342,21 @@ public class SafeBoxCtrl : MonoBehaviour {
         Debug.Log("ended");
     }
 
-    IEnumerator Rotate(GameObject tarTrans, Vector3 axis, float angle, float duration = 1f)
+    IEnumerator Rotate(GameObject tarObj, Vector3 axis, float angle, float duration = 1f)
     {
-        Quaternion from = tarTrans.transform.rotation;
-        Quaternion to = tarTrans.transform.rotation;
+        Quaternion from = tarObj.transform.rotation;
+        Quaternion to = tarObj.transform.rotation;
         to *= Quaternion.Euler(axis * angle);
 
         float elapsed = 0.0f;
         while (elapsed < duration)
         {
-            tarTrans.transform.rotation = Quaternion.Slerp(from, to, elapsed / duration);
+            tarObj.transform.rotation = Quaternion.Slerp(from, to, elapsed / duration);
             elapsed += Time.deltaTime;
             yield return null;
         }
 
-        tarTrans.transform.rotation = to;
+        tarObj.transform.rotation = to;
     }
 
     bool bIsPull = false;
@@ -368,39 +364,39 @@ public class SafeBoxCtrl : MonoBehaviour {
     /// Turns by angle and then back by -angle, each half taking duration seconds. A swing asked
     /// for while one runs is dropped, so the lever ends where that one started.
     /// </summary>
-    IEnumerator RotateAndRollBack(GameObject tarTrans, Vector3 axis, float angle, float duration = 1f)
+    IEnumerator RotateAndRollBack(GameObject tarObj, Vector3 axis, float angle, float duration = 1f)
     {
         if (bIsPull)
             yield break;
         bIsPull = true;
-        Quaternion from = tarTrans.transform.rotation;
-        Quaternion to = tarTrans.transform.rotation;
+        Quaternion from = tarObj.transform.rotation;
+        Quaternion to = tarObj.transform.rotation;
         to *= Quaternion.Euler(axis * angle);
 
         float elapsed = 0.0f;
         while (elapsed < duration)
         {
-            tarTrans.transform.rotation = Quaternion.Slerp(from, to, elapsed / duration);
+            tarObj.transform.rotation = Quaternion.Slerp(from, to, elapsed / duration);
             elapsed += Time.deltaTime;
             yield return null;
         }
 
-        tarTrans.transform.rotation = to;
+        tarObj.transform.rotation = to;
 
         //Rollback
-        from = tarTrans.transform.rotation;
-        to = tarTrans.transform.rotation;
+        from = tarObj.transform.rotation;
+        to = tarObj.transform.rotation;
         to *= Quaternion.Euler(axis * -angle);
 
         elapsed = 0.0f;
         while (elapsed < duration)
         {
-            tarTrans.transform.rotation = Quaternion.Slerp(from, to, elapsed / duration);
+            tarObj.transform.rotation = Quaternion.Slerp(from, to, elapsed / duration);
             elapsed += Time.deltaTime;
             yield return null;
         }
 
-        tarTrans.transform.rotation = to;
+        tarObj.transform.rotation = to;
         bIsPull = false;
     }
 
