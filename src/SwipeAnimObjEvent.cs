@@ -361,9 +361,8 @@ public class SwipeAnimObjEvent : MonoBehaviour
 		}
 
 		float StartTime = Time.time;
-		float delayTime = delay;
 		// The extra deltaTime gives at least one more Lerp step after the nominal duration.
-		float EndTime = StartTime + delayTime + Time.deltaTime;
+		float EndTime = StartTime + delay + Time.deltaTime;
 
 		Vector3 currentPos = moveTarget.localPosition;
 		Vector3 targetPos = moveTarget.localPosition;

@@ -65,11 +65,9 @@ public class ZoomHandEvent : MonoBehaviour
         if (velocity.Equals(Vector3.zero))
         {
             thisRig.freezeRotation = true;
-            thisRig.freezeRotation = true;
         }
         else
         {
-            thisRig.freezeRotation = true;
             thisRig.freezeRotation = true;
         }
 

@@ -26,7 +26,7 @@ public class ZoomHandEventWithStoryCheck : MonoBehaviour
     [SerializeField]
     private StoryActiveObjs secondStoryObjs;
 
-    private StoryActiveObjs temp;
+    private StoryActiveObjs storyObjs;
 
 
     [SerializeField]
@@ -92,11 +92,9 @@ public class ZoomHandEventWithStoryCheck : MonoBehaviour
         if (velocity.Equals(Vector3.zero))
         {
             thisRig.freezeRotation = true;
-            thisRig.freezeRotation = true;
         }
         else
         {
-            thisRig.freezeRotation = true;
             thisRig.freezeRotation = true;
         }
 
@@ -196,58 +194,58 @@ public class ZoomHandEventWithStoryCheck : MonoBehaviour
             // The second story flag picks which object set a hit switches.
             if (!Singleton<UserInfo>.Instance.GetSecondStoryFlag())    //  1차
             {
-                temp = firstStoryObjs;
+                storyObjs = firstStoryObjs;
                 
             }
             else //  2차
             {
-                temp = secondStoryObjs;
+                storyObjs = secondStoryObjs;
             }
     
 
             // Objects are activated and colliders enabled before the disable lists run, so an item
             // named in both lists ends up disabled.
-            if(temp.activeObjs != null && temp.activeObjs.Length > 0)
+            if(storyObjs.activeObjs != null && storyObjs.activeObjs.Length > 0)
             {
-                for(int i = 0; i < temp.activeObjs.Length; i++)
+                for(int i = 0; i < storyObjs.activeObjs.Length; i++)
                 {
-                    if(temp.activeObjs[i] != null)
+                    if(storyObjs.activeObjs[i] != null)
                     {
-                        temp.activeObjs[i].SetActive(true);
+                        storyObjs.activeObjs[i].SetActive(true);
                     }
                 }
             }
 
-            if(temp.activeColliders != null && temp.activeColliders.Length > 0)
+            if(storyObjs.activeColliders != null && storyObjs.activeColliders.Length > 0)
             {
-                for(int i = 0; i < temp.activeColliders.Length; i++)
+                for(int i = 0; i < storyObjs.activeColliders.Length; i++)
                 {
-                    if(temp.activeColliders[i] != null)
+                    if(storyObjs.activeColliders[i] != null)
                     {
-                        temp.activeColliders[i].enabled = true;
+                        storyObjs.activeColliders[i].enabled = true;
                     }
                 }
             }
 
-            if(temp.disableColliders != null && temp.disableColliders.Length > 0)
+            if(storyObjs.disableColliders != null && storyObjs.disableColliders.Length > 0)
             {
-                for(int i = 0; i < temp.disableColliders.Length; i++)
+                for(int i = 0; i < storyObjs.disableColliders.Length; i++)
                 {
-                    if(temp.disableColliders[i] != null)
+                    if(storyObjs.disableColliders[i] != null)
                     {
-                        temp.disableColliders[i].enabled = false;
+                        storyObjs.disableColliders[i].enabled = false;
                     }
                 }
             }
 
 
-            if(temp.disableObjs != null && temp.disableObjs.Length > 0)
+            if(storyObjs.disableObjs != null && storyObjs.disableObjs.Length > 0)
             {
-                for(int i = 0; i < temp.disableObjs.Length; i++)
+                for(int i = 0; i < storyObjs.disableObjs.Length; i++)
                 {
-                    if(temp.disableObjs[i] != null)
+                    if(storyObjs.disableObjs[i] != null)
                     {
-                        temp.disableObjs[i].SetActive(false);
+                        storyObjs.disableObjs[i].SetActive(false);
                     }
                 }
             }
