@@ -141,11 +141,11 @@ public class EventTouchDrag : BaseEvent
         float timePer = 1 / delay * Time.deltaTime;
         float totalPer = 0.0f;
 
-        var tempDelta = deltaPos;
+        var swipeDelta = deltaPos;
 
         // Negative y closes and positive y opens; a swipe toward the state already held ends at
         // once without sound.
-        if (tempDelta.y < 0)
+        if (swipeDelta.y < 0)
         {
             if (!bIsOpened)
             {
@@ -179,16 +179,16 @@ public class EventTouchDrag : BaseEvent
         while (true)
         {
 
-            if (tempDelta.y < 0.0f)
+            if (swipeDelta.y < 0.0f)
             {
                 Debug.Log("Close");
                 // X moves a fixed 1.5 units per second; Z follows the x of the swipe that started
                 // the slide.
-                transform.Translate(  new Vector3(freezingPos.FreezeX == true ? 0.0f : 15.0f * Time.deltaTime * 0.1f, 0.0f, freezingPos.FreezeZ == true ? 0.0f : (tempDelta.x * Time.deltaTime * 0.1f)) );
+                transform.Translate(  new Vector3(freezingPos.FreezeX == true ? 0.0f : 15.0f * Time.deltaTime * 0.1f, 0.0f, freezingPos.FreezeZ == true ? 0.0f : (swipeDelta.x * Time.deltaTime * 0.1f)) );
             }
             else
             {
-                transform.Translate(new Vector3(freezingPos.FreezeX == true ? 0.0f : (-15.0f * Time.deltaTime * 0.1f), 0.0f, freezingPos.FreezeZ == true ? 0.0f : (tempDelta.x * Time.deltaTime * 0.1f)));
+                transform.Translate(new Vector3(freezingPos.FreezeX == true ? 0.0f : (-15.0f * Time.deltaTime * 0.1f), 0.0f, freezingPos.FreezeZ == true ? 0.0f : (swipeDelta.x * Time.deltaTime * 0.1f)));
             }
 
             // Bounds compare distances from the local origin, not per-axis positions, and the move

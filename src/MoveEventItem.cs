@@ -41,7 +41,7 @@ public class MoveEventItem : MonoBehaviour {
     }
 
     /* Sound Resources */
-    float chagneAngle;
+    float aimAngle;
     AudioSource audioSource;
     [SerializeField]
     AudioClip cameraFocusingSound;
@@ -144,10 +144,10 @@ public class MoveEventItem : MonoBehaviour {
             // the camera faces the target head-on; it is halved, so a raw 40 degrees gives 20 and
             // resets to full blur.
             float angle = Vector3.Angle(camTrans.forward * -1, tarTrans.forward);
-            chagneAngle = Mathf.Abs(angle);
-            chagneAngle *= 0.5f;
+            aimAngle = Mathf.Abs(angle);
+            aimAngle *= 0.5f;
 
-            if (chagneAngle >= 20)
+            if (aimAngle >= 20)
             {
                 filter.interpolation = 1f;
                 if (cameraSp != null)
@@ -159,7 +159,7 @@ public class MoveEventItem : MonoBehaviour {
                     cameraTex.color = Color.white;
                 }
             }
-            else if (chagneAngle <= 5f)
+            else if (aimAngle <= 5f)
             {
                 if (cameraSp != null)
                 {
@@ -200,7 +200,7 @@ public class MoveEventItem : MonoBehaviour {
                     cameraTex.color = Color.white;
                 }
 
-                filter.interpolation = chagneAngle * 0.1f;
+                filter.interpolation = aimAngle * 0.1f;
             }
 
             yield return null;
@@ -324,7 +324,7 @@ public class MoveEventItem : MonoBehaviour {
         Debug.Log("####### :" + gesture.State + " " + tap.TrackedTouchCountIsWithinRange + " / " + tap.SendBeginState);
         // Only a tap's Began state counts, and only while the camera is inside the 5-degree aim
         // zone; bIsShutter blocks a second shutter.
-        if (gesture.State == GestureRecognizerState.Began && chagneAngle <= 5f)
+        if (gesture.State == GestureRecognizerState.Began && aimAngle <= 5f)
         {
             if (bIsShutter)
                 return;
@@ -343,13 +343,13 @@ public class MoveEventItem : MonoBehaviour {
         float vecMag = (vec1.magnitude * vec2.magnitude);
         float Cos = dot / vecMag;
         Vector3 cross = Vector3.Cross(vec1, vec2);
-        float Sin = Mathf.Acos(Cos) * Mathf.Rad2Deg;
+        float angle = Mathf.Acos(Cos) * Mathf.Rad2Deg;
         if (cross.z < 0)
-            Sin = 360.0f - Sin;
+            angle = 360.0f - angle;
 
-        Debug.Log("사잇각 : " + Sin);
+        Debug.Log("사잇각 : " + angle);
 
-        return Sin;
+        return angle;
     }
 
     /// <summary>
