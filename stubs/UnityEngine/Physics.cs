@@ -1,9 +1,9 @@
 // Stand-in for Unity's physics, done plainly: every collider is a box around its transform.
 // Raycasts hit the nearest enabled collider of an active object; once a frame a trigger that
 // starts or stops overlapping a collider, where either object has a Rigidbody or a
-// CharacterController, sends OnTriggerEnter/OnTriggerExit to both objects, and a solid collider of an object with a
-// non-kinematic Rigidbody that starts touching another solid collider sends OnCollisionEnter to
-// both. Rigidbodies hold their values.
+// CharacterController, sends OnTriggerEnter/OnTriggerExit to both objects, and a solid collider
+// of an object with a non-kinematic Rigidbody that starts touching another solid collider sends
+// OnCollisionEnter to both. Rigidbodies hold their values.
 using System.Collections.Generic;
 
 namespace UnityEngine
